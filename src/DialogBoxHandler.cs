@@ -1,0 +1,77 @@
+using UnityEngine;
+using System.Collections;
+
+public class DialogBoxHandler : MonoBehaviour {
+	private bool boxActive = false;
+	private float activateEffectLength = 0.45f;
+	private float deactivateEffectLength = 0.25f;
+	
+	public bool Active {
+		get { return boxActive; }
+	}
+	
+	/// <summary>
+	/// Grows from near-zero to the scale the box has now, then broadcasts OnActivateFinish, which
+	/// must have a receiver.
+	/// </summary>
+	IEnumerator Activate() {
+		AudioManager.instance.PlayDialogActivateSound();
+		
+		Vector3 scale = transform.localScale;
+		// Real time, so the effect still plays while Time.timeScale is 0.
+		float baseTime = Time.realtimeSinceStartup;
+		for (float endTime = baseTime + activateEffectLength; Time.realtimeSinceStartup < endTime; ) {
+			// A tiny scale instead of zero avoids a zero scale.
+			transform.localScale = Vector3x.Sinerp(new Vector3(0.001f, 0.001f, 1f), scale, (Time.realtimeSinceStartup-baseTime)/activateEffectLength);
+			yield return 0;
+		}
+		
+		transform.localScale = scale;
+		
+		gameObject.BroadcastMessage("OnActivateFinish");
+	}
+	
+	IEnumerator Deactivate() {
+		AudioManager.instance.PlayDialogDeactivateSound();
+		
+		Vector3 scale = transform.localScale;
+		float baseTime = Time.realtimeSinceStartup;
+		for (float endTime = baseTime + deactivateEffectLength; Time.realtimeSinceStartup < endTime; ) {
+			transform.localScale = Vector3x.Sinerp(scale, new Vector3(0.001f, 0.001f, 1f), (Time.realtimeSinceStartup-baseTime)/deactivateEffectLength);
+			yield return 0;
+		}
+		
+		transform.localScale = new Vector3(0.001f, 0.001f, 1);
+		yield return 0;
+		
+		// Hides all children, then turns only this object back on so the handler stays active for
+		// the next SetActive call.
+		gameObject.SetActiveRecursively(false);
+		gameObject.active = true;
+		yield return 0;
+	}
+	
+	public void SetActive(bool isActive) {
+		if (boxActive == isActive) {
+			return;
+		}
+		if (!boxActive) {
+			if (isActive) {
+				// Stopping by name only affects coroutines started by name, which is why the
+				// starts below use strings.
+				StopCoroutine("Deactivate");
+			}
+		}
+		if (boxActive && !isActive) {
+			StopCoroutine("Activate");
+		}
+		boxActive = isActive;
+		if (boxActive) {
+			StartCoroutine("Activate");
+		} else {
+			StartCoroutine("Deactivate");
+		}
+		
+		gameObject.BroadcastMessage("ResetButton", SendMessageOptions.DontRequireReceiver);
+	}
+}

@@ -1,0 +1,181 @@
+using UnityEngine;
+using System.Collections;
+
+public class Graph : MonoBehaviour {
+
+	public Material material;
+	
+	string gameNamePrefix;
+	public GraphPopup graphPopupPrefab;
+	public GUITexture graphDisplay;	
+	public Transform personalBestLine;
+	public Vector3 vertexScale;	
+	public GameObject blankGraphAlert;
+	
+	int smoothing = 5; // number of vertices between items 
+	int maxDisplayed;
+	
+	float[] percentages;
+	
+	float timer;
+	
+	bool setup = false;
+	bool rendered = false;
+	
+	IEnumerator Start()
+	{
+		do
+		{
+			blankGraphAlert.SetActiveRecursively(false);
+			// With no saved scores, three zero scores stamped with the current time are stored and
+			// an alert shows for 5 seconds.
+			if (PlayerPrefs.GetInt(gameNamePrefix + GameDataManager.instance.e_MEMORY_NUM_SAVED_SCORES) == 0)
+			{
+				for (int i = 0; i < 3; i ++)
+				{
+					PlayerPrefs.SetInt (gameNamePrefix + GameDataManager.instance.e_MEMORY_NUM_SAVED_SCORES, 3);
+	
+					int[] newScores = new int[3];
+					newScores[0] = 0;
+					newScores[1] = 0;
+					newScores[2] = 0;
+					System.DateTime[] dates = new System.DateTime[3];
+					dates[0] = System.DateTime.UtcNow;
+					dates[1] = System.DateTime.UtcNow;
+					dates[2] = System.DateTime.UtcNow;
+					
+					// Save scores and dates to PlayerPrefs
+					for (int j = 0; j < 3; j++)
+					{
+						PlayerPrefs.SetInt (gameNamePrefix + "score" + j, newScores[j]);
+						PlayerPrefs.SetString (gameNamePrefix + "date" + j, dates[j].ToString());
+					}
+				}
+				blankGraphAlert.SetActiveRecursively(true);
+				yield return new WaitForSeconds(5f);
+				blankGraphAlert.SetActiveRecursively(false);
+			}
+			
+			ArrayList tmp = new ArrayList();
+			
+			int num = PlayerPrefs.GetInt (gameNamePrefix + GameDataManager.instance.e_MEMORY_NUM_SAVED_SCORES);
+			for (int i = 0; i < num; i ++)
+			{
+				int score = PlayerPrefs.GetInt (gameNamePrefix + "score" + i);
+				// Dates are stored with ToString and read back with Parse, so both use the current
+				// culture's format.
+				System.DateTime date = System.DateTime.Parse (PlayerPrefs.GetString (gameNamePrefix + "date" + i));
+
+				int newScore = score;
+				System.DateTime newDate = date;
+
+				// Insertion sorting
+				int saved = tmp.Count;
+				// Figure out number of scores to move over
+				for (int j = 0; j < tmp.Count; j++)
+				{
+					if (newScore > (int)((object[])tmp[j])[0])
+					{
+						// Move the rest of the list over
+						saved = tmp.Count - (j + 1);
+						tmp.Add(new object[]{(int)((object[])tmp[j])[0], (System.DateTime)((object[])tmp[j])[1]});
+						j++;
+						break;
+					}
+					else
+					{
+						// move this value and all the rest of the values down one
+						if (j == tmp.Count - 1)
+							tmp.Add(new object[]{(int)((object[])tmp[j])[0], (System.DateTime)((object[])tmp[j])[1]});
+						else
+						{
+							int temp = (int)((object[])tmp[j])[0];
+							tmp[j] = new object[]{newScore, newDate};
+						
+							newScore = temp;
+							newDate = (System.DateTime)((object[])tmp[j + 1])[1];
+						}
+					}
+				}
+				
+				// Move the rest of the list over
+				for (int j = tmp.Count - 1; j >= tmp.Count - saved; j--)
+				{
+					tmp[j] = new object[]{(int)((object[])tmp[j - 1])[0], (System.DateTime)((object[])tmp[j - 1])[1]};
+				}
+			}
+			
+			// Each point is a score divided by the last entry's score, and the first point is
+			// pinned to 0, e.g. scores 0, 50, 100 give 0, 0.5, 1.
+			percentages = new float[tmp.Count];
+			percentages[0] = 0;
+			for (int i = 1; i < tmp.Count; i ++)
+			{
+				percentages[i] = (int)((object[])tmp[i])[0] / (float)(int)((object[])tmp[tmp.Count - 1])[0];
+			}
+			// Drawing starts only after this flag, since percentages is filled here.
+			setup = true;
+		}
+		while (false);
+	}
+	
+	void OnPostRender()
+	{
+		if (setup == false)
+			return;
+			
+		// Spreads the points across the unit width, clamped so the divisor is at most 1, e.g. 5
+		// points give steps of 0.25.
+		float divisor = 1f / Mathf.Max(1, Mathf.Min(maxDisplayed - 1, percentages.Length - 1));
+		
+		material.SetPass(0); // set the first pass of the shader
+
+		GL.PushMatrix();
+		// Orthographic mode maps 0 to 1 on both axes onto the screen.
+		GL.LoadOrtho();
+		
+		GL.Begin( GL.QUADS );
+		
+		// Draws a filled band from each pair of neighbouring points down to just below the bottom
+		// edge at -0.1.
+		for (int i = 0; i < percentages.Length - 1 && i < maxDisplayed; i ++)
+		{
+			Vector3 start = new Vector3(i * divisor, percentages[i], 1);
+			Vector3 end = new Vector3((i + 1) * divisor, percentages[i + 1], 1);
+			
+			Vector3 bottomStart = new Vector3(i * divisor, -0.1f, 1);
+			Vector3 bottomEnd = new Vector3((i + 1) * divisor, -0.1f, 1);
+
+			// Each segment is split into smoothing quads so the Hermite curve on top looks smooth.
+			for (int j = 0; j < smoothing; j ++)
+			{
+				GL.TexCoord2( 0f, 1f);
+    			GL.Vertex( TopInterpolation(start, end, (float)(j) / (float)smoothing));
+    			GL.TexCoord2( 1f, 1f);
+    			GL.Vertex( TopInterpolation(start, end, (float)(j + 1) / (float)smoothing));
+    			GL.TexCoord2( 1f, 0f);
+    			GL.Vertex( BottomInterpolation(bottomStart, bottomEnd, (float)(j + 1) / (float)smoothing));
+   				GL.TexCoord2( 0f, 0f);
+    			GL.Vertex( BottomInterpolation(bottomStart, bottomEnd, (float)(j) / (float)smoothing));
+			}
+
+		}
+        
+        GL.End();
+		GL.PopMatrix();
+		rendered = true;
+	}
+
+	Vector3 TopInterpolation(Vector3 start, Vector3 end, float t)
+	{
+		// The top edge eases vertically with Hermite while x moves linearly.
+		Vector3 tmp = new Vector3(Mathf.Lerp(start.x, end.x, t), Mathfx.Hermite(start.y, end.y, t), Mathf.Lerp(start.z, end.z, t));
+		return tmp;
+	}
+
+	Vector3 BottomInterpolation(Vector3 start, Vector3 end, float t)
+	{
+		Vector3 tmp = new Vector3(Mathf.Lerp(start.x, end.x, t), Mathf.Lerp(start.y, end.y, t), Mathf.Lerp(start.z, end.z, t));
+		return tmp;
+	}
+}

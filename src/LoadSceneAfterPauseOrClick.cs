@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class LoadSceneAfterPauseOrClick : MonoBehaviour {
+	
+	public float timeToWait = 2;
+	public string levelToLoad;
+	public bool overridePauseWithClick = true;
+	
+	float counter;
+	
+	void Start() {
+		
+		counter = timeToWait;
+		
+	}
+	
+	void Update() {
+		
+		counter -= Time.deltaTime;
+		
+		// Either a click or the timer running out triggers the load, and it fires again on every
+		// frame until the scene changes.
+		if(Input.GetMouseButtonDown(0) || counter <= 0) {
+			Debug.Log("Loading scene:" + levelToLoad);
+			Application.LoadLevel(levelToLoad);
+		}
+	}
+	
+	
+}

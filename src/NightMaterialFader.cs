@@ -1,0 +1,97 @@
+using UnityEngine;
+using System.Collections;
+
+public class NightMaterialFader : MonoBehaviour {
+	public Color dayColor;
+	public Color nightColor;
+	public bool autosetDayColor = true;
+	public string colorName = "_Emission";
+	
+	/// <summary>
+	/// The short wait lets other start-up code set the light or material first; a material colour
+	/// overrides a light colour.
+	/// </summary>
+	IEnumerator Start() {
+		if (autosetDayColor) {
+			yield return new WaitForSeconds(0.1f);
+			if (light) {
+				dayColor = light.color;	
+			}
+			if (renderer != null && renderer.material != null) {
+				dayColor = renderer.material.GetColor(colorName);
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Interpolates from the current colour to nightColor over speed seconds; the renderer branch
+	/// overrides the starting colour read from the light.
+	/// </summary>
+	IEnumerator FadeToNight(float speed) {
+		float curr = 0.0f;
+		Color originalDayColor = Color.black;
+		Color originalNightColor = nightColor;
+		
+		if (light) {
+			originalDayColor = light.color;	
+		}
+		if (renderer != null && renderer.material != null) {
+			originalDayColor = renderer.material.GetColor(colorName);
+		}
+			
+		// If speed is zero or less, the loop is skipped and the final step of the fade still runs.
+		while (curr < speed) {
+			if (light) {
+				light.color = Colorx.Slerp(originalDayColor, originalNightColor, curr/speed);	
+			}
+			if (renderer != null && renderer.material != null) {
+				renderer.material.SetColor(colorName, Colorx.Slerp(originalDayColor, originalNightColor, curr/speed));	
+			}
+			curr += Time.deltaTime;
+			yield return 0;
+		}
+		
+		if (light) {
+			light.color = originalNightColor;	
+		}
+		// The last step uses curr/speed, which may be slightly above 1 after the final frame.
+		if (renderer != null && renderer.material != null) {
+			renderer.material.SetColor(colorName, Colorx.Slerp(originalDayColor, originalNightColor, curr/speed));	
+		}
+	}
+	
+	/// <summary>
+	/// Mirror of FadeToNight with dayColor as the target; the variable names are reused as they
+	/// stand.
+	/// </summary>
+	IEnumerator FadeToDay(float speed) {
+		float curr = 0.0f;
+		Color originalDayColor = Color.black;
+		Color originalNightColor = dayColor;
+		
+		if (light) {
+			originalDayColor = light.color;	
+		}
+		if (renderer != null && renderer.material != null) {
+			originalDayColor = renderer.material.GetColor(colorName);
+		}
+		
+		while (curr < speed) {
+			if (light) {
+				light.color = Colorx.Slerp(originalDayColor, originalNightColor, curr/speed);	
+			}
+			if (renderer != null && renderer.material != null) {
+				renderer.material.SetColor(colorName, Colorx.Slerp(originalDayColor, originalNightColor, curr/speed));
+			}
+			curr += Time.deltaTime;
+			yield return 0;
+		}
+		
+		if (light) {
+			light.color = originalNightColor;	
+		}
+		if (renderer != null && renderer.material != null) {
+			renderer.material.SetColor(colorName, Colorx.Slerp(originalDayColor, originalNightColor, curr/speed));
+		}
+	}
+}

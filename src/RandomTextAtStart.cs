@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RandomTextAtStart : MonoBehaviour {
+
+	public string[] texts = {" "};
+	
+	void Start () {
+	
+		// Both arguments are ints, so the upper bound is excluded. An empty array throws here.
+		guiText.text = texts[(int)Random.Range(0, texts.Length)];
+		
+	}
+	
+}
