@@ -16,6 +16,7 @@ public class DialogBoxHandler : MonoBehaviour {
 	/// </summary>
 	IEnumerator Activate() {
 		AudioManager.instance.PlayDialogActivateSound();
+		gameObject.SetActiveRecursively(true);
 		
 		Vector3 scale = transform.localScale;
 		// Real time, so the effect still plays while Time.timeScale is 0.
@@ -44,10 +45,11 @@ public class DialogBoxHandler : MonoBehaviour {
 		transform.localScale = new Vector3(0.001f, 0.001f, 1);
 		yield return 0;
 		
-		// Hides all children, then turns only this object back on so the handler stays active for
-		// the next SetActive call.
+		// Hides all children, then turns only this object back on at its full scale, so the
+		// handler stays active for the next SetActive call, which shows them again.
 		gameObject.SetActiveRecursively(false);
 		gameObject.active = true;
+		transform.localScale = scale;
 		yield return 0;
 	}
 	

@@ -28,7 +28,7 @@ public class EmitRingOfExpandingParticles : MonoBehaviour
 			initialLocalVelocity.z = -initialLocalVelocity.z;
 			
 			// The step is 360 / particleCount degrees, e.g. 45 for 8 particles.
-			Vector3 velocity = Quaternion.AngleAxis(360 * (((float)i) / particleCount), Vector3.forward) * initialLocalVelocity;
+			Vector3 velocity = Quaternion.AngleAxis(360 * (((float)i) / particleCount), Vector3.up) * initialLocalVelocity;
 								
 			particleEmitter.localVelocity = velocity;
 			

@@ -13,7 +13,6 @@ public class FlyInAndOut : MonoBehaviour {
 	public float m_TravelTime = .5f;
 	public float m_DelayToStartTravelingAfterMessageReceived = 0.1f;
 	
-	public enum InterpolationType {Linear, Sinusoidal, Hermite, Berp};
 	public InterpolationType m_InterpolationType = InterpolationType.Sinusoidal;
 	
 	public bool playAudio=true;

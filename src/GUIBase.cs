@@ -47,7 +47,7 @@ public class GUIBase : MonoBehaviour
                 s_Instance = FindObjectOfType(typeof(GUIBase)) as GUIBase;
                 if ((s_Instance == null))
                 {
-                    Debug.Log("Error: There needs to be exactly one GUIBase in the scene.");
+                    UnityEngine.Debug.Log("Error: There needs to be exactly one GUIBase in the scene.");
                 }
             }
             return s_Instance;

@@ -6,7 +6,6 @@ public class Graph : MonoBehaviour {
 	public Material material;
 	
 	string gameNamePrefix;
-	public GraphPopup graphPopupPrefab;
 	public GUITexture graphDisplay;	
 	public Transform personalBestLine;
 	public Vector3 vertexScale;	
@@ -26,45 +25,27 @@ public class Graph : MonoBehaviour {
 	{
 		do
 		{
+			gameNamePrefix = GameNameManager.instance.gameName;
+			maxDisplayed = HighscoreManager.instance.numberOfSavedScores;
 			blankGraphAlert.SetActiveRecursively(false);
-			// With no saved scores, three zero scores stamped with the current time are stored and
-			// an alert shows for 5 seconds.
-			if (PlayerPrefs.GetInt(gameNamePrefix + GameDataManager.instance.e_MEMORY_NUM_SAVED_SCORES) == 0)
+			// With no saved scores an alert shows for 5 seconds and nothing is drawn.
+			if (HighscoreManager.instance.NumberOfScores(gameNamePrefix) == 0)
 			{
-				for (int i = 0; i < 3; i ++)
-				{
-					PlayerPrefs.SetInt (gameNamePrefix + GameDataManager.instance.e_MEMORY_NUM_SAVED_SCORES, 3);
-	
-					int[] newScores = new int[3];
-					newScores[0] = 0;
-					newScores[1] = 0;
-					newScores[2] = 0;
-					System.DateTime[] dates = new System.DateTime[3];
-					dates[0] = System.DateTime.UtcNow;
-					dates[1] = System.DateTime.UtcNow;
-					dates[2] = System.DateTime.UtcNow;
-					
-					// Save scores and dates to PlayerPrefs
-					for (int j = 0; j < 3; j++)
-					{
-						PlayerPrefs.SetInt (gameNamePrefix + "score" + j, newScores[j]);
-						PlayerPrefs.SetString (gameNamePrefix + "date" + j, dates[j].ToString());
-					}
-				}
 				blankGraphAlert.SetActiveRecursively(true);
 				yield return new WaitForSeconds(5f);
 				blankGraphAlert.SetActiveRecursively(false);
+				yield break;
 			}
 			
 			ArrayList tmp = new ArrayList();
 			
-			int num = PlayerPrefs.GetInt (gameNamePrefix + GameDataManager.instance.e_MEMORY_NUM_SAVED_SCORES);
+			int num = HighscoreManager.instance.NumberOfScores(gameNamePrefix);
 			for (int i = 0; i < num; i ++)
 			{
-				int score = PlayerPrefs.GetInt (gameNamePrefix + "score" + i);
-				// Dates are stored with ToString and read back with Parse, so both use the current
+				int score = PlayerPrefs.GetInt (gameNamePrefix + "Score" + i);
+				// Dates are stored with ToShortDateString and read back with Parse, so both use the current
 				// culture's format.
-				System.DateTime date = System.DateTime.Parse (PlayerPrefs.GetString (gameNamePrefix + "date" + i));
+				System.DateTime date = System.DateTime.Parse (PlayerPrefs.GetString (gameNamePrefix + "Date" + i));
 
 				int newScore = score;
 				System.DateTime newDate = date;

@@ -18,7 +18,7 @@ public class HelpManager : MonoBehaviour
                 s_Instance = FindObjectOfType(typeof(HelpManager)) as HelpManager;
                 if ((s_Instance == null))
                 {
-                    Debug.Log("Error: There needs to be exactly one HelpManager in the scene.");
+                    UnityEngine.Debug.Log("Error: There needs to be exactly one HelpManager in the scene.");
                 }
             }
             return s_Instance;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Counts hover time over the collider, and after hoverDelayUntilActivate seconds starts Activate
@@ -59,6 +60,19 @@ public class HoverOverButton : MonoBehaviour {
 		if (activated) {
 			StartCoroutine("Deactivate");
 		}
+	}
+	
+	// Activated, the button lights up and takes clicks; 0.5 grey is a GUITexture's normal colour.
+	IEnumerator Activate() {
+		activated = true;
+		guiTexture.color = Color.white;
+		yield break;
+	}
+	
+	IEnumerator Deactivate() {
+		activated = false;
+		guiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+		yield break;
 	}
 	
 	void OnMouseDown() {

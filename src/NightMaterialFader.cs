@@ -54,9 +54,8 @@ public class NightMaterialFader : MonoBehaviour {
 		if (light) {
 			light.color = originalNightColor;	
 		}
-		// The last step uses curr/speed, which may be slightly above 1 after the final frame.
 		if (renderer != null && renderer.material != null) {
-			renderer.material.SetColor(colorName, Colorx.Slerp(originalDayColor, originalNightColor, curr/speed));	
+			renderer.material.SetColor(colorName, originalNightColor);	
 		}
 	}
 	
@@ -91,7 +90,7 @@ public class NightMaterialFader : MonoBehaviour {
 			light.color = originalNightColor;	
 		}
 		if (renderer != null && renderer.material != null) {
-			renderer.material.SetColor(colorName, Colorx.Slerp(originalDayColor, originalNightColor, curr/speed));
+			renderer.material.SetColor(colorName, originalNightColor);
 		}
 	}
 }

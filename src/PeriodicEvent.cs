@@ -30,13 +30,13 @@ public class PeriodicEvent : MonoBehaviour
 
 			if (!messagee) { Destroy(this); yield return 0; }
 			
-			messagee.BroadcastMessage("PeriodicEventActivate");
+			messagee.BroadcastMessage(onMessage);
 			
 			yield return new WaitForSeconds(Random.Range(minEventDuration, maxEventDuration));
 			
 			if (!messagee) { Destroy(this); yield return 0; }
 			
-			messagee.BroadcastMessage("PeriodicEventDeactivate");
+			messagee.BroadcastMessage(offMessage);
 		}
 	}
 	

@@ -17,7 +17,6 @@ public class PeriodicEventDonutResponder : MonoBehaviour
 	void PeriodicEventActivate()
 	{
 		visible = true;
-		StartCoroutine("Event");
 	}
 	
 	void PeriodicEventDeactivate()
@@ -28,6 +27,7 @@ public class PeriodicEventDonutResponder : MonoBehaviour
 	void Start()
 	{
 		guiTexture = GetComponent(typeof(GUITexture)) as GUITexture;
+		StartCoroutine("Event");
 	}
 	
 	void OnMouseDown()

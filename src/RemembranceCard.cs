@@ -3,14 +3,10 @@ using System.Collections;
 
 public class RemembranceCard : MonoBehaviour {
 	public int cardNumber;
-	/// <summary>
-	/// Never assigned here, so it stays 0 unless set elsewhere; then the loop ends after one frame
-	/// and the final snap completes the turn.
-	/// </summary>
-	float cardFlipLength;
+	float cardFlipLength = 0.25f;
 	bool faceUp;
-	Quaternion faceDownRotation;
-	Quaternion faceUpRotation;
+	Quaternion faceDownRotation = Quaternion.identity;
+	Quaternion faceUpRotation = Quaternion.AngleAxis(180, Vector3.up);
 	bool flipping = false;
 	public bool locked = false;
 	

@@ -349,6 +349,8 @@ public class RemembranceManager : MonoBehaviour {
 	}
 	
 	IEnumerator InitiateNewGame() {
+		InitializeDifficulty();
+		GameTime = 0; Mismatches = 0;
 		
 		int cardIndex = 0;
 		
@@ -356,44 +358,30 @@ public class RemembranceManager : MonoBehaviour {
 		
 		RemembranceCard[] instantiatedCards;
 		if(m_Difficulty == Difficulty.Hard) {
-			instantiatedCards = new RemembranceCard[18];
+			instantiatedCards = new RemembranceCard[36];
 		} else {
-			instantiatedCards = new RemembranceCard[8];
+			instantiatedCards = new RemembranceCard[16];
 		}
 		
-		// Pair layout loop. Prefab indices already used are kept in crossIndexer, so a prefab is
-		// used at most once here.
-		for(int i = 0; i < rowSize; i+=2) {
-			int row = Random.Range(0, cardPrefabs.Length);
-			
-			if(!crossIndexer.Contains(row)) {
-				crossIndexer.Add(row);
-				
-				for(int j = 0; j < rowSize; j++) {
-					int col = Random.Range(0, cardPrefabs.Length);
-					
-					if(!crossIndexer.Contains(col)) {
-						crossIndexer.Add(col);
-						
-						RemembranceCard rc = cardPrefabs[row];
-						
-						GameObject go = Object.Instantiate(rc.gameObject, cardSpawnPoint.position, Quaternion.identity) as GameObject;
-						go.transform.parent = cardSack;
-						
-						instantiatedCards[i*2 + j] = go.GetComponent<RemembranceCard>();
-						instantiatedCards[i*2 + j].index.x = i;
-						instantiatedCards[i*2 + j].index.y = j;
-						instantiatedCards[i*2 + j].locked = true;
-					}
-				}
+		// Pair deal: each prefab is dealt twice, each card into a random free slot. Slots already
+		// used are kept in crossIndexer.
+		for(int i = 0; i < instantiatedCards.Length; i++) {
+			int slot = Random.Range(0, instantiatedCards.Length);
+			while(crossIndexer.Contains(slot)) {
+				slot = (slot + 1) % instantiatedCards.Length;
 			}
-		}
-		
-		for(int i = 0; i < rowSize/2; i++) {
-			// Rotates the sack by a fraction of a turn per row. With rowSize 4 that is 0° for the
-			// first row and 180° for the second.
-			cardSack.localEulerAngles = new Vector3(0, 0, (float)i/(rowSize/2)*360);
+			crossIndexer.Add(slot);
 			
+			RemembranceCard rc = cardPrefabs[i/2];
+			
+			GameObject go = Object.Instantiate(rc.gameObject, cardSpawnPoint.position, Quaternion.identity) as GameObject;
+			go.transform.parent = cardSack;
+			
+			instantiatedCards[slot] = go.GetComponent<RemembranceCard>();
+		}
+		cardsLeft = instantiatedCards.Length;
+		
+		for(int i = 0; i < rowSize; i++) {
 			for(int j = 0; j < rowSize; j++) {
 				if(instantiatedCards[i*rowSize + j]) {
 					// Find the position in front of the camera
@@ -434,13 +422,12 @@ public class RemembranceManager : MonoBehaviour {
 					iTween.MoveTo(rc.gameObject, ht_pos);
 					
 					instantiatedCards[i*rowSize + j].transform.parent = Camera.main.transform;
-					instantiatedCards[i*rowSize + j].gameObject.AddComponent("FlyInAndOut");
-					FlyInAndOut fio = instantiatedCards[i*rowSize + j].GetComponent<FlyInAndOut>();
-					fio.animRate = 1.5f;
-					fio.offscreenDirection = new Vector3(0.0f, -0.2f, 0.5f);
-					fio.l = cardTravelTime;
-					fio.target = instantiatedCards[i*rowSize + j].transform;
-					fio.Fly(true);
+					FlyInAndOut fio = (FlyInAndOut)instantiatedCards[i*rowSize + j].gameObject.AddComponent("FlyInAndOut");
+					fio.m_InPosition = cardPos;
+					fio.m_OutPosition = cardPos + new Vector3(0.0f, -0.2f, 0.5f);
+					fio.m_InRotation = fio.m_OutRotation = rc.transform.rotation;
+					fio.m_TravelTime = cardTravelTime;
+					fio.SendMessage("Fly", true);
 					
 					yield return new WaitForSeconds(0.05f);
 				}
@@ -453,11 +440,10 @@ public class RemembranceManager : MonoBehaviour {
 		yield return new WaitForSeconds(cardTravelTime);
 		
 		ZoomInOut zio = (ZoomInOut)Camera.main.gameObject.AddComponent("ZoomInOut");
-		zio.offscreenDirection = new Vector3(0.0f, 0.0f, 0.75f);
-		zio.a = 90;
-		zio.b = 60;
-		zio.l = 0.75f;
-		zio.animRate = 4.0f;
+		zio.m_vecInScale = Camera.main.transform.localScale;
+		zio.m_vecOutScale = zio.m_vecInScale * 1.5f;
+		zio.m_TravelTime = 0.75f;
+		zio.SendMessage("Zoom", true);
 		
 		yield return new WaitForSeconds(0.75f);
 		

@@ -118,7 +118,7 @@ public class RemembranceUIManager : MonoBehaviour
 	{
 		// The state before the dialog is kept so that Cancel can restore it.
 		exitSavedStateBeforeDialog = StateManager.instance.State;
-		PauseManager.instance.SetPaused(true);
+		PauseManager.instance.SetPaused(true, false);
 		StateManager.instance.State = States.DialogBox;
 		exitDialogBox.SetActive(true);
 	}
@@ -126,7 +126,7 @@ public class RemembranceUIManager : MonoBehaviour
 	private void ExitDialogCancel()
 	{
 		exitDialogBox.SetActive(false);
-		PauseManager.instance.SetPaused(false);
+		PauseManager.instance.SetPaused(false, false);
 		StateManager.instance.State = exitSavedStateBeforeDialog;
 	}
 	
@@ -268,7 +268,7 @@ public class RemembranceUIManager : MonoBehaviour
 	
 	private void NewGameDifficultyIncrease()
 	{
-		if (newGamePreferences.difficulty == RemembranceManager.Difficulty.Easy)
+		if (newGamePreferences.difficulty == RemembranceManager.Difficulty.Normal)
 			newGamePreferences.difficulty = RemembranceManager.Difficulty.Hard;
 		else
 			newGamePreferences.difficulty = RemembranceManager.Difficulty.Normal;
@@ -278,7 +278,7 @@ public class RemembranceUIManager : MonoBehaviour
 	
 	private void NewGameDifficultyDecrease()
 	{
-		if (newGamePreferences.difficulty == RemembranceManager.Difficulty.Easy)
+		if (newGamePreferences.difficulty == RemembranceManager.Difficulty.Normal)
 			newGamePreferences.difficulty = RemembranceManager.Difficulty.Hard;
 		else
 			newGamePreferences.difficulty = RemembranceManager.Difficulty.Normal;

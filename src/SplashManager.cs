@@ -97,14 +97,14 @@ public class SplashManager : MonoBehaviour
 			bigBangFlare.gameObject.active = true;
 			// Fades the flare in, then back out below, and hides it only after the second move
 			// ends.
-			bigBangFlare.gameObject.SendMessage("MoveTo", new MovementData("0", "1", 0.1f, InterpolationType.Berp, 1.6f, true));
+			bigBangFlare.gameObject.SendMessage("MoveTo", new MovementData("0", "1", 0.1f, InterpolationType.Berp, 1.6f, true, true));
 			
 			while (bigBangFlare.Moving)
 			{
 				yield return 0;
 			}
 			
-			bigBangFlare.gameObject.SendMessage("MoveTo", new MovementData("1", "0", 0.1f, InterpolationType.Sinusoidal, 0.0f, true));
+			bigBangFlare.gameObject.SendMessage("MoveTo", new MovementData("1", "0", 0.1f, InterpolationType.Sinusoidal, 0.0f, true, true));
 			
 			while (bigBangFlare.Moving)
 			{

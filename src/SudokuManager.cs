@@ -266,6 +266,13 @@ public class SudokuManager : MonoBehaviour
 		while (!gameUpToDispose)
 			yield return 0;
 
+		// With no board yet (the first game) there is nothing to float away.
+		if (SudokuBoardDisplay.instance == null)
+		{
+			gameUpToDispose = false;
+			yield break;
+		}
+
 		// Play float away sound
 		AudioSourcex.PlayCrumbAtTransform(floatAwayCrumb, Camera.main.transform);
 		// Adding a Rigidbody lets physics carry the board's parent away before it is destroyed 3

@@ -110,4 +110,6 @@ public class TextButton : MonoBehaviour {
 		UpdatedGameState();	
 	}
 
+	void OnActivateFinish() { UpdateAppearance(); }
+
 }

@@ -3,11 +3,6 @@ using System.Collections;
 
 public class ZoomInOut : MonoBehaviour {
 
-	public enum InterpolationType
-	{
-		Linear, Berp
-	}
-	
 	public InterpolationType m_InterpolationType = InterpolationType.Berp;
 	
 	public Vector3 m_vecInScale;

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+// The command interpreter that the program and the tests share. Each command runs its frames on
+// the virtual clock; then the texts that changed, the state, the open dialogs and the log lines show.
+public class Player
+{
+	readonly Dictionary<Component, string> texts = new Dictionary<Component, string>();
+	readonly List<string> log = new List<string>();
+	string state = "", open = "";
+	static bool setUp;
+
+	// stubs/bin first on PATH (found from the program's folder) and every scene registered, once.
+	public static void SetUp()
+	{
+		if (setUp) return;
+		setUp = true;
+		string dir = AppContext.BaseDirectory;
+		while (dir != null && !File.Exists(Path.Combine(dir, "Games.sln"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+		if (dir != null) Environment.SetEnvironmentVariable("PATH", Path.Combine(dir, "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
+		Scenes.RegisterAll();
+	}
+
+	public Player() { Engine.logHandler = line => log.Add(line); }
+
+	// Runs one command a line; returns what they printed.
+	public string Run(string commands)
+	{
+		StringBuilder o = new StringBuilder();
+		foreach (string line in commands.Split('\n'))
+			if (line.Trim() != "" && !Engine.hasQuit) o.Append(Do(line.Trim()));
+		return o.ToString();
+	}
+
+	public string Do(string line)
+	{
+		if (line == "") return Changes();
+		int sp = line.IndexOf(' ');
+		string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+		GameObject go = arg == "" ? null : Engine.Find(arg);
+		if (go == null && arg != "" && (cmd == "click" || cmd == "enter" || cmd == "exit")) log.Add("no object: " + arg);
+		else if (cmd == "wait") Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+		else if (cmd == "click") Engine.Click(go);
+		else if (cmd == "enter") Engine.MouseEnter(go);
+		else if (cmd == "exit") Engine.MouseExit(go);
+		else if (cmd == "type") Engine.Type(arg.Replace("\\b", "\b"));
+		else if (cmd == "key") Engine.Keys(arg.Split('+'));
+		else if (cmd == "quit") Application.Quit();
+		else log.Add("unknown command: " + line);
+		return Changes();
+	}
+
+	// Texts (GUIText, TextMesh) changed since the last call as "name: text", the state and open
+	// dialogs when they changed, then the log lines.
+	public string Changes()
+	{
+		StringBuilder o = new StringBuilder();
+		string dialogs = "";
+		foreach (GameObject go in Engine.Objects())
+		{
+			if (go.GetComponent(typeof(GUITextHighlight)) != null) continue;
+			DialogBoxHandler d = go.GetComponent(typeof(DialogBoxHandler)) as DialogBoxHandler;
+			if (d != null && d.Active) dialogs += (dialogs == "" ? "" : ", ") + go.name;
+			Component c = go.GetComponent(typeof(GUIText));
+			string t = c != null ? ((GUIText)c).text : null;
+			if (c == null && (c = go.GetComponent(typeof(TextMesh))) != null) t = ((TextMesh)c).text;
+			if (c == null) continue;
+			string old;
+			if ((texts.TryGetValue(c, out old) ? old : "") != t) o.Append(go.name + ": " + t.Replace("\n", " | ") + "\n");
+			texts[c] = t;
+		}
+		StateManager sm = UnityEngine.Object.FindObjectOfType(typeof(StateManager)) as StateManager;
+		string s = sm == null ? "" : sm.State.ToString();
+		if (s != state && s != "") o.Append("state: " + s + "\n");
+		if (dialogs != open) o.Append("open: " + (dialogs == "" ? "none" : dialogs) + "\n");
+		state = s; open = dialogs;
+		foreach (string l in log) o.Append("log: " + l + "\n");
+		log.Clear();
+		return o.ToString();
+	}
+}

@@ -1,0 +1,3 @@
+public enum ButtonState {
+	normal, hover, armed, inactive
+}

@@ -1,0 +1,3 @@
+public enum InterpolationType {
+	Linear, Sinusoidal, Hermite, Berp
+}
