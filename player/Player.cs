@@ -43,7 +43,7 @@ public class Player
 		string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
 		GameObject go = arg == "" ? null : Engine.Find(arg);
 		if (go == null && arg != "" && (cmd == "click" || cmd == "enter" || cmd == "exit")) log.Add("no object: " + arg);
-		else if (cmd == "wait") Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+		else if (cmd == "wait") { float s; if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Engine.Run(s); else log.Add("bad wait: " + arg); }
 		else if (cmd == "click") Engine.Click(go);
 		else if (cmd == "enter") Engine.MouseEnter(go);
 		else if (cmd == "exit") Engine.MouseExit(go);
@@ -55,7 +55,7 @@ public class Player
 	}
 
 	// Texts (GUIText, TextMesh) changed since the last call as "name: text", the state and open
-	// dialogs when they changed, then the log lines.
+	// dialogs when they changed, the log lines, and "quit" once the game has quit.
 	public string Changes()
 	{
 		StringBuilder o = new StringBuilder();
@@ -80,6 +80,7 @@ public class Player
 		state = s; open = dialogs;
 		foreach (string l in log) o.Append("log: " + l + "\n");
 		log.Clear();
+		if (Engine.hasQuit) o.Append("quit\n");
 		return o.ToString();
 	}
 }

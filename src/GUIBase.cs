@@ -277,7 +277,7 @@ public class GUIBase : MonoBehaviour
     {
         int minutes = 0;
         int seconds = 0;
-        for (; (time > 60); time = (time - 60))
+        for (; (time >= 60); time = (time - 60))
         {
             minutes++;
         }

@@ -50,40 +50,11 @@ public class Graph : MonoBehaviour {
 				int newScore = score;
 				System.DateTime newDate = date;
 
-				// Insertion sorting
-				int saved = tmp.Count;
-				// Figure out number of scores to move over
-				for (int j = 0; j < tmp.Count; j++)
-				{
-					if (newScore > (int)((object[])tmp[j])[0])
-					{
-						// Move the rest of the list over
-						saved = tmp.Count - (j + 1);
-						tmp.Add(new object[]{(int)((object[])tmp[j])[0], (System.DateTime)((object[])tmp[j])[1]});
-						j++;
-						break;
-					}
-					else
-					{
-						// move this value and all the rest of the values down one
-						if (j == tmp.Count - 1)
-							tmp.Add(new object[]{(int)((object[])tmp[j])[0], (System.DateTime)((object[])tmp[j])[1]});
-						else
-						{
-							int temp = (int)((object[])tmp[j])[0];
-							tmp[j] = new object[]{newScore, newDate};
-						
-							newScore = temp;
-							newDate = (System.DateTime)((object[])tmp[j + 1])[1];
-						}
-					}
-				}
-				
-				// Move the rest of the list over
-				for (int j = tmp.Count - 1; j >= tmp.Count - saved; j--)
-				{
-					tmp[j] = new object[]{(int)((object[])tmp[j - 1])[0], (System.DateTime)((object[])tmp[j - 1])[1]};
-				}
+				// Insertion sorting, lowest first, so the last entry is the best score
+				int at = 0;
+				while (at < tmp.Count && newScore > (int)((object[])tmp[at])[0])
+					at++;
+				tmp.Insert(at, new object[]{newScore, newDate});
 			}
 			
 			// Each point is a score divided by the last entry's score, and the first point is

@@ -47,6 +47,7 @@ public class InterpolatedMovement : MonoBehaviour {
 		// quit if goal does not exist
 		if (!goal){
 			Debug.Log(gameObject.name+" can't move to "+goalMarkerName+" with container "+sourceTransform.name);
+			moving=false;
 			yield break;
 		}
 		

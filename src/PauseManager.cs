@@ -52,7 +52,7 @@ public class PauseManager : MonoBehaviour
                 if ((source.isPlaying == true))
                 {
                     if ((
-                                (source.gameObject.CompareTag("UnpausableAudio") == false) 
+                                (source.gameObject.CompareTag("UnpausableAudio") == false && source.gameObject.CompareTag("Music") == false) 
                                 || (
                                 (pauseMusicToo == true) 
                                 && (source.gameObject.CompareTag("Music") == true))))

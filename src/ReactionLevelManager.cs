@@ -49,7 +49,7 @@ public class ReactionLevelManager : MonoBehaviour {
 	// and eight rows of eight cells. The course par is the sum of its levels' pars.
 	const string data = @"
 = Starter Course|Click a ball to grow it: a full-size ball bursts into four drops that grow the balls they hit. Arrows and mirrors turn the drops.|75
-2 Wave
+3 Wave
 ........
 .3....3.
 ........
@@ -74,7 +74,7 @@ public class ReactionLevelManager : MonoBehaviour {
 ..>.2..2
 ........
 ........
-..^...2.
+..^...2<
 ........
 7 Think
 ..3...\.

@@ -264,9 +264,7 @@ public class ReactionUIManager : MonoBehaviour {
 		if (scoresDialog.Active) ScoresDonePressed();
 		if (newGameDialog.Active) NewGameCancelPressed();
 		if (optionsDialogBox.Active) OptionsDialogCancel();
-		// EndDialogConfirm is a coroutine; calling it directly only creates the iterator, so none
-		// of its body runs here.
-		if (endGameDialog.Active) EndDialogConfirm();
+		if (endGameDialog.Active) StartCoroutine("EndDialogConfirm");
 	}
 	
 	public void StartEndGameDialog() {

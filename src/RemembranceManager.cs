@@ -427,6 +427,7 @@ public class RemembranceManager : MonoBehaviour {
 					fio.m_OutPosition = cardPos + new Vector3(0.0f, -0.2f, 0.5f);
 					fio.m_InRotation = fio.m_OutRotation = rc.transform.rotation;
 					fio.m_TravelTime = cardTravelTime;
+					fio.messageToBroadcastWhileUpdating = "";
 					fio.SendMessage("Fly", true);
 					
 					yield return new WaitForSeconds(0.05f);
@@ -443,20 +444,17 @@ public class RemembranceManager : MonoBehaviour {
 		zio.m_vecInScale = Camera.main.transform.localScale;
 		zio.m_vecOutScale = zio.m_vecInScale * 1.5f;
 		zio.m_TravelTime = 0.75f;
+		zio.messageToBroadcastWhileUpdating = "";
 		zio.SendMessage("Zoom", true);
 		
 		yield return new WaitForSeconds(0.75f);
 		
-		// Holds for the length of the reveal sound. Play begins only after that, so the timer
-		// starts when the player can act.
+		// Holds for the length of the reveal sound. Play begins with DoneFlipCards, once the cards
+		// are face down again, so the timer starts when the player can act.
 		yield return new WaitForSeconds(showAllCrumb.clip.length);
 		
 		Destroy(zio);
 		
-		StateManager.instance.State = States.Playing;
-		
-		// Cards become clickable only together with the Playing state, which also starts GameTime
-		// in Update.
 		allCardsLocked = false;
 	}
 	

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -9,13 +8,16 @@ public static class Play
 {
 	public static Player player;
 	public static string output;	// all that the commands printed since Start
+	static readonly string prefs = Path.Combine(Path.GetTempPath(), "player-prefs-" + System.Environment.ProcessId + ".txt");
 
-	// Startup for that game ("Nag" or "Startup" itself load at once). Keeps prefs when keepPrefs.
+	// Loads Startup for that game (Nag at once), with empty PlayerPrefs unless keepPrefs.
 	public static string Start(string game, bool keepPrefs = false)
 	{
 		Player.SetUp();
-		if (!keepPrefs) System.Environment.SetEnvironmentVariable("PLAYER_PREFS", Path.GetTempFileName());
+		System.Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
+		if (!keepPrefs) File.Delete(prefs);
 		Engine.Reset();
+		Screen.fullScreen = true;
 		player = new Player();
 		Scenes.game = game;
 		Engine.LoadScene(game == "Nag" ? "Nag" : "Startup");
@@ -35,11 +37,11 @@ public static class Play
 	public static bool Open(string dialog) { return Get<DialogBoxHandler>(dialog).Active; }
 	public static States State { get { return StateManager.instance.State; } }
 
-	// Runs the splash and the code dialog's Cancel: the game's own dialogs follow.
+	// Runs the splash, the code dialog's Cancel and a click (Echo and Fallacy wait for one): the
+	// new game dialog is open.
 	public static void ToGame(string game)
 	{
 		Start(game);
-		Run("wait 8");
-		Run("click Code Dialog/Cancel\nwait 2");
+		Run("wait 9\nclick Code Dialog/Cancel\nwait 5\nclick\nwait 1");
 	}
 }

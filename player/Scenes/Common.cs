@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -115,7 +116,7 @@ public static class Common
 	{
 		CharacterManager c = (CharacterManager)managers.GetComponent(typeof(CharacterManager));
 		c.character = Add<Animation>(Obj("Character"));
-		System.Collections.Generic.List<CharacterManager.Container> all = new System.Collections.Generic.List<CharacterManager.Container>(groups);
+		List<CharacterManager.Container> all = new List<CharacterManager.Container>(groups);
 		foreach (string name in new string[] { "Welcome Late", "Welcome Morning", "Welcome Afternoon", "Welcome Evening", "New Game",
 			"Hint", "Prod", "Excellent Move", "Good Move", "Indifferent Move", "Bad Move", "Horrible Move", "Win", "Silly" })
 			if (!all.Exists(g => g.name == name)) all.Add(Group(name, 2));
@@ -282,7 +283,7 @@ public static class Common
 	// Run by Scenes after each game builder: hides every dialog's children (DialogBoxHandler shows them).
 	public static void Finish()
 	{
-		foreach (GameObject go in new System.Collections.Generic.List<GameObject>(Engine.Objects()))
+		foreach (GameObject go in new List<GameObject>(Engine.Objects()))
 			if (go.GetComponent(typeof(DialogBoxHandler)) != null)
 				foreach (Transform child in go.transform) child.gameObject.SetActiveRecursively(false);
 	}

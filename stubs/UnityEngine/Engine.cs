@@ -106,6 +106,7 @@ namespace UnityEngine
 			}
 			Resume(Coroutine.Wait.Frame);
 			Each("LateUpdate");
+			Renderer.CheckVisibility();
 			Resume(Coroutine.Wait.EndOfFrame);
 			foreach (var d in destroys.Where(d => Time.time >= d.Value).ToList()) { destroys.Remove(d); DestroyNow(d.Key); }
 			inFrame = false;

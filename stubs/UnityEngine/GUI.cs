@@ -35,7 +35,7 @@ namespace UnityEngine
 		// a default material is this text's own (a clone makes its own); a material set from outside is kept as given
 		public Material material
 		{
-			get { if (mat == null || (mat.owner != null && mat.owner != this)) { mat = mat == null ? new Material() : new Material(mat); mat.owner = this; } return mat; }
+			get { if (mat == null || (mat.owner != null && !ReferenceEquals(mat.owner, this))) { mat = mat == null ? new Material() : new Material(mat); mat.owner = this; } return mat; }
 			set { mat = value; }
 		}
 	}

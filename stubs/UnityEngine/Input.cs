@@ -6,7 +6,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
-		internal static readonly bool[] mouse = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+		internal static readonly bool[] mouse = new bool[7], mouseDown = new bool[7], mouseUp = new bool[7];
 		public static string inputString { get; internal set; } = "";
 		public static Vector3 mousePosition { get; set; }
 		public static bool GetKey(string key) { return held.Contains(key.ToLowerInvariant()); }
@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			held.Clear(); down.Clear(); up.Clear(); inputString = "";
-			for (int i = 0; i < 3; i++) mouse[i] = mouseDown[i] = mouseUp[i] = false;
+			for (int i = 0; i < 7; i++) mouse[i] = mouseDown[i] = mouseUp[i] = false;
 		}
 	}
 }

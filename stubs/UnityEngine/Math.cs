@@ -88,22 +88,23 @@ namespace UnityEngine
 		{
 			get
 			{
-				float r12 = 2 * (y * z - w * x), ex, ey, ez;
-				if (Math.Abs(r12) < 0.99999f)
+				double qx = x, qy = y, qz = z, qw = w, r12 = 2 * (qy * qz - qw * qx), ex, ey, ez;
+				if (Math.Abs(r12) < 0.999999)
 				{
-					ex = (float)Math.Asin(-r12);
-					ey = (float)Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-					ez = (float)Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+					ex = Math.Asin(-r12);
+					ey = Math.Atan2(2 * (qx * qz + qw * qy), 1 - 2 * (qx * qx + qy * qy));
+					ez = Math.Atan2(2 * (qx * qy + qw * qz), 1 - 2 * (qx * qx + qz * qz));
 				}
 				else
 				{
-					ex = r12 < 0 ? Mathf.PI / 2 : -Mathf.PI / 2; ez = 0;
-					ey = (float)Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
+					ex = r12 < 0 ? Math.PI / 2 : -Math.PI / 2; ez = 0;
+					ey = Math.Atan2(-2 * (qx * qz - qw * qy), 1 - 2 * (qy * qy + qz * qz));
 				}
-				return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360), Mathf.Repeat(ey * Mathf.Rad2Deg, 360), Mathf.Repeat(ez * Mathf.Rad2Deg, 360));
+				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}
 			set { this = Euler(value); }
 		}
+		static float Deg(double r) { float d = Mathf.Repeat((float)(r * 180 / Math.PI), 360); return d > 359.9999f ? 0 : d; }
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 		public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
 		static Quaternion Norm(Quaternion q) { float m = (float)Math.Sqrt(Dot(q, q)); return m < 1e-9f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m); }

@@ -1,5 +1,6 @@
 // Stand-in for the engine's rendering types, state only (nothing is drawn): Renderer, Material, Shader, textures, GL, Gizmos.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -11,11 +12,24 @@ namespace UnityEngine
 		// the first get makes this renderer's own copy (a clone's renderer makes its own, as the owner differs)
 		public Material material
 		{
-			get { if (sharedMaterial == null || sharedMaterial.owner != this) { sharedMaterial = sharedMaterial == null ? new Material() : new Material(sharedMaterial); sharedMaterial.owner = this; } return sharedMaterial; }
+			get { if (sharedMaterial == null || !ReferenceEquals(sharedMaterial.owner, this)) { sharedMaterial = sharedMaterial == null ? new Material() : new Material(sharedMaterial); sharedMaterial.owner = this; } return sharedMaterial; }
 			set { sharedMaterial = value; }
 		}
 		public Material[] materials { get { return new[] { material }; } set { sharedMaterials = value; } }
 		public bool isVisible { get { return enabled; } }
+		internal bool seen;
+		// after LateUpdate: a renderer whose position an enabled camera saw last frame and sees no more gets OnBecameInvisible
+		internal static void CheckVisibility()
+		{
+			List<GameObject> live = Engine.scene.Where(g => g.live).ToList();
+			Camera[] cams = live.SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray();
+			foreach (Renderer r in live.SelectMany(g => g.GetComponents<Renderer>()))
+			{
+				bool was = r.seen;
+				r.seen = r.enabled && cams.Any(c => { Vector3 v = c.WorldToViewportPoint(r.transform.position); return v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1; });
+				if (was && !r.seen) Engine.Send(r.owner, "OnBecameInvisible", null, false, SendMessageOptions.DontRequireReceiver, false);
+			}
+		}
 	}
 	public class MeshRenderer : Renderer { }
 	public class ParticleRenderer : Renderer { }

@@ -68,6 +68,7 @@ namespace UnityEngine
 		public Transform Find(string name)
 		{
 			Transform t = this;
+			if (name == null) return null;
 			foreach (string part in name.Split('/'))
 			{
 				t = t.children.Find(c => !c.destroyed && c.name == part);
