@@ -77,8 +77,8 @@ public static class Common
 	public static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
 	public static AudioClip Clip(float length = 1) { return new AudioClip(length); }
 	public static AudioCrumb Crumb(float length = 1) { AudioCrumb c = new AudioCrumb(); c.clip = Clip(length); return c; }
-	public static Texture2D Tex(string name = "blank") { Texture2D t = new Texture2D(4, 4); t.name = name; return t; }
-	public static Material Mat(string name) { Material m = new Material(); m.name = name; return m; }
+	static Texture2D Tex(string name) { Texture2D t = new Texture2D(4, 4); t.name = name; return t; }
+	static Material Mat(string name) { Material m = new Material(); m.name = name; return m; }
 	public static AnimationClip Anim(string name, float length = 1) { return new AnimationClip(name, length); }
 
 	public static FlyInAndOut Fly(GameObject go, Vector3 inPosition, Vector3 outPosition, bool startIn)
@@ -99,7 +99,7 @@ public static class Common
 	}
 
 	// An inactive object moved by InterpolatedMovement between markers "0" (off) and "1" (on).
-	public static InterpolatedMovement Mover(string name, Transform parent)
+	static InterpolatedMovement Mover(string name, Transform parent)
 	{
 		GameObject go = Obj(name, parent, typeof(GUITexture));
 		InterpolatedMovement m = Add<InterpolatedMovement>(go);
@@ -259,16 +259,16 @@ public static class Common
 		Set(ui, "endGameSendToAFriend", friend.gameObject);
 		Set(ui, "endGameDialog", Dialog("End Game Dialog", null, best, brain, stats, score, title, friend,
 			Btn<Button>("Cancel", "EndDialogCancel", null, 6), Btn<Button>("Confirm", "EndDialogConfirm", null, 6)));
-		Transform graphs = Obj("Graph Container").transform;
-		if (Set(ui, "scoresDialog", Dialog("Scores Dialog", null, graphs, Btn<Button>("Done", "ScoresDonePressed", null, 7),
-			Btn<Button>("New Game", "ScoresNewGamePressed", null, 7))) == false)
-			graphs.parent = newGame.transform;
+		Transform graphs = Obj("Graph Container", newGame.transform).transform;
+		if (ui.GetType().GetField("scoresDialog") != null)
+			Set(ui, "scoresDialog", Dialog("Scores Dialog", null, graphs, Btn<Button>("Done", "ScoresDonePressed", null, 7),
+				Btn<Button>("New Game", "ScoresNewGamePressed", null, 7)));
 		Set(ui, "graphContainer", graphs);
 		Set(ui, "graphPrefab", GraphPrefab().transform);
 	}
 
 	// Graph reads this game's scores as HighscoreManager writes them.
-	public static GameObject GraphPrefab()
+	static GameObject GraphPrefab()
 	{
 		GameObject go = Obj("Graph", null, typeof(GUITexture));
 		Graph g = Add<Graph>(go);
@@ -283,7 +283,7 @@ public static class Common
 	// Run by Scenes after each game builder: hides every dialog's children (DialogBoxHandler shows them).
 	public static void Finish()
 	{
-		foreach (GameObject go in new List<GameObject>(Engine.Objects()))
+		foreach (GameObject go in Engine.Objects())
 			if (go.GetComponent(typeof(DialogBoxHandler)) != null)
 				foreach (Transform child in go.transform) child.gameObject.SetActiveRecursively(false);
 	}
