@@ -652,6 +652,7 @@ public class EchoManager : MonoBehaviour {
         // only when game.NextRound returned false after a correct round.
         switch(inputResult) {
             case PlayerInputResult.Success:
+                legsWon++;
                 winningStreak++;
                 losingStreak = 0;
                 // The first win in a streak adds 1; later wins add five times the streak, e.g.
@@ -726,7 +727,6 @@ public class EchoManager : MonoBehaviour {
                 // skips it.
                 switch(inputResult) {
                     case PlayerInputResult.Success:
-                        legsWon++;
                         PlayCheer();
                         // Started without yield so the character reaction plays while the next
                         // round's banner flies in.
@@ -751,7 +751,6 @@ public class EchoManager : MonoBehaviour {
             if(!firstIteration) {
                 switch(inputResult) {
                     case PlayerInputResult.Success:
-                        legsWon++;
                         PlayCheer();
                         StartCoroutine("PlayCustom", "New Harder Clump");
                         break;

@@ -373,6 +373,6 @@ public class FallacyUIManager : MonoBehaviour
             OptionsDialogCancel();
         
         if(endGameDialog.Active)
-            EndDialogConfirm();
+            StartCoroutine(EndDialogConfirm());
     }
 }

@@ -6,6 +6,7 @@ public class Graph : MonoBehaviour {
 	public Material material;
 	
 	string gameNamePrefix;
+	public GraphPopup graphPopupPrefab;
 	public GUITexture graphDisplay;	
 	public Transform personalBestLine;
 	public Vector3 vertexScale;	
