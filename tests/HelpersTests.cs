@@ -30,7 +30,7 @@ public static class Fx
 	public static CharacterManager Character(params CharacterManager.Container[] groups)
 	{
 		Common.managers = Go("Managers", typeof(CharacterManager));
-		CharacterManager c = Common.Character(groups);
+		CharacterManager c = Common.Character(new[] { "Prod", "Good Move", "Bad Move" }, groups);
 		c.silliesOn = false;
 		return c;
 	}

@@ -90,6 +90,64 @@ public static class Common
 		return f;
 	}
 
+	// An empty object that flies from the origin out to height y.
+	public static FlyInAndOut Flier(string name, float y) { return Fly(Obj(name), Vector3.zero, new Vector3(0, y, 0), false); }
+
+	// What a won game shows: hidden until then, it flies in from above to (0.5, y).
+	public static T Congrats<T>(T c, float y = 0.5f) where T : Component
+	{
+		Fly(c.gameObject, new Vector3(0.5f, y, 0), new Vector3(0.5f, 2, 0), false);
+		c.gameObject.active = false;
+		return c;
+	}
+
+	// A particle effect prefab whose clones go after a second.
+	public static GameObject Effect(string name)
+	{
+		GameObject go = Obj(name, null, typeof(ParticleRenderer));
+		Add<DestroyAfterDelay>(go).delay = 1;
+		return Prefab(go);
+	}
+
+	// The fireworks of a won game: a shooter with a "Gun" that fires bursts of the poof prefab.
+	public static GameObject Fireworks(GameObject poof)
+	{
+		FireworksShooter f = Add<FireworksShooter>(Obj("Fireworks"));
+		Obj("Gun", f.transform);
+		f.prefabs = new GameObject[] { poof };
+		f.delayBetweenBurst = new Range(0.5f, 1); f.amountPerBurst = new Range(1, 3);
+		f.whistleSound = Clip();
+		return f.gameObject;
+	}
+
+	// Gives go (a lightning emitter, an effect) a child that answers the Toggle broadcast.
+	public static GameObject Toggled(GameObject go)
+	{
+		Obj("Particles", go.transform, typeof(ParticleEmitter), typeof(EffectToggleActiveParticleReceiver));
+		return go;
+	}
+
+	// What the Echo and Fallacy managers share, set by field name: the new game effect with its overlay
+	// and zap, the crowd's cheers and aws, the night sky and the fireworks.
+	public static void Stage(MonoBehaviour g)
+	{
+		Set(g, "newGameEffect", Toggled(Obj("New Game Effect")));
+		Set(g, "newGameEffectOverlay", Obj("New Game Overlay", null, typeof(GUITexture), typeof(GUITextureFader)));
+		Set(g, "newGameZap", Crumb());
+		Set(g, "crowdCheerClips", new AudioClip[] { Clip(), Clip() });
+		Set(g, "crowdAwwClips", new AudioClip[] { Clip(), Clip() });
+		Set(g, "nightObjects", new GameObject[] { Obj("Sky", null, typeof(Light), typeof(NightMaterialFader)) });
+		Set(g, "fireworksContainer", Fireworks(Effect("Poof")));
+	}
+
+	// The board a game flies in at once, upright.
+	public static BoardMover Board()
+	{
+		BoardMover b = Add<BoardMover>(Obj("Board"));
+		b.delayToStart = 0; b.flyLength = 0.5f; b.goalRotation = Quaternion.identity;
+		return b;
+	}
+
 	public static ZoomInOut Zoom(GameObject go, Vector3 inScale, Vector3 outScale, bool startIn)
 	{
 		ZoomInOut z = Add<ZoomInOut>(go);
@@ -111,15 +169,15 @@ public static class Common
 	}
 
 	// The host character on the managers object: an Animation on "Character", a plain 2 s container
-	// for each common group, replaced or joined by the given ones (see Group).
-	public static CharacterManager Character(params CharacterManager.Container[] groups)
+	// for each welcome and each of the plain group names, then the given groups (see Group).
+	public static CharacterManager Character(string[] plain, params CharacterManager.Container[] groups)
 	{
 		CharacterManager c = (CharacterManager)managers.GetComponent(typeof(CharacterManager));
 		c.character = Add<Animation>(Obj("Character"));
-		List<CharacterManager.Container> all = new List<CharacterManager.Container>(groups);
-		foreach (string name in new string[] { "Welcome Late", "Welcome Morning", "Welcome Afternoon", "Welcome Evening", "New Game",
-			"Hint", "Prod", "Excellent Move", "Good Move", "Indifferent Move", "Bad Move", "Horrible Move", "Win", "Silly" })
-			if (!all.Exists(g => g.name == name)) all.Add(Group(name, 2));
+		List<CharacterManager.Container> all = new List<CharacterManager.Container>();
+		foreach (string name in new string[] { "Welcome Late", "Welcome Morning", "Welcome Afternoon", "Welcome Evening" }) all.Add(Group(name, 2));
+		foreach (string name in plain) all.Add(Group(name, 2));
+		all.AddRange(groups);
 		c.containers = all.ToArray();
 		return c;
 	}
@@ -136,8 +194,8 @@ public static class Common
 	}
 
 	// The shared scene: camera, managers object (GUIBase, CharacterManager, HelpManager), the
-	// singletons, splash and code dialog. The game builder adds its game and UI managers to the
-	// returned managers object, then calls Dialogs(ui).
+	// singletons, splash, code dialog and New Game button. The game builder adds its game and UI
+	// managers to the returned managers object, then calls Dialogs(ui).
 	public static GameObject Scene(string game, bool level = false)
 	{
 		camera = Obj("Main Camera", null, typeof(Camera), typeof(GUILayer), typeof(AudioListener));
@@ -162,6 +220,7 @@ public static class Common
 		Obj("QualityManager", null, typeof(QualityManager));
 		Splash(game);
 		CodeDialog();
+		Btn<Button>("New Game", "StartNewGameDialog", null, 1, 3);
 		return managers;
 	}
 
@@ -225,7 +284,8 @@ public static class Common
 	// The dialogs and buttons the six UI managers share, wired by their common field names:
 	// Exit/Options/Help buttons, Pause with pausedIndicator (Resume), exit, options, new game, end of
 	// game and scores dialogs, the graph prefab. Returns nothing; reach them through ui's fields.
-	public static void Dialogs(MonoBehaviour ui)
+	// With scores (its message), the end of game dialog's Cancel is a "Scores" button.
+	public static void Dialogs(MonoBehaviour ui, string scores = null)
 	{
 		Btn<Button>("Exit", "ExitButtonPressed", null, 1, 3);
 		Btn<Button>("Options", "OptionsButtonPressed", null, 1, 3);
@@ -258,7 +318,8 @@ public static class Common
 		Set(ui, "brainUsage", brain); Set(ui, "stats", stats); Set(ui, "finalScore", score); Set(ui, "title", title);
 		Set(ui, "endGameSendToAFriend", friend.gameObject);
 		Set(ui, "endGameDialog", Dialog("End Game Dialog", null, best, brain, stats, score, title, friend,
-			Btn<Button>("Cancel", "EndDialogCancel", null, 6), Btn<Button>("Confirm", "EndDialogConfirm", null, 6)));
+			scores == null ? Btn<Button>("Cancel", "EndDialogCancel", null, 6) : Btn<Button>("Scores", scores, null, 6),
+			Btn<Button>("Confirm", "EndDialogConfirm", null, 6)));
 		Transform graphs = Obj("Graph Container", newGame.transform).transform;
 		if (ui.GetType().GetField("scoresDialog") != null)
 			Set(ui, "scoresDialog", Dialog("Scores Dialog", null, graphs, Btn<Button>("Done", "ScoresDonePressed", null, 7),

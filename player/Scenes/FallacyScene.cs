@@ -11,19 +11,16 @@ public static class FallacyScene
 		FallacyManager g = Common.Add<FallacyManager>(m);
 		FallacyUIManager ui = Common.Add<FallacyUIManager>(m);
 		FallacyData data = Common.Add<FallacyData>(Common.Obj("FallacyData"));
-		Common.Btn<Button>("New Game", "StartNewGameDialog", null, 1, 3);
 		Common.Dialogs(ui);
 		Transform newGame = ui.newGameDialog.transform;
 		ui.acedQuizzes = Common.Text("Quizzes Aced", "", newGame);
 		ui.quizSelectionText = Common.Text("Quiz", "", newGame);
 		Common.Btn<Button>("Next Quiz", "NewGameNextQuizPressed", newGame, 5);
 		Common.Btn<Button>("Previous Quiz", "NewGamePreviousQuizPressed", newGame, 5);
-		EchoScene.Character((CharacterManager)m.GetComponent(typeof(CharacterManager)), "Start", "Good Move", "Bad Move",
-			"End Game - Good", "End Game - Indifferent", "End Game - Bad");
-		g.wizFly = Common.Fly(Common.Obj("Wiz"), Vector3.zero, new Vector3(0, 10, 0), false);
-		g.congratulationsText = Common.Text("Congratulations");
-		Common.Fly(g.congratulationsText.gameObject, new Vector3(0.5f, 0.6f, 0), new Vector3(0.5f, 2, 0), false);
-		g.congratulationsText.gameObject.active = false;
+		Common.Character(new string[] { "Start", "Good Move", "Bad Move", "End Game - Good", "End Game - Indifferent", "End Game - Bad" },
+			Common.Group("New Game", 2, "InitiateNewGame", 0, "DoneNewGame", 2));
+		g.wizFly = Common.Flier("Wiz", 10);
+		g.congratulationsText = Common.Congrats(Common.Text("Congratulations"), 0.6f);
 		g.questionTextObject = Common.Text("Question Number");
 		g.questionDisplay = Common.Add<TextMeshTyper>(Common.Obj("Question", null, typeof(TextMesh)));
 		g.buttons = new TextMeshTyper[4];
@@ -50,13 +47,6 @@ public static class FallacyScene
 			w.overlay = fader; w.title = title; w.body = body; w.fallacyNumber = i;
 			w.clips = new AudioClip[] { Common.Clip(0.5f), Common.Clip(0.5f) };
 		}
-		g.newGameEffect = Common.Obj("New Game Effect");
-		Common.Obj("Particles", g.newGameEffect.transform, typeof(ParticleEmitter), typeof(EffectToggleActiveParticleReceiver));
-		g.newGameEffectOverlay = Common.Obj("New Game Overlay", null, typeof(GUITexture), typeof(GUITextureFader));
-		g.newGameZap = Common.Crumb();
-		g.crowdCheerClips = new AudioClip[] { Common.Clip(), Common.Clip() };
-		g.crowdAwwClips = new AudioClip[] { Common.Clip(), Common.Clip() };
-		g.nightObjects = new GameObject[] { Common.Obj("Sky", null, typeof(Light), typeof(NightMaterialFader)) };
-		g.fireworksContainer = EchoScene.Fireworks();
+		Common.Stage(g);
 	}
 }

@@ -9,18 +9,20 @@ public static class RemembranceScene
 		GameObject m = Common.Scene("Remembrance");
 		RemembranceManager g = Common.Add<RemembranceManager>(m);
 		RemembranceUIManager ui = Common.Add<RemembranceUIManager>(m);
-		Common.Btn<Button>("New Game", "StartNewGameDialog", null, 1, 3);
 		Common.Dialogs(ui);
 		Transform newGame = ui.newGameDialog.transform;
 		ui.challengeText = Common.Text("Challenge", "", newGame);
 		Common.Btn<Button>("Harder", "NewGameDifficultyIncrease", newGame, 5);
 		Common.Btn<Button>("Easier", "NewGameDifficultyDecrease", newGame, 5);
-		Character((CharacterManager)m.GetComponent(typeof(CharacterManager)));
+		// The host: the manager's NewGame starts InitiateNewGame itself. The card flips come once a Hard
+		// deal (36 cards) and the camera zoom are over; showAllCrumb lasts 2 s.
+		Common.Character(new string[] { "Good Move", "Bad Move" }, Common.Group("New Game", 6, "ActivateCloud", 0, "DeactivateCloud", 2.4f,
+			"FlipCards", 3.4f, "FlipCards", 5.4f, "DoneFlipCards", 5.7f), Common.Group("Win", 3, "MoonFlare", 0.5f));
 
 		g.MismatchesTextObject = Common.Text("Mismatches");
 		g.GameTimeTextObject = Common.Text("Time");
-		g.lunaFly = Common.Fly(Common.Obj("Luna"), Vector3.zero, new Vector3(0, 20, 0), false);
-		g.moonRise = Common.Fly(Common.Obj("Moon"), Vector3.zero, new Vector3(0, -20, 0), false);
+		g.lunaFly = Common.Flier("Luna", 20);
+		g.moonRise = Common.Flier("Moon", -20);
 		g.moonGlobe = Common.Add<ConstantRotation>(Common.Obj("Moon Globe", g.moonRise.transform));
 		g.moonGlobe.rotVector = Vector3.up; g.moonGlobe.magnitude = 10;
 		g.titleMusic = Common.Clip(60); g.gameMusic = Common.Clip(60);
@@ -31,15 +33,8 @@ public static class RemembranceScene
 		g.cardCloud.emit = false;
 		g.cardSack = Common.camera.transform;
 		g.cardSpawnPoint = Common.Obj("Card Spawn Point").transform;
-		GameObject poof = Common.Prefab(Common.Obj("Poof", null, typeof(ParticleRenderer)));
-		Common.Add<DestroyAfterDelay>(poof).delay = 1;
-		g.bigSparkleEffect = g.correctEffect = poof;
-		FireworksShooter fireworks = Common.Add<FireworksShooter>(Common.Obj("Fireworks"));
-		Common.Obj("Gun", fireworks.transform);
-		fireworks.prefabs = new GameObject[] { poof };
-		fireworks.delayBetweenBurst = new Range(0.5f, 1); fireworks.amountPerBurst = new Range(1, 3);
-		fireworks.whistleSound = Common.Clip();
-		g.fireworksGuns = fireworks.gameObject;
+		g.bigSparkleEffect = g.correctEffect = Common.Effect("Poof");
+		g.fireworksGuns = Common.Fireworks(g.correctEffect);
 		g.cardPrefabs = new RemembranceCard[18];
 		for (int i = 0; i < 18; i++)
 		{
@@ -48,18 +43,6 @@ public static class RemembranceScene
 			g.cardPrefabs[i].cardNumber = i;
 			Common.Prefab(card);
 		}
-	}
-
-	// The host's animations with Remembrance's messages. Its NewGame starts InitiateNewGame itself. The
-	// card flips come once a Hard deal (36 cards) and the camera zoom are over; showAllCrumb lasts 2 s.
-	static void Character(CharacterManager c)
-	{
-		c.character = Common.Add<Animation>(Common.Obj("Character"));
-		string[] plain = { "Welcome Late", "Welcome Morning", "Welcome Afternoon", "Welcome Evening", "Good Move", "Bad Move" };
-		c.containers = new CharacterManager.Container[plain.Length + 2];
-		for (int i = 0; i < plain.Length; i++) c.containers[i] = NovaSweeperScene.Box(plain[i], 2);
-		c.containers[plain.Length] = NovaSweeperScene.Box("New Game", 6, "ActivateCloud", 0, "DeactivateCloud", 2.4f, "FlipCards", 3.4f, "FlipCards", 5.4f, "DoneFlipCards", 5.7f);
-		c.containers[plain.Length + 1] = NovaSweeperScene.Box("Win", 3, "MoonFlare", 0.5f);
 	}
 }
 
