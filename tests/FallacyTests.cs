@@ -73,12 +73,11 @@ public class FallacyTests
 	public void ARightAnswerAdds10000AndCheersAWrongOneDoesNot()
 	{
 		Begin();
-		bool silly = Silly(Question());
 		Answer(false);
 		Play.Run("wait 0.3");
 		Assert.Equal(0, ScoreManager.instance.Score);
 		Assert.Equal("Bad Move", CharacterManager.instance.character.clip.name);
-		silly |= Silly(Question());
+		bool silly = Silly(Question());
 		Answer(true);
 		Play.Run("wait 0.3");
 		Assert.Equal(silly ? 0 : 10000, ScoreManager.instance.Score);
