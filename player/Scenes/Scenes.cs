@@ -1,25 +1,26 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 
-// Registers every scene by name: Startup, Nag and each game (its <Game>Scene.Build, where written).
+// Registers every scene by name: Startup, Nag and each game (its <Game>Scene.Build).
 public static class Scenes
 {
-	public static readonly string[] Games = { "Sudoku", "Reaction", "Remembrance", "Echo", "Fallacy", "NovaSweeper" };
 	public static string game = "Sudoku";	// the scene Startup loads
 
 	public static void RegisterAll()
 	{
 		Engine.RegisterScene("Startup", Startup);
 		Engine.RegisterScene("Nag", Nag);
-		foreach (string name in Games)
-		{
-			Type t = typeof(Scenes).Assembly.GetType(name + "Scene");
-			MethodInfo build = t == null ? null : t.GetMethod("Build", BindingFlags.Public | BindingFlags.Static);
-			if (build == null) continue;
-			Action b = (Action)Delegate.CreateDelegate(typeof(Action), build);
-			Engine.RegisterScene(name, () => { b(); Common.Finish(); });
-		}
+		Game("Sudoku", SudokuScene.Build);
+		Game("Reaction", ReactionScene.Build);
+		Game("Remembrance", RemembranceScene.Build);
+		Game("Echo", EchoScene.Build);
+		Game("Fallacy", FallacyScene.Build);
+		Game("NovaSweeper", NovaSweeperScene.Build);
+	}
+
+	static void Game(string name, Action build)
+	{
+		Engine.RegisterScene(name, () => { build(); Common.Finish(); });
 	}
 
 	static void Startup()
