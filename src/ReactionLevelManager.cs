@@ -29,8 +29,8 @@ public class ReactionLevelManager : MonoBehaviour {
 		public string description;
 		public float difficulty;
 		public int coursePar;
-		public int numberOfLevels;
 		public List<Level> levels = new List<Level>();
+		public int numberOfLevels { get { return levels.Count; } }
 	}
 
 	public class Level
@@ -145,7 +145,6 @@ public class ReactionLevelManager : MonoBehaviour {
 				i += 8;
 				course.levels.Add(level);
 				course.coursePar += level.par;
-				course.numberOfLevels++;
 			}
 		}
 	}

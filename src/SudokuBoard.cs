@@ -96,11 +96,6 @@ public class SudokuBoard
 		}
 	}
 
-	public bool IsGiven(int row, int col)
-	{
-		return given[row * 9 + col] != 0;
-	}
-
 	public bool IsError(int row, int col)
 	{
 		int i = row * 9 + col;
@@ -157,7 +152,7 @@ public class SudokuBoard
 		int bestCount = 10;
 		for (int i = 0; i < 81; i++)
 		{
-			if (values[i] != 0 && values[i] != solution[i])
+			if (IsError(i / 9, i % 9))
 				return new Point(i / 9, i % 9);
 			int count = values[i] == 0 ? BitCount(Candidates(values, i)) : 10;
 			if (count < bestCount)

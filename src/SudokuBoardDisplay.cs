@@ -64,7 +64,7 @@ public class SudokuBoardDisplay : MonoBehaviour
 
 	public static string FormatTime(float time)
 	{
-		return ((int)time / 60).ToString("00") + ":" + ((int)time % 60).ToString("00");
+		return GUIBase.FormatTime(time);
 	}
 
 	public Vector3 WorldPositionOfCell(int row, int col)

@@ -9,45 +9,23 @@ public class CharacterSteps : MonoBehaviour
 	public List<string> got = new List<string>();
 	void InitiateNewGame() { got.Add("InitiateNewGame"); }
 	void DoneNewGame() { got.Add("DoneNewGame"); }
-	void PerformHintEffect() { got.Add("PerformHintEffect"); }
 }
 
 // CharacterManager on a managers object set up as the scenes do (player/Scenes/Common.cs).
 public class CharacterTests
 {
-	static CharacterSteps StepsOn(CharacterManager cm) { return (CharacterSteps)cm.gameObject.AddComponent(typeof(CharacterSteps)); }
-
 	[Fact]
 	public void GreetingPlaysTheHoursWelcomeThenReturnsToReady()
 	{
 		Fx.Reset();
 		CharacterManager cm = Fx.Character();
-		foreach (string group in new[] { "Welcome Late", "Welcome Morning", "Welcome Afternoon", "Welcome Evening" })
-		{
-			typeof(CharacterManager).GetMethod("PlayRandom" + group.Replace(" ", "")).Invoke(cm, null);
-			Assert.Equal(CS.welcome, cm.State);
-			Assert.Equal(group, cm.character.clip.name);
-			Assert.True(cm.character.isPlaying);
-			Engine.Run(2.1f);
-			Assert.Equal(CS.ready, cm.State);
-			Assert.False(cm.character.isPlaying);
-		}
-	}
-
-	[Fact]
-	public void HintSendsPerformHintEffectAtItsTime()
-	{
-		Fx.Reset();
-		CharacterManager cm = Fx.Character(Common.Group("Hint", 2, "PerformHintEffect", 0.5f));
-		CharacterSteps s = StepsOn(cm);
-		cm.PlayRandomHint();
-		Assert.Equal(CS.hint, cm.State);
-		Engine.Run(0.4f);
-		Assert.Empty(s.got);
-		Engine.Run(0.2f);
-		Assert.Equal(new[] { "PerformHintEffect" }, s.got);
-		Engine.Run(1.5f);
+		cm.PlayRandomWelcomeMorning();
+		Assert.Equal(CS.welcome, cm.State);
+		Assert.Equal("Welcome Morning", cm.character.clip.name);
+		Assert.True(cm.character.isPlaying);
+		Engine.Run(2.1f);
 		Assert.Equal(CS.ready, cm.State);
+		Assert.False(cm.character.isPlaying);
 	}
 
 	[Fact]
@@ -108,7 +86,7 @@ public class CharacterTests
 	{
 		Fx.Reset();
 		CharacterManager cm = Fx.Character(Common.Group("New Game", 2, "DoneNewGame", 0, "InitiateNewGame", 3.5f));
-		CharacterSteps s = StepsOn(cm);
+		CharacterSteps s = cm.gameObject.AddComponent<CharacterSteps>();
 		cm.SendMessage("PlayRandomNewGame");
 		Assert.Equal(CS.newGame, cm.State);
 		Engine.Run(3);

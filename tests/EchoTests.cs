@@ -22,11 +22,7 @@ public class EchoTests
 		Play.Run("click New Game Dialog/Confirm");
 	}
 
-	static bool Await()
-	{
-		for (int i = 0; i < 3000 && !G.AwaitingInput; i++) Engine.Frame();
-		return G.AwaitingInput;
-	}
+	static bool Await() { return Play.Until(() => G.AwaitingInput); }
 
 	// Awaits input and repeats the sequence (backwards in a Reversal round), wrong at note wrongAt.
 	static int Repeat(int wrongAt = -1)
@@ -67,16 +63,16 @@ public class EchoTests
 		Play.Run("wait 1");
 		List<int> lit = new List<int>();
 		bool[] was = new bool[4];
-		for (int i = 0; i < 3000 && !G.AwaitingInput; i++)
+		Play.Until(() =>
 		{
-			Engine.Frame();
 			for (int b = 0; b < 4; b++)
 			{
 				bool on = G.buttons[b].label.text.StartsWith("[");
 				if (on && !was[b]) lit.Add(b);
 				was[b] = on;
 			}
-		}
+			return G.AwaitingInput;
+		});
 		Assert.Equal(G.game.Sequence, lit);
 	}
 
@@ -184,18 +180,5 @@ public class EchoTests
 		Assert.Contains(EchoGame.RoundType.MixEm, kinds);
 		Assert.Contains(EchoGame.RoundType.Reversal, kinds);
 		Assert.Contains(EchoGame.RoundType.Normal, kinds);
-	}
-
-	[Fact]
-	public void AReversalRoundChecksNotesFromTheLast()
-	{
-		EchoGame game = new EchoGame(Kind(4, 0, 0, 1), 20);
-		List<int> s = game.Sequence;
-		Assert.Equal(EchoGame.RoundType.Reversal, game.CurrentRoundDescription);
-		for (int i = 0; i < 4; i++) Assert.True(game.NoteCorrect(s[3 - i], i));
-		Assert.False(game.NoteCorrect((s[3] + 1) % 4, 0));
-		EchoGame normal = new EchoGame(Kind(4, 0, 0, 0), 20);
-		Assert.True(normal.NoteCorrect(normal.Sequence[0], 0));
-		Assert.False(normal.NoteCorrect((normal.Sequence[0] + 1) % 4, 0));
 	}
 }

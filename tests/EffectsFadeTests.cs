@@ -6,8 +6,8 @@ public class EffectsFadeTests
 	[Fact]
 	public void FadeAlphaAfterDelayFadesAfterItsDelayThenDestroys()
 	{
-		Eff.Reset();
-		FadeAlphaAfterDelay f = Eff.Add<FadeAlphaAfterDelay>(); f.destroyGameObjectAfterDone = true;
+		Fx.Reset();
+		FadeAlphaAfterDelay f = Fx.Add<FadeAlphaAfterDelay>(); f.destroyGameObjectAfterDone = true;
 		Material m = f.renderer.material;
 		Engine.Run(0.9f);
 		Assert.Equal(1, m.color.a);
@@ -21,14 +21,14 @@ public class EffectsFadeTests
 	[Fact]
 	public void ScaleUpAndFadeToBlackGrowsThenFadesThenDestroys()
 	{
-		Eff.Reset();
-		ScaleUpAndFadeToBlack s = Eff.Add<ScaleUpAndFadeToBlack>();
+		Fx.Reset();
+		ScaleUpAndFadeToBlack s = Fx.Add<ScaleUpAndFadeToBlack>();
 		s.gameObject.AddComponent<Renderer>();
 		Engine.Run(1);
-		Eff.Near(Vector3.one * 2, s.transform.localScale, 0.05f);
+		Fx.Near(Vector3.one * 2, s.transform.localScale, 0.05f);
 		Assert.True(s.renderer.material.color == Color.white);
 		Engine.Run(0.5f);
-		Eff.Near(0.5f, s.renderer.material.color.r, 0.05f);
+		Fx.Near(0.5f, s.renderer.material.color.r, 0.05f);
 		Engine.Run(0.6f);
 		Assert.True(s.gameObject == null);
 	}
@@ -36,8 +36,8 @@ public class EffectsFadeTests
 	[Fact]
 	public void NightMaterialFaderFadesLightAndMaterialToNightAndBack()
 	{
-		Eff.Reset();
-		NightMaterialFader n = Eff.Add<NightMaterialFader>();
+		Fx.Reset();
+		NightMaterialFader n = Fx.Add<NightMaterialFader>();
 		Light l = n.gameObject.AddComponent<Light>();
 		n.gameObject.AddComponent<Renderer>().material.SetColor("_Emission", new Color(1, 0.5f, 0, 1));
 		n.nightColor = new Color(0, 0, 0.5f, 1);
@@ -56,8 +56,8 @@ public class EffectsFadeTests
 	[Fact]
 	public void GUITextureFaderFadesInAndOutAndHidesWhenClear()
 	{
-		Eff.Reset();
-		GUITextureFader f = Eff.Add<GUITextureFader>();
+		Fx.Reset();
+		GUITextureFader f = Fx.Add<GUITextureFader>();
 		GUITexture t = f.gameObject.AddComponent<GUITexture>();
 		f.speed = 0.5f; f.opaqueColor = Color.white; f.translucentColor = new Color(1, 1, 1, 0);
 		Engine.Frame();
@@ -75,8 +75,8 @@ public class EffectsFadeTests
 	[Fact]
 	public void DestroyAfterDelayDestroysAfterItsDelayKeepingDetachedChildren()
 	{
-		Eff.Reset();
-		DestroyAfterDelay a = Eff.Add<DestroyAfterDelay>(), b = Eff.Add<DestroyAfterDelay>();
+		Fx.Reset();
+		DestroyAfterDelay a = Fx.Add<DestroyAfterDelay>(), b = Fx.Add<DestroyAfterDelay>();
 		a.delay = b.delay = 1; b.detachChildren = true;
 		GameObject ac = new GameObject("A child"), bc = new GameObject("B child");
 		ac.transform.parent = a.transform; bc.transform.parent = b.transform;
@@ -90,9 +90,9 @@ public class EffectsFadeTests
 	[Fact]
 	public void DestroyOnBecameInvisibleDestroysWhenLeavingTheView()
 	{
-		Eff.Reset();
-		Eff.Cam(new Vector3(0, 0, -10));
-		DestroyOnBecameInvisible d = Eff.Add<DestroyOnBecameInvisible>(), h = Eff.Add<DestroyOnBecameInvisible>();
+		Fx.Reset();
+		Fx.Camera(new Vector3(0, 0, -10));
+		DestroyOnBecameInvisible d = Fx.Add<DestroyOnBecameInvisible>(), h = Fx.Add<DestroyOnBecameInvisible>();
 		d.gameObject.AddComponent<Renderer>(); h.gameObject.AddComponent<Renderer>();
 		GameObject root = new GameObject("Root");
 		h.transform.parent = root.transform; h.destroyWholeHierarchy = true;

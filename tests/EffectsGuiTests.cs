@@ -7,8 +7,8 @@ public class EffectsGuiTests
 	[Fact]
 	public void GUITextHighlightGrowsAndFadesACopyOverTheText()
 	{
-		Eff.Reset();
-		GUIText text = Eff.Add<GUIText>(new Vector3(0.5f, 0.5f, 0));
+		Fx.Reset();
+		GUIText text = Fx.Add<GUIText>(new Vector3(0.5f, 0.5f, 0));
 		GUITextHighlight.Highlight(text);
 		GUITextHighlight h = (GUITextHighlight)Object.FindObjectOfType(typeof(GUITextHighlight));
 		Assert.NotSame(text.gameObject, h.gameObject);
@@ -22,8 +22,8 @@ public class EffectsGuiTests
 	[Fact]
 	public void GUITextureHighlightGrowsAndFadesACopyOverTheTexture()
 	{
-		Eff.Reset();
-		GUITexture tex = Eff.Add<GUITexture>();
+		Fx.Reset();
+		GUITexture tex = Fx.Add<GUITexture>();
 		GUITextureHighlight.Highlight(tex);
 		GameObject h = Engine.Find("GUITexture Highlight");
 		Engine.Run(0.15f);
@@ -35,9 +35,9 @@ public class EffectsGuiTests
 	[Fact]
 	public void TypersFillInTheTextLetterByLetter()
 	{
-		Eff.Reset();
-		GUITextTyper g = Eff.Add<GUITextTyper>();
-		TextMeshTyper m = Eff.Add<TextMeshTyper>();
+		Fx.Reset();
+		GUITextTyper g = Fx.Add<GUITextTyper>();
+		TextMeshTyper m = Fx.Add<TextMeshTyper>();
 		g.Text = m.Text = "Hello, world";
 		Engine.Frame();
 		foreach (string part in new[] { g.guiText.text, m.GetComponent<TextMesh>().text })
@@ -50,8 +50,8 @@ public class EffectsGuiTests
 	[Fact]
 	public void GUITextVisibleReceiverBlinksWhileVisible()
 	{
-		Eff.Reset();
-		GUIText t = Eff.Add<GUIText>();
+		Fx.Reset();
+		GUIText t = Fx.Add<GUIText>();
 		GUITextVisibleReceiver v = t.gameObject.AddComponent<GUITextVisibleReceiver>();
 		v.blinkSpeed = 0.5f; v.startVisible = true;
 		Engine.Frame();
@@ -68,8 +68,8 @@ public class EffectsGuiTests
 	[Fact]
 	public void SetOpacityGUIReceiverSetsOnlyTheAlpha()
 	{
-		Eff.Reset();
-		GUITexture tex = Eff.Add<GUITexture>();
+		Fx.Reset();
+		GUITexture tex = Fx.Add<GUITexture>();
 		GUIText text = tex.gameObject.AddComponent<GUIText>();
 		tex.color = new Color(1, 0, 0, 1);
 		tex.gameObject.AddComponent<SetOpacityGUIReceiver>();
@@ -81,29 +81,29 @@ public class EffectsGuiTests
 	[Fact]
 	public void SetLayerReceiverPutsZAtTheLayerPulledByTheOffset()
 	{
-		Eff.Reset();
-		SetLayerReceiver s = Eff.Add<SetLayerReceiver>(new Vector3(1, 2, 0)); s.offset = 1;
+		Fx.Reset();
+		SetLayerReceiver s = Fx.Add<SetLayerReceiver>(new Vector3(1, 2, 0)); s.offset = 1;
 		s.SendMessage("SetLayer", 5f);
-		Eff.Near(new Vector3(1, 2, 4), s.transform.localPosition);
+		Fx.Near(new Vector3(1, 2, 4), s.transform.localPosition);
 		s.SendMessage("SetLayer", -5f);
-		Eff.Near(new Vector3(1, 2, -4), s.transform.localPosition);
+		Fx.Near(new Vector3(1, 2, -4), s.transform.localPosition);
 	}
 
 	[Fact]
 	public void GUIFollowCursorPutsItselfAtTheMouseInScreenFractions()
 	{
-		Eff.Reset();
-		GUIFollowCursor g = Eff.Add<GUIFollowCursor>(new Vector3(0, 0, 3)); g.pixelOffset = new Vector3(10, 10, 0);
+		Fx.Reset();
+		GUIFollowCursor g = Fx.Add<GUIFollowCursor>(new Vector3(0, 0, 3)); g.pixelOffset = new Vector3(10, 10, 0);
 		Input.mousePosition = new Vector3(502, 374, 0);
 		Engine.Frame();
-		Eff.Near(new Vector3(0.5f, 0.5f, 3), g.transform.position);
+		Fx.Near(new Vector3(0.5f, 0.5f, 3), g.transform.position);
 	}
 
 	[Fact]
 	public void RandomTextAtStartPicksEachOfItsTexts()
 	{
-		Eff.Reset();
-		GUIText[] ts = Enumerable.Range(0, 30).Select(i => Eff.Add<GUIText>()).ToArray();
+		Fx.Reset();
+		GUIText[] ts = Enumerable.Range(0, 30).Select(i => Fx.Add<GUIText>()).ToArray();
 		foreach (GUIText t in ts) t.gameObject.AddComponent<RandomTextAtStart>().texts = new[] { "a", "b" };
 		Engine.Frame();
 		Assert.Equal(new[] { "a", "b" }, ts.Select(t => t.text).Distinct().OrderBy(s => s));
@@ -112,8 +112,8 @@ public class EffectsGuiTests
 	[Fact]
 	public void ReplaceGUITextUnderWindowsReplacesOnlyOnWindows()
 	{
-		Eff.Reset();
-		GUIText mac = Eff.Add<GUIText>(), win = Eff.Add<GUIText>();
+		Fx.Reset();
+		GUIText mac = Fx.Add<GUIText>(), win = Fx.Add<GUIText>();
 		mac.text = win.text = "Cmd";
 		mac.gameObject.AddComponent<ReplaceGUITextUnderWindows>().newText = "Ctrl";
 		Engine.Frame();
@@ -128,8 +128,8 @@ public class EffectsGuiTests
 	[Fact]
 	public void FPSCounterShowsFramesPerSecondAndF1TogglesIt()
 	{
-		Eff.Reset();
-		GUIText t = Eff.Add<GUIText>();
+		Fx.Reset();
+		GUIText t = Fx.Add<GUIText>();
 		t.gameObject.AddComponent<FPSCounter>();
 		Engine.Run(1);
 		Assert.Equal("30", t.text);
@@ -142,25 +142,25 @@ public class EffectsGuiTests
 	[Fact]
 	public void AspectRatioAndHoldViewportPositionAdjustToA4By3Screen()
 	{
-		Eff.Reset();
-		AspectRatio a = Eff.Add<AspectRatio>();
-		HoldViewportPosition h = Eff.Add<HoldViewportPosition>(new Vector3(1, 0, 0));
+		Fx.Reset();
+		AspectRatio a = Fx.Add<AspectRatio>();
+		HoldViewportPosition h = Fx.Add<HoldViewportPosition>(new Vector3(1, 0, 0));
 		Engine.Frame();
-		Eff.Near(new Vector3(1.2f, 1, 1), a.transform.localScale);
-		Eff.Near(new Vector3(1 - 0.26667f, 0, 0), h.transform.localPosition);
+		Fx.Near(new Vector3(1.2f, 1, 1), a.transform.localScale);
+		Fx.Near(new Vector3(1 - 0.26667f, 0, 0), h.transform.localPosition);
 	}
 
 	[Fact]
 	public void ScaleIfBelowAspectRatioShrinksOnlyOnNarrowScreens()
 	{
-		Eff.Reset();
-		ScaleIfBelowAspectRatio wide = Eff.Add<ScaleIfBelowAspectRatio>();
+		Fx.Reset();
+		ScaleIfBelowAspectRatio wide = Fx.Add<ScaleIfBelowAspectRatio>();
 		Engine.Frame();
-		ScaleIfBelowAspectRatio narrow = Eff.Add<ScaleIfBelowAspectRatio>();
+		ScaleIfBelowAspectRatio narrow = Fx.Add<ScaleIfBelowAspectRatio>();
 		Screen.width = 1280; Screen.height = 1024;
 		Engine.Frame();
 		Screen.width = 1024; Screen.height = 768;
-		Eff.Near(Vector3.one, wide.transform.localScale);
-		Eff.Near(Vector3.one * 0.66f, narrow.transform.localScale);
+		Fx.Near(Vector3.one, wide.transform.localScale);
+		Fx.Near(Vector3.one * 0.66f, narrow.transform.localScale);
 	}
 }

@@ -8,7 +8,7 @@ public class EffectsParticleTests
 	// emits only when told
 	static ParticleEmitter Emitter(GameObject go, float perEmit = 1)
 	{
-		ParticleEmitter e = (ParticleEmitter)go.AddComponent(typeof(ParticleEmitter));
+		ParticleEmitter e = go.AddComponent<ParticleEmitter>();
 		e.emit = false; e.minEmission = e.maxEmission = perEmit;
 		return e;
 	}
@@ -79,12 +79,12 @@ public class EffectsParticleTests
 	{
 		Fx.Reset();
 		GameObject go = Emitter(Fx.Go("Ring")).gameObject;
-		EmitRingOfExpandingParticles r = (EmitRingOfExpandingParticles)go.AddComponent(typeof(EmitRingOfExpandingParticles));
+		EmitRingOfExpandingParticles r = go.AddComponent<EmitRingOfExpandingParticles>();
 		r.amount = new Range(8, 8); r.magnitudeOfExpansion = new Range(2, 2);
 		Engine.Run(0.1f);
 		Particle[] ps = go.Get<ParticleEmitter>().particles;
 		Assert.Equal(8, ps.Length);
-		Assert.All(ps, p => Assert.True(Fx.Near(p.velocity.magnitude, 2, 1e-3f) && Fx.Near(p.velocity.y, 0, 1e-3f)));
+		Assert.All(ps, p => { Fx.Near(2, p.velocity.magnitude); Fx.Near(0, p.velocity.y); });
 		Assert.Equal(8, ps.Select(p => Mathf.RoundToInt(Mathf.Atan2(p.velocity.z, p.velocity.x) * Mathf.Rad2Deg / 45 + 8) % 8).Distinct().Count());
 	}
 
@@ -93,7 +93,7 @@ public class EffectsParticleTests
 	{
 		Fx.Reset();
 		GameObject go = Emitter(Fx.Go("Wave"), 10).gameObject;
-		((EmitWaveOfParticlesOnStart)go.AddComponent(typeof(EmitWaveOfParticlesOnStart))).iterations = 3;
+		go.AddComponent<EmitWaveOfParticlesOnStart>().iterations = 3;
 		Engine.Frame(); Engine.Frame();
 		Assert.Equal(30, go.Get<ParticleEmitter>().particleCount);
 	}
@@ -103,17 +103,17 @@ public class EffectsParticleTests
 	{
 		Fx.Reset();
 		GameObject go = Emitter(Fx.Go("Cloud")).gameObject;
-		SpinningParticleCloud c = (SpinningParticleCloud)go.AddComponent(typeof(SpinningParticleCloud));
+		SpinningParticleCloud c = go.AddComponent<SpinningParticleCloud>();
 		c.amount = 5; c.trailLength = 4; c.fullTrailAtStart = true;
 		c.radius = new Range(2, 2); c.radiansPerSecondOfRotation = new Range(3, 3); c.color = new Gradient(Color.red, Color.red);
 		Engine.Run(0.5f);
 		Particle[] ps = go.Get<ParticleEmitter>().particles;
 		Assert.Equal(20, ps.Length);
-		Assert.All(ps, p => Assert.True(Fx.Near(p.position.magnitude, 2, 1e-3f)));
+		Assert.All(ps, p => Fx.Near(2, p.position.magnitude));
 		Assert.Equal(new[] { 0, 0.25f, 0.5f, 0.75f }, ps.Take(4).Select(p => p.color.a));
 		Vector3 before = ps[3].position;
 		Engine.Run(0.5f);
-		Assert.False(Fx.Near(go.Get<ParticleEmitter>().particles[3].position, before));
+		Assert.True((go.Get<ParticleEmitter>().particles[3].position - before).magnitude > 0.05f);
 	}
 
 	[Fact]
@@ -121,7 +121,7 @@ public class EffectsParticleTests
 	{
 		Fx.Reset();
 		GameObject go = Emitter(Fx.Go("Spiral")).gameObject;
-		SpiralParticleCloud c = (SpiralParticleCloud)go.AddComponent(typeof(SpiralParticleCloud));
+		SpiralParticleCloud c = go.AddComponent<SpiralParticleCloud>();
 		c.amount = 5; c.trailLength = 4; c.fullTrailAtStart = true; c.spiralLength = 1;
 		c.radius = new Range(2, 2); c.radiansPerSecondOfRotation = new Range(3, 3); c.spiralSpeed = new Range(4, 4); c.color = new Gradient();
 		for (int i = 0; i < 20; i++)
@@ -129,7 +129,7 @@ public class EffectsParticleTests
 			Engine.Run(0.1f);
 			Particle[] ps = go.Get<ParticleEmitter>().particles;
 			Assert.Equal(20, ps.Length);
-			Assert.All(ps, p => Assert.True(Fx.Near(new Vector3(p.position.x, p.position.y, 0).magnitude, 2, 1e-3f) && p.position.z >= 0 && p.position.z <= 1));
+			Assert.All(ps, p => { Fx.Near(2, new Vector3(p.position.x, p.position.y, 0).magnitude); Assert.InRange(p.position.z, 0, 1); });
 		}
 	}
 

@@ -6,7 +6,7 @@ public class EffectsPeriodicTests
 {
 	static PeriodicEvent Periodic(GameObject go, float period, float duration)
 	{
-		PeriodicEvent p = (PeriodicEvent)go.AddComponent(typeof(PeriodicEvent));
+		PeriodicEvent p = go.AddComponent<PeriodicEvent>();
 		p.minPeriod = p.maxPeriod = period; p.minEventDuration = p.maxEventDuration = duration;
 		return p;
 	}
@@ -59,7 +59,7 @@ public class EffectsPeriodicTests
 		for (int i = 0; i < 3; i++) parent.BroadcastMessage("PeriodicEventActivate");
 		Engine.Run(1);
 		Assert.True(donut.Get<GUITexture>().color.a > faded);
-		Assert.True(Fx.Near(Vector3.Angle(Vector3.up, parent.transform.up), 20, 1));	// 10 degrees a second, by one loop
+		Fx.Near(20, Vector3.Angle(Vector3.up, parent.transform.up), 1);	// 10 degrees a second, by one loop
 		Engine.Click(donut); Engine.Click(donut);
 		Assert.Equal(1, Fx.Count("Silly(Clone)"));
 		Assert.Equal(1, Fx.Count("One shot audio"));
@@ -74,7 +74,7 @@ public class EffectsPeriodicTests
 		s.SendMessage("PeriodicEventActivate");
 		Assert.Equal(-1, s.transform.localPosition.x);
 		Engine.Run(0.5f);
-		Assert.True(Fx.Near(s.transform.localPosition.x, 0, 0.1f));
+		Fx.Near(0, s.transform.localPosition.x, 0.1f);
 		Engine.Run(1);
 		Assert.True(s.transform.localPosition.x > 0.9f);
 		Assert.True(s.transform.localPosition.y == 2 && s.transform.localPosition.z == 3);
@@ -84,13 +84,13 @@ public class EffectsPeriodicTests
 	public void PulsateGrowsTurnsAndSnapsBack()
 	{
 		Fx.Reset();
-		PeriodicEventPulsate p = (PeriodicEventPulsate)Fx.Go("Sonar", typeof(PeriodicEventPulsate)).GetComponent(typeof(PeriodicEventPulsate));
+		PeriodicEventPulsate p = Fx.Add<PeriodicEventPulsate>();
 		p.minPeriod = p.maxPeriod = 1; p.minEventDuration = p.maxEventDuration = 1; p.rotationSpeed = 90;
 		Engine.Run(1.5f);
 		Assert.True(p.transform.localScale.x > 1.5f);
 		Engine.Run(0.8f);
 		Assert.Equal(Vector3.one, p.transform.localScale);
-		Assert.True(Fx.Near(p.transform.eulerAngles.y, 90, 4));
+		Fx.Near(90, p.transform.eulerAngles.y, 4);
 	}
 
 	[Fact]

@@ -19,11 +19,16 @@ public class FallacyTests
 	// The question on show, awaiting an answer.
 	static FallacyData.QuestionData Question()
 	{
-		for (int i = 0; i < 3000 && !G.AwaitingInput; i++) Engine.Frame();
-		Assert.True(G.AwaitingInput);
+		Assert.True(Play.Until(() => G.AwaitingInput));
+		return All().Find(q => q.Question == G.questionDisplay.Text);
+	}
+
+	// Every question: the sillies and each quiz's.
+	static List<FallacyData.QuestionData> All()
+	{
 		List<FallacyData.QuestionData> all = new List<FallacyData.QuestionData>(D.Sillies);
 		foreach (FallacyData.Quiz q in D.Quizzes) all.AddRange(q.Questions);
-		return all.Find(q => q.Question == G.questionDisplay.Text);
+		return all;
 	}
 
 	static bool Silly(FallacyData.QuestionData q) { return System.Array.IndexOf(D.Sillies, q) >= 0; }
@@ -156,9 +161,7 @@ public class FallacyTests
 		Assert.Equal("Personal Attack", D.FindDisplayName("attack"));
 		Assert.Equal("A Wet Sock", D.FindDisplayName("A Wet Sock"));
 		Assert.True(D.Quizzes.Length >= 2 && D.Sillies.Length >= 1);
-		List<FallacyData.QuestionData> all = new List<FallacyData.QuestionData>(D.Sillies);
-		foreach (FallacyData.Quiz quiz in D.Quizzes) all.AddRange(quiz.Questions);
-		foreach (FallacyData.QuestionData q in all)
+		foreach (FallacyData.QuestionData q in All())
 		{
 			Assert.Equal(4, new HashSet<string>(q.RandomSetOfChoices).Count);
 			if (!Silly(q)) foreach (string c in q.RandomSetOfChoices) Assert.NotEqual(c, D.FindDisplayName(c));

@@ -6,14 +6,12 @@ using Xunit;
 public class NovaSweeperTests
 {
 	static NovaSweeperBoard Board { get { return NovaSweeperManager.instance.board; } }
-	static string Cell(int r, int c) { return ((TextMesh)Play.Find("Cell " + r + " " + c).GetComponent(typeof(TextMesh))).text; }
-	static int Count(int r, int c)
-	{
-		int n = 0;
-		for (int i = r - 1; i <= r + 1; i++) for (int j = c - 1; j <= c + 1; j++) if (i >= 0 && j >= 0 && i < 9 && j < 9 && Board.novas[i, j]) n++;
-		return n;
-	}
-	static (int, int)[] Safe { get { return Enumerable.Range(0, 81).Select(k => (k / 9, k % 9)).Where(p => !Board.novas[p.Item1, p.Item2]).ToArray(); } }
+	static string Cell(int r, int c) { return Play.Get<TextMesh>("Cell " + r + " " + c).text; }
+	// the 9x9 board's cells, those around (r, c) with itself, and the supernovas among them
+	static (int, int)[] All = Enumerable.Range(0, 81).Select(k => (k / 9, k % 9)).ToArray();
+	static (int, int)[] Around(int r, int c) { return All.Where(p => System.Math.Abs(p.Item1 - r) <= 1 && System.Math.Abs(p.Item2 - c) <= 1).ToArray(); }
+	static int Count(int r, int c) { return Around(r, c).Count(p => Board.novas[p.Item1, p.Item2]); }
+	static (int, int)[] Safe { get { return All.Where(p => !Board.novas[p.Item1, p.Item2]).ToArray(); } }
 
 	// Splash, code Cancel, Satellite (fresh prefs start on Moon), Confirm, the host's new game animation.
 	static void NewGame()
@@ -57,8 +55,7 @@ public class NovaSweeperTests
 		(r, c) = Safe.First(p => Count(p.Item1, p.Item2) == 0 && Cell(p.Item1, p.Item2) == "");
 		Play.Run("click Cell " + r + " " + c);
 		Assert.Equal("0", Cell(r, c));
-		for (int i = r - 1; i <= r + 1; i++) for (int j = c - 1; j <= c + 1; j++)
-			if (i >= 0 && j >= 0 && i < 9 && j < 9) Assert.Equal(Count(i, j).ToString(), Cell(i, j));
+		foreach ((int i, int j) in Around(r, c)) Assert.Equal(Count(i, j).ToString(), Cell(i, j));
 		Assert.Equal(States.Playing, Play.State);
 	}
 
@@ -94,7 +91,7 @@ public class NovaSweeperTests
 	{
 		NewGame();
 		(int r, int c) = Safe.First(p => Count(p.Item1, p.Item2) > 0);
-		(int nr, int nc) = Enumerable.Range(0, 81).Select(k => (k / 9, k % 9)).First(p => Board.novas[p.Item1, p.Item2]);
+		(int nr, int nc) = All.First(p => Board.novas[p.Item1, p.Item2]);
 		Play.Run("click Cell " + r + " " + c + "\nclick Cell " + nr + " " + nc);
 		Assert.Equal(States.GameOver, Play.State);
 		Assert.Equal("*", Cell(nr, nc));

@@ -9,7 +9,7 @@ public class PropsTests
 	{
 		Fx.Reset();
 		Fx.Camera();
-		Shark s = (Shark)Fx.Go("Shark", typeof(Shark)).GetComponent(typeof(Shark));
+		Shark s = Fx.Add<Shark>();
 		s.sharkFinPrefab = Fx.Prefab("Fin").transform; s.crumb = Common.Crumb(); s.yayCrumb = Common.Crumb();
 		Engine.Type("shar"); Engine.Type("xsnark");
 		Assert.Equal(0, Fx.Count("Fin(Clone)"));

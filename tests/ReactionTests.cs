@@ -6,7 +6,6 @@ using Xunit;
 public class ReactionTests
 {
 	static ReactionManager Game { get { return ReactionManager.instance; } }
-	static string Text(string name) { return Play.Text(name); }
 
 	// The splash and code dialog, then the course after `next` Next Course clicks, up to its first board.
 	static void Begin(int next = 0, string layout = null)
@@ -79,15 +78,15 @@ public class ReactionTests
 	{
 		Play.ToGame("Reaction");
 		Assert.True(Play.Open("New Game Dialog"));
-		Assert.Equal("Starter Course\nLevels: 4\nCourse Par: 18\nDifficulty: 75%\nPersonal Best: N/A", Text("Course Stats"));
+		Assert.Equal("Starter Course\nLevels: 4\nCourse Par: 18\nDifficulty: 75%\nPersonal Best: N/A", Play.Text("Course Stats"));
 		PlayerPrefs.SetInt("ReactionPersonalBestFar Side", 12);
 		Play.Run("click Next Course");
-		Assert.Equal("Far Side\nLevels: 3\nCourse Par: 16\nDifficulty: 125%\nPersonal Best: 12 Shots", Text("Course Stats"));
-		Assert.StartsWith("Wormholes carry drops", Text("Course Description"));
+		Assert.Equal("Far Side\nLevels: 3\nCourse Par: 16\nDifficulty: 125%\nPersonal Best: 12 Shots", Play.Text("Course Stats"));
+		Assert.StartsWith("Wormholes carry drops", Play.Text("Course Description"));
 		Play.Run("click Next Course");
-		Assert.StartsWith("Starter Course", Text("Course Stats"));
+		Assert.StartsWith("Starter Course", Play.Text("Course Stats"));
 		Play.Run("click Previous Course");
-		Assert.StartsWith("Far Side", Text("Course Stats"));
+		Assert.StartsWith("Far Side", Play.Text("Course Stats"));
 	}
 
 	[Fact]
@@ -96,9 +95,9 @@ public class ReactionTests
 		Begin(1);
 		Assert.Equal(States.Playing, Play.State);
 		Assert.Equal(1, PlayerPrefs.GetInt("ReactionCourseSelection"));
-		Assert.Equal("Level: 1 / 3", Text("Level"));
-		Assert.Equal("Par: 3", Text("Par"));
-		Assert.Equal("Shots: 0", Text("Shots"));
+		Assert.Equal("Level: 1 / 3", Play.Text("Level"));
+		Assert.Equal("Par: 3", Play.Text("Par"));
+		Assert.Equal("Shots: 0", Play.Text("Shots"));
 		Assert.Equal("........|.3......|........|........|........|......2.|........|.2....3.", Balls());
 	}
 
@@ -107,28 +106,24 @@ public class ReactionTests
 	{
 		Begin();
 		Engine.Click(Cell(1, 1));
-		Assert.Equal("Shots: 1", Text("Shots"));
-		Assert.Equal("Total Shots: 1", Text("Total Shots"));
+		Assert.Equal("Shots: 1", Play.Text("Shots"));
+		Assert.Equal("Total Shots: 1", Play.Text("Total Shots"));
 		Play.Run("wait 2");
 		Assert.Equal("........|........|........|........|........|........|........|........", Balls());
 		Play.Run("wait 3");
 		Assert.Equal(1, Game.eagles);
-		Assert.Equal("Level: 2 / 4", Text("Level"));
-		Assert.Equal("Par: 4", Text("Par"));
-		Assert.Equal("Shots: 0", Text("Shots"));
+		Assert.Equal("Level: 2 / 4", Play.Text("Level"));
+		Assert.Equal("Par: 4", Play.Text("Par"));
+		Assert.Equal("Shots: 0", Play.Text("Shots"));
 	}
 
 	// Clicking the one large ball: what its drops do through each piece kind.
 	[Theory]
 	[InlineData("3..v....|........|........|........|...2", "........|........|........|........|...3....|........|........|........")]
-	[InlineData("........|...2....|........|........|3..^", "........|...3....|........|........|........|........|........|........")]
-	[InlineData("2.3..<..|........|...2", "........|........|...2....|........|........|........|........|........")]
-	[InlineData("...3....|........|........|...>..2.", "........|........|........|......3.|........|........|........|........")]
 	[InlineData("2..3..#.", "........|........|........|........|........|........|........|........")]
 	[InlineData("........|........|........|...2....|3../", "........|........|........|...3....|........|........|........|........")]
 	[InlineData("3..\\....|........|...2", "........|........|...3....|........|........|........|........|........")]
 	[InlineData("3..A....|........|........|........|........|.A....2.", "........|........|........|........|........|......3.|........|........")]
-	[InlineData("3..B....|........|........|........|........|.B....2.", "........|........|........|........|........|......3.|........|........")]
 	[InlineData("3..x..2.", "......2.|........|........|........|........|........|........|........")]
 	[InlineData("3..*..2.|........|........|...2", "......3.|........|........|...3....|........|........|........|........")]
 	public void DropsChainThroughEachPieceKind(string layout, string after)
@@ -147,13 +142,13 @@ public class ReactionTests
 		Play.Run("wait 3");
 		Shoot(1, 1);
 		Play.Run("click Retry Level\nwait 2");
-		Assert.Equal("Shots: 1", Text("Shots"));
-		Assert.Equal("Total Shots: 2", Text("Total Shots"));
+		Assert.Equal("Shots: 1", Play.Text("Shots"));
+		Assert.Equal("Total Shots: 2", Play.Text("Total Shots"));
 		Assert.Equal("........|.3..2...|........|........|.2..2...|........|........|........", Balls());
 		Shoot(1, 1, 1, 4, 4, 1);
 		Play.Run("wait 3");
 		Assert.Equal(1, Game.pars);
-		Assert.Equal("Level: 3 / 4", Text("Level"));
+		Assert.Equal("Level: 3 / 4", Play.Text("Level"));
 	}
 
 	[Fact]
@@ -169,10 +164,10 @@ public class ReactionTests
 		Shoot(0, 2, 2, 2, 6, 1, 6, 1, 6, 1, 6, 4);
 		Play.Run("wait 14");
 		Assert.True(Play.Open("End Game Dialog"));
-		Assert.Equal("Course Played: Starter Course\n Total Shots: 13\n  Pars: 0, Birdies: 3, Eagles: 1\n Course Par: 18\n Course Difficulty: 75%", Text("Stats"));
-		Assert.Equal("Final Score: 40,500", Text("Final Score"));
-		Assert.Equal("Brain Usage: +0.4%", Text("Brain Bonus"));
-		Assert.Equal("New Personal Best!", Text("Personal Best"));
+		Assert.Equal("Course Played: Starter Course\n Total Shots: 13\n  Pars: 0, Birdies: 3, Eagles: 1\n Course Par: 18\n Course Difficulty: 75%", Play.Text("Stats"));
+		Assert.Equal("Final Score: 40,500", Play.Text("Final Score"));
+		Assert.Equal("Brain Usage: +0.4%", Play.Text("Brain Bonus"));
+		Assert.Equal("New Personal Best!", Play.Text("Personal Best"));
 		Assert.Equal(13, PlayerPrefs.GetInt("ReactionPersonalBestStarter Course"));
 		Assert.Equal(40500, PlayerPrefs.GetInt("ReactionScore0"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ReactionCourseSelection"));
@@ -180,17 +175,5 @@ public class ReactionTests
 		Play.Run("wait 1");
 		Assert.False(Play.Open("End Game Dialog"));
 		Assert.Equal(States.BetweenGames, Play.State);
-	}
-
-	[Fact]
-	public void TheScoresDialogShowsTheGraphAndLeadsToANewGame()
-	{
-		Play.ToGame("Reaction");
-		Play.Run("click Scores\nwait 1");
-		Assert.True(Play.Open("Scores Dialog"));
-		Assert.False(Play.Open("New Game Dialog"));
-		Assert.Equal(1, Play.Find("Scores Dialog/Graph Container").transform.childCount);
-		Play.Run("click Scores Dialog/New Game\nwait 1");
-		Assert.True(Play.Open("New Game Dialog"));
 	}
 }

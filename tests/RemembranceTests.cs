@@ -6,7 +6,7 @@ using Xunit;
 public class RemembranceTests
 {
 	static RemembranceManager Game { get { return RemembranceManager.instance; } }
-	static RemembranceCard[] Cards { get { return Engine.Objects().Select(g => g.GetComponent(typeof(RemembranceCard)) as RemembranceCard).Where(c => c != null).ToArray(); } }
+	static RemembranceCard[] Cards { get { return Engine.Objects().Select(g => g.GetComponent<RemembranceCard>()).Where(c => c != null).ToArray(); } }
 	static bool FaceUp(string card) { return Play.Find(card).transform.localRotation.y > 0.9f; }
 
 	// Splash, code Cancel, the new game dialog on Normal (fresh prefs start on Hard), Confirm, deal and flips.
@@ -43,15 +43,6 @@ public class RemembranceTests
 	}
 
 	[Fact]
-	public void FlippingACard()
-	{
-		NewGame();
-		Play.Run("click Card 0a\nwait 0.5");
-		Assert.True(FaceUp("Card 0a"));
-		Assert.Equal("Card 0a", Game.selectedCard1.name);
-	}
-
-	[Fact]
 	public void AMatchLeavesTheBoard()
 	{
 		NewGame();
@@ -69,6 +60,7 @@ public class RemembranceTests
 		NewGame();
 		Play.Run("click Card 1a\nclick Card 2a\nwait 0.5");
 		Assert.True(FaceUp("Card 1a") && FaceUp("Card 2a"));
+		Assert.Equal("Card 1a", Game.selectedCard1.name);
 		Play.Run("wait 1");
 		Assert.False(FaceUp("Card 1a") || FaceUp("Card 2a"));
 		Assert.Equal("Mismatches: 1", Play.Text("Mismatches"));

@@ -177,10 +177,15 @@ public class SharedTests
 		Assert.Equal(20, HighscoreManager.instance.NumberOfScores(G));
 		Assert.Equal(5, PlayerPrefs.GetInt(G + "Score19"));
 		Play.Run("click Scores\nwait 1");
+		Assert.True(Play.Open("Scores Dialog"));
+		Assert.False(Play.Open("New Game Dialog"));
+		Assert.Equal(1, Play.Find("Scores Dialog/Graph Container").transform.childCount);
 		Graph graph = (Graph)Object.FindObjectOfType(typeof(Graph));
 		float[] points = (float[])typeof(Graph).GetField("percentages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
 		Assert.Equal(20, points.Length);
 		Assert.Equal(1f, points[19]);
+		Play.Run("click Scores Dialog/New Game\nwait 1");
+		Assert.True(Play.Open("New Game Dialog"));
 		Assert.DoesNotContain("Exception", Play.output);
 	}
 
@@ -204,8 +209,7 @@ public class SharedTests
 		Play.Run("key left cmd+q\nwait 0.1");
 		Assert.NotNull(Object.FindObjectOfType(typeof(NagManager)));
 		Play.ToGame(G);
-		LoadSceneAfterPauseOrClick load = (LoadSceneAfterPauseOrClick)new GameObject("Loader").AddComponent(typeof(LoadSceneAfterPauseOrClick));
-		load.levelToLoad = "Nag";
+		Fx.Add<LoadSceneAfterPauseOrClick>().levelToLoad = "Nag";
 		Play.Run("wait 1");
 		Assert.Null(Object.FindObjectOfType(typeof(NagManager)));
 		Play.Run("click");

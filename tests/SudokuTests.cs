@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -27,8 +28,6 @@ public class SudokuTests
 
 	static void Enter(int i, int digit) { Play.Run("click " + Cell(i) + "\ntype " + digit); }
 
-	static int Givens(SudokuBoard b) { int n = 0; foreach (int g in b.given) if (g != 0) n++; return n; }
-
 	[Fact]
 	public void NewGameTakesTheChosenDifficultyAndAssists()
 	{
@@ -37,7 +36,7 @@ public class SudokuTests
 		Assert.Equal(SudokuBoard.Difficulty.Hard, SudokuBoardDisplay.Difficulty);
 		Assert.Equal(70, SudokuBoardDisplay.TotalDifficulty);
 		Assert.False(SudokuBoardDisplay.AutoMark);
-		Assert.Equal(29, Givens(Board));
+		Assert.Equal(29, Board.given.Count(g => g != 0));
 		Assert.DoesNotContain("Exception", Play.output);
 	}
 
@@ -72,11 +71,9 @@ public class SudokuTests
 		Assert.True(Board.values[a] != 0 && Board.values[b] == 0);
 		Play.Run("click Redo All\nwait 2");
 		Assert.Equal(Board.solution[b], Board.values[b]);
-		int empty = 0;
-		foreach (int v in Board.values) if (v == 0) empty++;
+		int empty = Board.values.Count(v => v == 0);
 		Play.Run("click Hint\nwait 2");
-		foreach (int v in Board.values) if (v == 0) empty--;
-		Assert.Equal(1, empty);
+		Assert.Equal(empty - 1, Board.values.Count(v => v == 0));
 		Assert.StartsWith("00:0", Play.Text("Time"));
 		Play.Run("wait 60");
 		Assert.StartsWith("01:0", Play.Text("Time"));

@@ -44,8 +44,4 @@ public struct HSBColor {
 		}
 		return new HSBColor(h, Mathf.Lerp(x.s, y.s, t), Mathf.Lerp(x.b, y.b, t), Mathf.Lerp(x.a, y.a, t));
 	}
-
-	public override string ToString() {
-		return "H:" + h + " S:" + s + " B:" + b + " A:" + a;
-	}
 }

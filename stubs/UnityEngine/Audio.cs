@@ -10,25 +10,21 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1;
-		public static bool pause;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1, pitch = 1, minVolume, maxVolume = 1, rolloffFactor = 1;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume, bypassEffects;
+		public float volume = 1;
+		public bool ignoreListenerVolume;
 		// unscaled start time; while paused, the seconds already played
 		float start, pausedAt = -1;
 		bool playing;
 		float now { get { return Time.realtimeSinceStartup; } }
-		public bool isPlaying { get { return playing && clip != null && (loop || now - start < clip.length); } }
-		public float time { get { return !isPlaying ? 0 : loop && clip.length > 0 ? (now - start) % clip.length : now - start; } }
+		public bool isPlaying { get { return playing && clip != null && now - start < clip.length; } }
 		public void Play() { start = pausedAt >= 0 ? now - pausedAt : now; pausedAt = -1; playing = true; }
 		public void Stop() { playing = false; pausedAt = -1; }
 		public void Pause() { if (isPlaying) { pausedAt = now - start; playing = false; } }
-		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) PlayClipAtPoint(c, transform.position, volume * volumeScale); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }
 		// a temporary object with a playing source, destroyed after the clip's length
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)

@@ -11,28 +11,22 @@ namespace UnityEngine
 		public Transform transform { get { return owner?.transform; } }
 		public Rigidbody rigidbody { get { return owner?.rigidbody; } }
 		public Collider collider { get { return owner?.collider; } }
-		public Camera camera { get { return owner?.camera; } }
-		public Light light { get { return owner?.light; } }
-		public Animation animation { get { return owner?.animation; } }
-		public Renderer renderer { get { return owner?.renderer; } }
+		public Camera camera { get { return owner?.GetComponent<Camera>(); } }
+		public Light light { get { return owner?.GetComponent<Light>(); } }
+		public Animation animation { get { return owner?.GetComponent<Animation>(); } }
+		public Renderer renderer { get { return owner?.GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return owner?.audio; } }
 		public GUIText guiText { get { return owner?.guiText; } }
-		public GUITexture guiTexture { get { return owner?.guiTexture; } }
-		public ParticleEmitter particleEmitter { get { return owner?.particleEmitter; } }
+		public ParticleEmitter particleEmitter { get { return owner?.GetComponent<ParticleEmitter>(); } }
 		public override string name { get { return owner?.name; } set { owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 		public bool CompareTag(string t) { return owner.tag == t; }
 		public void SendMessage(string m) { owner.SendMessage(m); }
 		public void SendMessage(string m, object v) { owner.SendMessage(m, v); }
-		public void SendMessage(string m, SendMessageOptions o) { owner.SendMessage(m, o); }
-		public void SendMessage(string m, object v, SendMessageOptions o) { owner.SendMessage(m, v, o); }
 		public void BroadcastMessage(string m) { owner.BroadcastMessage(m); }
 		public void BroadcastMessage(string m, object v) { owner.BroadcastMessage(m, v); }
-		public void BroadcastMessage(string m, SendMessageOptions o) { owner.BroadcastMessage(m, o); }
-		public void BroadcastMessage(string m, object v, SendMessageOptions o) { owner.BroadcastMessage(m, v, o); }
 	}
 
 	public class Behaviour : Component
@@ -45,12 +39,9 @@ namespace UnityEngine
 	{
 		internal bool awoken, onEnabled, started;
 		public void Invoke(string method, float time) { Engine.invokes.Add(new Engine.Invocation { target = this, method = method, time = Time.time + time }); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string method) { return Engine.StartCoroutine(this, method, null, false); }
 		public Coroutine StartCoroutine(string method, object value) { return Engine.StartCoroutine(this, method, value, true); }
 		public void StopCoroutine(string method) { foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.name == method) c.done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true; }
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

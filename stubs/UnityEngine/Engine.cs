@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform = Enum.TryParse(Environment.GetEnvironmentVariable("PLAYER_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.OSXPlayer;
 		public static Action<string> logHandler;
 		public static bool hasQuit;
-		public static GUIElement hoverElement;
+		internal static GUIElement hoverElement;
 
 		internal struct Invocation { public MonoBehaviour target; public string method; public float time; }
 		internal static readonly List<GameObject> scene = new List<GameObject>();
@@ -41,8 +41,7 @@ namespace UnityEngine
 		{
 			pendingLevel = null;
 			if (!scenes.TryGetValue(name, out Action build)) { Log("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return; }
-			foreach (GameObject go in scene.ToArray()) if (!go.destroyed && !go.keep && go.transform.parent == null) DestroyNow(go);
-			Application.loadedLevelName = name;
+			foreach (GameObject go in scene.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
 			Build(build);
 		}
 		internal static void Build(Action build)
@@ -70,7 +69,6 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = Time.smoothDeltaTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1;
 			Input.Clear(); Input.mousePosition = Vector3.zero;
 			hover = null; hoverElement = null; hasQuit = false; pendingLevel = null; inFrame = false; building = 0;
-			Application.loadedLevelName = "";
 			PlayerPrefs.Load();
 		}
 
@@ -88,12 +86,11 @@ namespace UnityEngine
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.smoothDeltaTime = Time.frameCount == 1 ? Time.deltaTime : Time.smoothDeltaTime * 0.8f + Time.deltaTime * 0.2f;
 			Time.time += Time.deltaTime;
-			foreach (MonoBehaviour b in Scripts(false)) if (Runs(b) && !b.started) { b.started = true; Call(b, "Start", null, false); }
+			foreach (MonoBehaviour b in Scripts()) if (Runs(b) && !b.started) { b.started = true; Call(b, "Start", null, false); }
 			if (hover != null && hover.live)
 			{
 				if (mouseMessage != null) Send(hover, mouseMessage, null, false, SendMessageOptions.DontRequireReceiver, false);
 				if (mouseMessage != "OnMouseExit") Send(hover, "OnMouseOver", null, false, SendMessageOptions.DontRequireReceiver, false);
-				if (Input.mouse[0] && !Input.mouseDown[0]) Send(hover, "OnMouseDrag", null, false, SendMessageOptions.DontRequireReceiver, false);
 			}
 			Each("FixedUpdate");
 			Resume(Coroutine.Wait.Fixed);
@@ -112,9 +109,9 @@ namespace UnityEngine
 			inFrame = false;
 			if (pendingLevel != null) LoadScene(pendingLevel);
 		}
-		static IEnumerable<MonoBehaviour> Scripts(bool all) { return scene.Where(g => all ? !g.destroyed : g.live).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList(); }
+		static IEnumerable<MonoBehaviour> Scripts() { return scene.Where(g => g.live).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList(); }
 		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.awoken && b.isEnabled && b.owner.live; }
-		static void Each(string message) { foreach (MonoBehaviour b in Scripts(false)) if (Runs(b) && b.started) Call(b, message, null, false); }
+		static void Each(string message) { foreach (MonoBehaviour b in Scripts()) if (Runs(b) && b.started) Call(b, message, null, false); }
 		static void Resume(Coroutine.Wait phase)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
@@ -268,8 +265,8 @@ namespace UnityEngine
 		}
 		internal static Coroutine StartCoroutine(MonoBehaviour b, string method, object arg, bool hasArg)
 		{
-			MethodInfo m = Methods(b.GetType(), method).FirstOrDefault(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType) && Fits(x, arg, hasArg))
-				?? Methods(b.GetType(), method).FirstOrDefault(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType));
+			MethodInfo[] ms = Methods(b.GetType(), method).Where(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType)).ToArray();
+			MethodInfo m = ms.FirstOrDefault(x => Fits(x, arg, hasArg)) ?? ms.FirstOrDefault();
 			if (m == null) { Log("Coroutine '" + method + "' couldn't be started!"); return null; }
 			IEnumerator e;
 			try { e = (IEnumerator)m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { hasArg ? arg : null }); }
@@ -280,11 +277,11 @@ namespace UnityEngine
 		// application
 		internal static void Quit()
 		{
-			foreach (MonoBehaviour b in Scripts(false)) if (!b.destroyed) Call(b, "OnApplicationQuit", null, false);
+			foreach (MonoBehaviour b in Scripts()) if (!b.destroyed) Call(b, "OnApplicationQuit", null, false);
 			PlayerPrefs.Save();
 			hasQuit = true;
 		}
-		public static void Pause(bool paused) { foreach (MonoBehaviour b in Scripts(false)) if (!b.destroyed) Call(b, "OnApplicationPause", paused, true); }
+		public static void Pause(bool paused) { foreach (MonoBehaviour b in Scripts()) if (!b.destroyed) Call(b, "OnApplicationPause", paused, true); }
 
 		// input
 		static void Center() { Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
@@ -306,9 +303,8 @@ namespace UnityEngine
 			if (go != null) MouseEnter(go); else { hover = null; hoverElement = null; Center(); }
 			Input.mouse[0] = Input.mouseDown[0] = true;
 			Frame("OnMouseDown");
-			Input.mouseDown[0] = Input.mouse[0] = false; Input.mouseUp[0] = true;
+			Input.mouseDown[0] = Input.mouse[0] = false;
 			Frame("OnMouseUp");
-			Input.mouseUp[0] = false;
 			if (go != null) MouseExit(go);
 		}
 		public static void Keys(params string[] keys)
@@ -316,9 +312,7 @@ namespace UnityEngine
 			foreach (string k in keys) { Input.held.Add(k.ToLowerInvariant()); Input.down.Add(k.ToLowerInvariant()); }
 			Frame();
 			Input.held.Clear(); Input.down.Clear();
-			foreach (string k in keys) Input.up.Add(k.ToLowerInvariant());
 			Frame();
-			Input.up.Clear();
 		}
 		public static void Type(string text) { Input.inputString = text; Frame(); Input.inputString = ""; }
 	}

@@ -28,24 +28,22 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) { Destroy(o, 0f); }
 		public static void Destroy(Object o, float t) { if (o != null) Engine.destroys.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
-		public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
-		public static void DontDestroyOnLoad(Object o) { GameObject go = o as GameObject ?? (o as Component)?.gameObject; if (go != null) go.keep = true; }
 
 		public static Object FindObjectOfType(Type t) { return Found(t).FirstOrDefault(); }
 		public static Object[] FindObjectsOfType(Type t)
 		{
-			List<Object> l = Found(t).ToList();
-			Array a = Array.CreateInstance(t, l.Count);
-			for (int i = 0; i < l.Count; i++) a.SetValue(l[i], i);
+			Object[] found = Found(t).ToArray();
+			Array a = Array.CreateInstance(t, found.Length);
+			Array.Copy(found, a, found.Length);
 			return a as Object[];
 		}
 		static IEnumerable<Object> Found(Type t)
 		{
-			foreach (GameObject go in Engine.scene.ToArray())
+			foreach (GameObject go in Engine.scene)
 			{
 				if (!go.live) continue;
 				if (t.IsInstanceOfType(go)) yield return go;
-				foreach (Component c in go.components.ToArray()) if (t.IsInstanceOfType(c)) yield return c;
+				foreach (Component c in go.components) if (t.IsInstanceOfType(c)) yield return c;
 			}
 		}
 
@@ -65,7 +63,7 @@ namespace UnityEngine
 		}
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map)
 		{
-			GameObject go = new GameObject(src.name) { tag = src.tag, layer = src.layer, activeFlag = src.activeFlag };
+			GameObject go = new GameObject(src.name) { tag = src.tag, activeFlag = src.activeFlag };
 			map[src] = go;
 			Transform st = src.transform, t = go.transform;
 			map[st] = t;

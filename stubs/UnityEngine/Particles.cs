@@ -4,16 +4,16 @@ namespace UnityEngine
 	public struct Particle
 	{
 		public Vector3 position, velocity;
-		public float energy, startEnergy, size, rotation, angularVelocity;
+		public float energy;
 		public Color color;
 	}
 
 	public class ParticleEmitter : Component
 	{
-		bool emitting = true, on = true;
-		public float minSize = 0.1f, maxSize = 0.1f, minEnergy = 3, maxEnergy = 3, minEmission = 50, maxEmission = 50, emitterVelocityScale = 0.05f, angularVelocity, rndAngularVelocity;
-		public Vector3 worldVelocity, localVelocity, rndVelocity;
-		public bool useWorldSpace = true, rndRotation;
+		const float life = 3;
+		bool emitting = true;
+		public float minEmission = 50, maxEmission = 50;
+		public Vector3 localVelocity;
 		// the particle array is replaced, never changed in place, so a clone may share it
 		Particle[] ps = new Particle[0];
 		float synced, owed;
@@ -22,10 +22,8 @@ namespace UnityEngine
 		static System.Runtime.CompilerServices.ConditionalWeakTable<ParticleEmitter, object> made = new System.Runtime.CompilerServices.ConditionalWeakTable<ParticleEmitter, object>();
 		public ParticleEmitter() { made.Add(this, Time.time); }
 		public bool emit { get { return emitting; } set { Advance(); emitting = value; } }
-		public bool enabled { get { return on; } set { Advance(); on = value; } }
 		public Particle[] particles { get { Advance(); return (Particle[])ps.Clone(); } set { Advance(); ps = (Particle[])value.Clone(); } }
 		public int particleCount { get { Advance(); return ps.Length; } }
-		public void ClearParticles() { Advance(); ps = new Particle[0]; }
 		public void Emit() { Emit(Mathf.RoundToInt(Random.Range(minEmission, maxEmission))); }
 		public void Emit(int count) { Advance(); Add(count, 0); }
 		// ages the particles to Time.time, and emits what a running emitter emitted meanwhile
@@ -38,27 +36,19 @@ namespace UnityEngine
 			System.Collections.Generic.List<Particle> l = new System.Collections.Generic.List<Particle>();
 			foreach (Particle p0 in ps) { Particle p = p0; if (Age(ref p, dt)) l.Add(p); }
 			ps = l.ToArray();
-			if (!emitting || !on) return;
-			owed += Random.Range(minEmission, maxEmission) * Mathf.Min(dt, maxEnergy);
+			if (!emitting) return;
+			owed += Random.Range(minEmission, maxEmission) * Mathf.Min(dt, life);
 			int n = (int)owed; owed -= n;
-			Add(n, Mathf.Min(dt, maxEnergy));
+			Add(n, Mathf.Min(dt, life));
 		}
-		bool Age(ref Particle p, float dt) { p.energy -= dt; p.position += p.velocity * dt; p.rotation += p.angularVelocity * dt; return p.energy > 0; }
+		bool Age(ref Particle p, float dt) { p.energy -= dt; p.position += p.velocity * dt; return p.energy > 0; }
 		// new particles, each emitted at a random moment of the last `window` seconds
 		void Add(int count, float window)
 		{
 			System.Collections.Generic.List<Particle> l = new System.Collections.Generic.List<Particle>(ps);
 			for (int i = 0; i < count; i++)
 			{
-				Vector3 r = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
-				Particle p = new Particle
-				{
-					position = useWorldSpace ? transform.position : Vector3.zero,
-					velocity = (useWorldSpace ? transform.TransformDirection(localVelocity) : localVelocity) + worldVelocity + Vector3.Scale(r, rndVelocity),
-					energy = Random.Range(minEnergy, maxEnergy), size = Random.Range(minSize, maxSize), color = Color.white,
-					rotation = rndRotation ? Random.Range(0f, 360f) : 0, angularVelocity = angularVelocity + Random.Range(-1f, 1f) * rndAngularVelocity
-				};
-				p.startEnergy = p.energy;
+				Particle p = new Particle { position = transform.position, velocity = transform.TransformDirection(localVelocity), energy = life };
 				if (window <= 0 || Age(ref p, Random.value * window)) l.Add(p);
 			}
 			ps = l.ToArray();
@@ -67,8 +57,6 @@ namespace UnityEngine
 
 	public class ParticleAnimator : Component
 	{
-		public bool doesAnimateColor = true, autodestruct;
-		public Vector3 worldRotationAxis, localRotationAxis, rndForce, force;
-		public float sizeGrow, damping = 1;
+		public Vector3 worldRotationAxis, localRotationAxis;
 	}
 }

@@ -54,8 +54,5 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key, "float"); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, "string") ?? defaultValue; }
-		public static bool HasKey(string key) { return All.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (All.Remove(key)) Save(); }
-		public static void DeleteAll() { All.Clear(); Save(); }
 	}
 }

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform parentT;
@@ -40,7 +38,6 @@ namespace UnityEngine
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -55,15 +52,8 @@ namespace UnityEngine
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space space)
-		{
-			if (space == Space.Self) localRotation = localRotation * Quaternion.Euler(euler);
-			else rotation = Quaternion.Euler(euler) * rotation;
-		}
-		public void Translate(Vector3 d) { position += TransformDirection(d); }
-		public void LookAt(Vector3 target) { Vector3 d = target - position; if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up); }
-		public void LookAt(Transform target) { LookAt(target.position); }
+		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
+		public void LookAt(Vector3 target) { Vector3 d = target - position; if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d); }
 		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
 		public Transform Find(string name)
 		{
@@ -76,7 +66,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 }
