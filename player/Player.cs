@@ -6,11 +6,12 @@ using System.Text;
 using UnityEngine;
 
 // The command interpreter that the program and the tests share. Each command runs its frames on
-// the virtual clock; then the texts that changed, the state, the open dialogs and the log lines show.
+// the virtual clock; then the texts that changed, the state, the open dialogs, the host's clips and
+// the log lines show.
 public class Player
 {
 	readonly Dictionary<Component, string> texts = new Dictionary<Component, string>();
-	readonly List<string> log = new List<string>();
+	readonly List<string> log = new List<string>();	// lines as printed: "host: <clip>", "log: <line>"
 	string state = "", open = "";
 	static bool setUp;
 
@@ -25,7 +26,15 @@ public class Player
 		Scenes.RegisterAll();
 	}
 
-	public Player() { Engine.logHandler = line => log.Add(line); }
+	public Player()
+	{
+		Engine.logHandler = line => log.Add("log: " + line);
+		Engine.animationStarted = a =>
+		{
+			CharacterManager host = UnityEngine.Object.FindObjectOfType(typeof(CharacterManager)) as CharacterManager;
+			if (host != null && host.character == a) log.Add("host: " + a.clip.name);
+		};
+	}
 
 	// Runs one command a line; returns what they printed.
 	public string Run(string commands)
@@ -42,20 +51,21 @@ public class Player
 		int sp = line.IndexOf(' ');
 		string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
 		GameObject go = arg == "" ? null : Engine.Find(arg);
-		if (go == null && arg != "" && (cmd == "click" || cmd == "enter" || cmd == "exit")) log.Add("no object: " + arg);
-		else if (cmd == "wait") { float s; if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Engine.Run(s); else log.Add("bad wait: " + arg); }
+		if (go == null && arg != "" && (cmd == "click" || cmd == "enter" || cmd == "exit")) log.Add("log: no object: " + arg);
+		else if (cmd == "wait") { float s; if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Engine.Run(s); else log.Add("log: bad wait: " + arg); }
 		else if (cmd == "click") Engine.Click(go);
 		else if (cmd == "enter") Engine.MouseEnter(go);
 		else if (cmd == "exit") Engine.MouseExit(go);
 		else if (cmd == "type") Engine.Type(arg.Replace("\\b", "\b"));
 		else if (cmd == "key") Engine.Keys(arg.Split('+'));
 		else if (cmd == "quit") Application.Quit();
-		else log.Add("unknown command: " + line);
+		else log.Add("log: unknown command: " + line);
 		return Changes();
 	}
 
 	// Texts (GUIText, TextMesh) changed since the last call as "name: text", the state and open
-	// dialogs when they changed, the log lines, and "quit" once the game has quit.
+	// dialogs when they changed, the host's clips and log lines, and "quit" once the game has quit.
+	// A hidden text (its object inactive, or its GUIText off) doesn't print; it prints once shown.
 	public string Changes()
 	{
 		StringBuilder o = new StringBuilder();
@@ -69,6 +79,7 @@ public class Player
 			string t = c != null ? ((GUIText)c).text : null;
 			if (c == null && (c = go.GetComponent(typeof(TextMesh))) != null) t = ((TextMesh)c).text;
 			if (c == null) continue;
+			if (!go.active || c is Behaviour && !((Behaviour)c).enabled) { texts.Remove(c); continue; }
 			string old;
 			if ((texts.TryGetValue(c, out old) ? old : "") != t) o.Append(go.name + ": " + t.Replace("\n", " | ") + "\n");
 			texts[c] = t;
@@ -78,7 +89,7 @@ public class Player
 		if (s != state && s != "") o.Append("state: " + s + "\n");
 		if (dialogs != open) o.Append("open: " + (dialogs == "" ? "none" : dialogs) + "\n");
 		state = s; open = dialogs;
-		foreach (string l in log) o.Append("log: " + l + "\n");
+		foreach (string l in log) o.Append(l + "\n");
 		log.Clear();
 		if (Engine.hasQuit) o.Append("quit\n");
 		return o.ToString();

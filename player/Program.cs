@@ -13,5 +13,7 @@ static class Program
 		Console.Write(player.Changes());
 		string line;
 		while (!Engine.hasQuit && (line = Console.ReadLine()) != null) Console.Write(player.Do(line.Trim()));
+		// the input's end is the window closing: the game quits as on `quit`
+		if (!Engine.hasQuit) Console.Write(player.Do("quit"));
 	}
 }

@@ -5,20 +5,25 @@ public class DialogBoxHandler : MonoBehaviour {
 	private bool boxActive = false;
 	private float activateEffectLength = 0.45f;
 	private float deactivateEffectLength = 0.25f;
+	private Vector3 fullScale;
+	
+	void Awake() {
+		fullScale = transform.localScale;
+	}
 	
 	public bool Active {
 		get { return boxActive; }
 	}
 	
 	/// <summary>
-	/// Grows from near-zero to the scale the box has now, then broadcasts OnActivateFinish, which
+	/// Grows from near-zero to the box's full scale (as it was at Awake), then broadcasts OnActivateFinish, which
 	/// must have a receiver.
 	/// </summary>
 	IEnumerator Activate() {
 		AudioManager.instance.PlayDialogActivateSound();
 		gameObject.SetActiveRecursively(true);
 		
-		Vector3 scale = transform.localScale;
+		Vector3 scale = fullScale;
 		// Real time, so the effect still plays while Time.timeScale is 0.
 		float baseTime = Time.realtimeSinceStartup;
 		for (float endTime = baseTime + activateEffectLength; Time.realtimeSinceStartup < endTime; ) {
@@ -49,7 +54,7 @@ public class DialogBoxHandler : MonoBehaviour {
 		// handler stays active for the next SetActive call, which shows them again.
 		gameObject.SetActiveRecursively(false);
 		gameObject.active = true;
-		transform.localScale = scale;
+		transform.localScale = fullScale;
 		yield return 0;
 	}
 	

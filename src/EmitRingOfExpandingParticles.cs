@@ -24,9 +24,6 @@ public class EmitRingOfExpandingParticles : MonoBehaviour
 		Vector3 initialLocalVelocity = magnitude * Vector3.forward;
 		for (int i = 0; i < particleCount; i++)
 		{
-			// Flips the sign each pass, so every other particle heads the opposite way along z.
-			initialLocalVelocity.z = -initialLocalVelocity.z;
-			
 			// The step is 360 / particleCount degrees, e.g. 45 for 8 particles.
 			Vector3 velocity = Quaternion.AngleAxis(360 * (((float)i) / particleCount), Vector3.up) * initialLocalVelocity;
 								

@@ -435,7 +435,7 @@ public class GUIBase : MonoBehaviour
             }
             default:
             {
-                Process.Start("http://dralebex.example/braingames/");
+                Process.Start(new ProcessStartInfo("http://dralebex.example/braingames/") { UseShellExecute = true });
                 break;
             }
         }

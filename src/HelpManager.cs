@@ -62,7 +62,7 @@ public class HelpManager : MonoBehaviour
             }
             default:
             {
-                Process.Start((("file:///" + Application.dataPath) + "/help/index.html"));
+                Process.Start(new ProcessStartInfo((("file:///" + Application.dataPath) + "/help/index.html")) { UseShellExecute = true });
                 break;
             }
         }

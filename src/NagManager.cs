@@ -87,14 +87,14 @@ public class NagManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Windows hands the URL to the shell; elsewhere it is passed to "open", quoted so it stays one
-	/// argument.
+	/// Windows hands the URL to the shell, which opens it in the browser (UseShellExecute: .NET would
+	/// otherwise run it as a program); elsewhere it is passed to "open", quoted so it stays one argument.
 	/// </summary>
 	private void LoadURL(string url){
 	    string URL = url;
 	
 	    if (Application.platform == RuntimePlatform.WindowsPlayer)
-	        Process.Start(URL);
+	        Process.Start(new ProcessStartInfo(URL) { UseShellExecute = true });
 	    else 
 	        Process.Start("open", string.Format("\"{0}\"", URL));
 	}

@@ -229,6 +229,7 @@ public class RemembranceManager : MonoBehaviour {
 	
 	IEnumerator NewGameSignal() {
 		yield return StartCoroutine("ClearBoard");
+		fireworksGuns.SendMessage("Toggle", false);
 		
 		StartCoroutine("NewGame");
 	}

@@ -121,6 +121,7 @@ public class EchoTests
 		Assert.Equal(Repeat() * 3000, ScoreManager.instance.Score);
 		Assert.True(Await());
 		Assert.Equal(EchoGame.RoundType.Reversal, G.game.CurrentRoundDescription);
+		Assert.Contains("host: Reverse", Play.Run("wait 0.1"));
 	}
 
 	[Fact]
@@ -143,9 +144,9 @@ public class EchoTests
 		Leg(true);
 		Play.Run("wait 0.1");
 		Assert.Contains("Final Round!", Play.output);
-		for (int i = 0; i < 5; i++) Repeat();
+		for (int notes = 1; notes <= 5; notes++) Assert.Equal(notes, Repeat());
 		Repeat(0);
-		Play.Run("wait 20");
+		for (int s = 0; s < 20; s++) Play.Run("wait 1");	// the result shows for a few seconds
 		Assert.Contains("Congratulations! | 5 notes memorized.", Play.output);
 		Assert.True(Play.Open("End Game Dialog"));
 		int score = ScoreManager.instance.Score;

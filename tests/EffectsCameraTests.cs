@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -79,8 +78,9 @@ public class EffectsCameraTests
 		Engine.Frame();
 		Assert.Equal(Color.red, tinted.Get<MeshRenderer>().material.GetColor("_Emission"));
 		Assert.Null(tinted.Get<AlterColorWhenGlowOn>());
-		RenderTexture source = new RenderTexture(256, 256, 0), dest = new RenderTexture(256, 256, 0);
-		typeof(GlowEffect).GetMethod("OnRenderImage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cam.Get<GlowEffect>(), new object[] { source, dest });
+		RenderTexture dest = new RenderTexture(256, 256, 0);
+		cam.Get<Camera>().targetTexture = dest;
+		Engine.Frame();
 		Assert.Same(dest, RenderTexture.active);
 	}
 

@@ -80,12 +80,12 @@ public class EffectsParticleTests
 		Fx.Reset();
 		GameObject go = Emitter(Fx.Go("Ring")).gameObject;
 		EmitRingOfExpandingParticles r = go.AddComponent<EmitRingOfExpandingParticles>();
-		r.amount = new Range(8, 8); r.magnitudeOfExpansion = new Range(2, 2);
+		r.amount = new Range(6, 6); r.magnitudeOfExpansion = new Range(2, 2);
 		Engine.Run(0.1f);
 		Particle[] ps = go.Get<ParticleEmitter>().particles;
-		Assert.Equal(8, ps.Length);
+		Assert.Equal(6, ps.Length);
 		Assert.All(ps, p => { Fx.Near(2, p.velocity.magnitude); Fx.Near(0, p.velocity.y); });
-		Assert.Equal(8, ps.Select(p => Mathf.RoundToInt(Mathf.Atan2(p.velocity.z, p.velocity.x) * Mathf.Rad2Deg / 45 + 8) % 8).Distinct().Count());
+		Assert.Equal(6, ps.Select(p => Mathf.RoundToInt(Mathf.Atan2(p.velocity.x, p.velocity.z) * Mathf.Rad2Deg / 60 + 6) % 6).Distinct().Count());
 	}
 
 	[Fact]

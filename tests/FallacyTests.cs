@@ -124,7 +124,7 @@ public class FallacyTests
 	{
 		Begin();
 		for (int i = 0; i < 5; i++) Answer(true);
-		Play.Run("wait 15");
+		for (int s = 0; s < 15; s++) Play.Run("wait 1");	// the result shows for a few seconds
 		Assert.Contains("4 answers correct. | Aced!", Play.output);
 		Assert.True(Play.Open("End Game Dialog"));
 		Assert.Equal("Quiz Number: 1\nCorrect: 4/4", Play.Text("Stats"));

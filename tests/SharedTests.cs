@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -25,18 +26,22 @@ public class SharedTests
 		Assert.DoesNotContain("Exception", Play.output);
 	}
 
-	[Fact]
-	public void NagQuitsOnCmdQAfterTwoSecondsOrOpensThePageAfterItsCountdown()
+	[Theory]
+	[InlineData(RuntimePlatform.OSXPlayer)] [InlineData(RuntimePlatform.WindowsPlayer)]
+	public void NagQuitsOnCmdQAfterTwoSecondsOrOpensThePageAfterItsCountdown(RuntimePlatform platform)
 	{
+		Engine.platform = platform;
+		string quit = platform == RuntimePlatform.WindowsPlayer ? "key left ctrl+q" : "key left cmd+q";
 		Play.Start("Nag");
-		Play.Run("wait 1\nkey left cmd+q");
+		Play.Run("wait 1\n" + quit);
 		Assert.False(Engine.hasQuit);
-		Play.Run("wait 1.1\nkey left cmd+q");
+		Play.Run("wait 1.1\n" + quit);
 		Assert.True(Engine.hasQuit);
 		Play.Start("Nag");
 		Play.Run("wait 16.9");
 		Assert.False(Engine.hasQuit);
 		Play.Run("wait 0.2");
+		Engine.platform = RuntimePlatform.OSXPlayer;
 		Assert.True(Engine.hasQuit);
 		Assert.DoesNotContain("Exception", Play.output);
 	}
@@ -98,7 +103,9 @@ public class SharedTests
 		Play.Run("click Exit\nwait 1");
 		Assert.True(Play.Find("Exit Dialog/Confirm").active);
 		Assert.Equal(Vector3.one, Play.Find("Exit Dialog").transform.localScale);
-		Play.Run("click Exit Dialog/Confirm");
+		Play.Run("click Exit Dialog/Cancel\nwait 1\nclick Options\nclick Options Dialog/Cancel\nwait 1\nclick Options\nwait 1");
+		Assert.Equal(Vector3.one, Play.Find("Options Dialog").transform.localScale);
+		Play.Run("click Options Dialog/Cancel\nwait 1\nclick Exit\nwait 1\nclick Exit Dialog/Confirm");
 		Assert.True(Engine.hasQuit);
 	}
 
@@ -123,13 +130,27 @@ public class SharedTests
 	}
 
 	[Fact]
+	public void TheProgramQuitsWhenItsInputEndsAndKeepsTheTrialTime()
+	{
+		Play.Reset();
+		TextReader stdin = System.Console.In; TextWriter stdout = System.Console.Out;
+		StringWriter printed = new StringWriter();
+		System.Console.SetIn(new StringReader("wait 12\n")); System.Console.SetOut(printed);
+		try { typeof(Player).Assembly.EntryPoint.Invoke(null, new object[] { new[] { G } }); }
+		finally { System.Console.SetIn(stdin); System.Console.SetOut(stdout); }
+		Assert.EndsWith("quit\n", printed.ToString());
+		Assert.InRange(PlayerPrefs.GetInt("TrialTimeLeft"), 1780, 1799);
+	}
+
+	[Fact]
 	public void PauseOptionsAndExit()
 	{
 		Play.ToGame(G);
 		StateManager.instance.State = States.Playing;
 		AudioSource music = Play.Get<AudioSource>("Speaker 1");
 		music.clip = Common.Clip(60); music.Play();
-		Play.Run("click Exit\nwait 1");
+		Assert.DoesNotContain("Really quit?", Play.output);
+		Assert.Contains("Exit Question: Really quit?", Play.Run("click Exit\nwait 1"));
 		Assert.True(music.isPlaying);
 		Assert.Equal(0, Time.timeScale);
 		Play.Run("click Exit Dialog/Cancel\nclick Pause");
@@ -148,9 +169,11 @@ public class SharedTests
 		Screen.fullScreen = full;
 	}
 
-	[Fact]
-	public void HelpAndTheCodeDialogLinkOpenTheirPages()
+	[Theory]
+	[InlineData(RuntimePlatform.OSXPlayer)] [InlineData(RuntimePlatform.WindowsPlayer)]
+	public void HelpAndTheCodeDialogLinkOpenTheirPages(RuntimePlatform platform)
 	{
+		Engine.platform = platform;
 		Play.Start(G);
 		Play.Run("wait 9\nclick Code Dialog/Visit");
 		Assert.False(Screen.fullScreen);
@@ -162,6 +185,7 @@ public class SharedTests
 		Assert.False(Screen.fullScreen);
 		Engine.Pause(false);
 		Play.Run("wait 0.2");
+		Engine.platform = RuntimePlatform.OSXPlayer;
 		Assert.True(Screen.fullScreen);
 		Assert.DoesNotContain("Exception", Play.output);
 	}
@@ -176,7 +200,7 @@ public class SharedTests
 		Assert.Equal(5, PlayerPrefs.GetInt(G + "LastScore"));
 		Assert.Equal(20, HighscoreManager.instance.NumberOfScores(G));
 		Assert.Equal(5, PlayerPrefs.GetInt(G + "Score19"));
-		Play.Run("click Scores\nwait 1");
+		Assert.DoesNotContain("No Scores Yet", Play.Run("click Scores\nwait 1"));
 		Assert.True(Play.Open("Scores Dialog"));
 		Assert.False(Play.Open("New Game Dialog"));
 		Assert.Equal(1, Play.Find("Scores Dialog/Graph Container").transform.childCount);
@@ -184,6 +208,7 @@ public class SharedTests
 		float[] points = (float[])typeof(Graph).GetField("percentages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
 		Assert.Equal(20, points.Length);
 		Assert.Equal(1f, points[19]);
+		Assert.True((bool)typeof(Graph).GetField("rendered", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph));
 		Play.Run("click Scores Dialog/New Game\nwait 1");
 		Assert.True(Play.Open("New Game Dialog"));
 		Assert.DoesNotContain("Exception", Play.output);

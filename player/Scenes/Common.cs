@@ -328,10 +328,11 @@ public static class Common
 		Set(ui, "graphPrefab", GraphPrefab().transform);
 	}
 
-	// Graph reads this game's scores as HighscoreManager writes them.
+	// Graph reads this game's scores as HighscoreManager writes them, and draws them from its own
+	// camera's OnPostRender.
 	static GameObject GraphPrefab()
 	{
-		GameObject go = Obj("Graph", null, typeof(GUITexture));
+		GameObject go = Obj("Graph", null, typeof(GUITexture), typeof(Camera));
 		Graph g = Add<Graph>(go);
 		g.material = new Material();
 		g.graphDisplay = (GUITexture)go.GetComponent(typeof(GUITexture));

@@ -32,7 +32,7 @@ public static class EchoScene
 		g.gameType1 = Kind(P(0.05f, 2), P(0.05f, 1), P(0.02f, 1), P(0));
 		g.gameType2 = Kind(P(0.05f, 2), P(0.05f, 1), P(0), P(0.02f, 1));
 		g.gameType3 = Kind(P(0.05f, 1), P(0.05f, 2), P(0.02f, 1), P(0.02f, 1));
-		g.finaleGameplay = Kind(P(0.05f, 2), P(100), P(0), P(0));
+		g.finaleGameplay = Kind(P(1), P(100), P(0), P(0));
 		g.roundTypeScoreWeights = new EchoManager.RoundTypeScoreWeights();
 		g.debug = new EchoManager.EchoDebug();
 		g.debug.skillOverride = new EchoManager.EchoDebug.Skill();

@@ -40,7 +40,9 @@ namespace UnityEngine
 		{
 			if (clip == null) return false;
 			if (State() == null || state.clip != clip) state = new AnimationState { clip = clip, owner = this };
-			state.Begin(); return true;
+			state.Begin();
+			Engine.animationStarted?.Invoke(this);
+			return true;
 		}
 		// only the clip is added (under its name)
 		public bool Play(string name, PlayMode mode) { return clip != null && clip.name == name && Play(); }

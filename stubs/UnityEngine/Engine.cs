@@ -12,6 +12,7 @@ namespace UnityEngine
 		public static float frameTime = 1f / 30f;
 		public static RuntimePlatform platform = Enum.TryParse(Environment.GetEnvironmentVariable("PLAYER_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.OSXPlayer;
 		public static Action<string> logHandler;
+		public static Action<Animation> animationStarted;	// told of each Animation.Play that starts a clip
 		public static bool hasQuit;
 		internal static GUIElement hoverElement;
 
@@ -104,10 +105,25 @@ namespace UnityEngine
 			Resume(Coroutine.Wait.Frame);
 			Each("LateUpdate");
 			Renderer.CheckVisibility();
+			Render();
 			Resume(Coroutine.Wait.EndOfFrame);
 			foreach (var d in destroys.Where(d => Time.time >= d.Value).ToList()) { destroys.Remove(d); DestroyNow(d.Key); }
 			inFrame = false;
 			if (pendingLevel != null) LoadScene(pendingLevel);
+		}
+		// Each enabled camera renders (nothing is drawn): its object's scripts get OnPostRender, then
+		// OnRenderImage(source, destination), the source a temporary texture of the screen's size and
+		// the destination the camera's target texture (null: the screen).
+		static void Render()
+		{
+			foreach (Camera cam in scene.Where(g => g.live).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToList())
+				foreach (MonoBehaviour b in cam.owner.components.OfType<MonoBehaviour>().Where(Runs).ToList())
+				{
+					Call(b, "OnPostRender", null, false);
+					MethodInfo m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					try { m?.Invoke(b, new object[] { RenderTexture.GetTemporary(Screen.width, Screen.height, 0), cam.targetTexture }); }
+					catch (Exception e) { LogException(e); }
+				}
 		}
 		static IEnumerable<MonoBehaviour> Scripts() { return scene.Where(g => g.live).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList(); }
 		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.awoken && b.isEnabled && b.owner.live; }
