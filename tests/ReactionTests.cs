@@ -41,14 +41,13 @@ public class ReactionTests
 		for (int i = 0; i < cells.Length; i += 2) { Engine.Click(Cell(cells[i], cells[i + 1])); Play.Run("wait 2.5"); }
 	}
 
-	// The balls on the board by size (1 small, 2 medium, 3 large), rows split by '|'.
+	// The balls on the board by size (1 small, 2 medium, 3 large), from its Row texts split by '|'.
 	static string Balls()
 	{
-		char[] b = "........|........|........|........|........|........|........|........".ToCharArray();
-		foreach (Transform t in GameObject.FindWithTag("Ball Sack").transform)
-			if (t.GetComponent(typeof(ReactionBall)) != null)
-				b[Mathf.RoundToInt(-t.localPosition.y / 0.44f) * 9 + Mathf.RoundToInt(t.localPosition.x / 0.44f)] = "SML".IndexOf(t.name[0]) == -1 ? '?' : "123"["SML".IndexOf(t.name[0])];
-		return new string(b);
+		string b = "";
+		for (int r = 0; r < 8; r++)
+			foreach (char c in (r == 0 ? "" : "|") + Play.Text("Row " + r)) b += ".|123"["|SML".IndexOf(c) + 1];
+		return b;
 	}
 
 	[Fact]
@@ -132,6 +131,16 @@ public class ReactionTests
 		string board = Balls();
 		Shoot(board.IndexOf('3') / 9, board.IndexOf('3') % 9);
 		Assert.Equal(after, Balls());
+	}
+
+	// The player prints each board row as it changes, and any ball is clicked by its cell.
+	[Fact]
+	public void TheBoardsRowsPrintAndABallIsClickedByItsCell()
+	{
+		Begin(0, "........|........|........|..>.2..2");
+		Assert.Contains("Row 3: ..>.M..M\n", Play.output);
+		Assert.Contains("Row 3: ..>.L..M\n", Play.Run("click Medium Ball 3 4"));
+		Assert.Contains("Row 3: ..>....M\n", Play.Run("click Large Ball 3 4"));
 	}
 
 	[Fact]

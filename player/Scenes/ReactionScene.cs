@@ -60,18 +60,22 @@ public static class ReactionScene
 		exploder.drop = drop; exploder.explosionEffect = (ParticleRenderer)poof.GetComponent(typeof(ParticleRenderer));
 		Common.Toggled(exploder.gameObject);
 		levels.exploder = exploder.gameObject;
-		foreach (GameObject p in new GameObject[] { levels.emptyCell, levels.arrowUp, levels.arrowDown, levels.arrowLeft, levels.arrowRight, levels.mirror,
-			levels.diagonalMirrorUpFacesRight, levels.diagonalMirrorUpFacesLeft, levels.wormholeA, levels.wormholeB, levels.antiParticle, levels.exploder, small.gameObject, medium.gameObject, large.gameObject })
-			Common.Prefab(p);
+		GameObject[] pieces = { levels.emptyCell, levels.arrowUp, levels.arrowDown, levels.arrowLeft, levels.arrowRight, levels.mirror,
+			levels.diagonalMirrorUpFacesRight, levels.diagonalMirrorUpFacesLeft, levels.wormholeA, levels.wormholeB, levels.antiParticle, levels.exploder, small.gameObject, medium.gameObject, large.gameObject };
+		for (int i = 0; i < pieces.Length; i++)
+			Common.Add<BoardPiece>(Common.Prefab(pieces[i])).symbol = ".^v<>#/\\ABx*SML"[i];
 	}
 
 	// The board: 8x8 cells 0.44 apart from the Ball Sack's origin, centred on the board, with the
-	// Drop Sack and four Border triggers just outside the cells.
+	// Drop Sack, four Border triggers just outside the cells, and the texts "Row 0" to "Row 7".
 	static BoardMover Board()
 	{
 		BoardMover b = Common.Board();
 		GameObject balls = Common.Obj("Ball Sack", b.transform), drops = Common.Obj("Drop Sack", b.transform);
 		balls.tag = "Ball Sack"; drops.tag = "Drop Sack";
+		BoardRows rows = Common.Add<BoardRows>(b.gameObject);
+		rows.sack = balls.transform;
+		for (int r = 0; r < 8; r++) rows.rows[r] = Common.Text("Row " + r, "", b.transform);
 		balls.transform.localPosition = new Vector3(-1.54f, 1.54f, 0);
 		float[][] borders = { new float[] { 0, 2.2f, 5, 0.2f }, new float[] { 0, -2.2f, 5, 0.2f }, new float[] { 2.2f, 0, 0.2f, 5 }, new float[] { -2.2f, 0, 0.2f, 5 } };
 		foreach (float[] f in borders)
@@ -126,5 +130,46 @@ public static class ReactionScene
 		ReactionWormhole w = Piece<ReactionWormhole>(name);
 		w.wormholeNumber = number; w.drop = drop;
 		return w.gameObject;
+	}
+}
+
+// The board's rows as texts, one symbol a cell (. S M L ^ v < > # / \ A B x *); names each piece in the
+// Ball Sack "<kind> <row> <col>" (0-based), so the player can click any ball, e.g. "Medium Ball 3 4".
+public class BoardRows : MonoBehaviour
+{
+	public Transform sack;
+	public GUIText[] rows = new GUIText[8];
+
+	void LateUpdate() { Show(null); }
+
+	// gone: a piece being destroyed, left out.
+	public void Show(Transform gone)
+	{
+		char[] cells = new string('.', 64).ToCharArray();
+		foreach (Transform t in sack)
+		{
+			BoardPiece p = t.GetComponent<BoardPiece>();
+			if (p == null || t == gone) continue;
+			int r = Mathf.RoundToInt(-t.localPosition.y / 0.44f), c = Mathf.RoundToInt(t.localPosition.x / 0.44f);
+			t.name = p.kind + " " + r + " " + c;
+			cells[r * 8 + c] = p.symbol;
+		}
+		for (int r = 0; r < 8; r++) rows[r].text = new string(cells, r * 8, 8);
+	}
+}
+
+// A piece of the board: its kind (the prefab's name) and its symbol in the rows. A burst or grown ball
+// leaves its row at once, not a frame later.
+public class BoardPiece : MonoBehaviour
+{
+	public char symbol;
+	public string kind;
+
+	void Awake() { kind = name.Replace("(Clone)", ""); }
+
+	void OnDestroy()
+	{
+		BoardRows b = transform.parent && transform.parent.parent ? transform.parent.parent.GetComponent<BoardRows>() : null;
+		if (b) b.Show(transform);
 	}
 }
