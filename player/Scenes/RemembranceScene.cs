@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 // The Remembrance scene: game and UI managers, the difficulty buttons, the counters, Luna and the moon,
-// the card cloud, 18 card prefabs (one per pair) dealt into the camera (the card sack), and the effects.
+// the card cloud, 18 card prefabs (one per pair, each with a CardFace) dealt into the camera (the card sack),
+// and the effects.
 public static class RemembranceScene
 {
 	public static void Build()
@@ -38,7 +41,7 @@ public static class RemembranceScene
 		g.cardPrefabs = new RemembranceCard[18];
 		for (int i = 0; i < 18; i++)
 		{
-			GameObject card = Common.Obj("Card " + i, null, typeof(BoxCollider), typeof(CardName));
+			GameObject card = Common.Obj("Card", null, typeof(BoxCollider), typeof(TextMesh), typeof(CardFace));
 			g.cardPrefabs[i] = Common.Add<RemembranceCard>(card);
 			g.cardPrefabs[i].cardNumber = i;
 			Common.Prefab(card);
@@ -46,12 +49,36 @@ public static class RemembranceScene
 	}
 }
 
-// Names a dealt card "Card <number>a" or, for the second of its pair, "Card <number>b", so the player can click either.
-public class CardName : MonoBehaviour
+// A dealt card's name and face. Once the deal has given every card in the sack its slot (the FlyInAndOut
+// it adds), the card is "Card <row> <column>", 0-based with row 0 at the top; its TextMesh shows the
+// card's number while the card is face up and nothing while it is face down.
+public class CardFace : MonoBehaviour
 {
-	void Awake()
+	static readonly FieldInfo faceUp = typeof(RemembranceCard).GetField("faceUp", BindingFlags.NonPublic | BindingFlags.Instance);
+	bool named;
+
+	void Update()
 	{
-		string n = name.Replace("(Clone)", "");
-		name = GameObject.Find(n + "a") ? n + "b" : n + "a";
+		if (!named) named = Name();
+		RemembranceCard card = GetComponent<RemembranceCard>();
+		GetComponent<TextMesh>().text = (bool)faceUp.GetValue(card) ? card.cardNumber.ToString() : "";
+	}
+
+	// Row and column: how many rows of slots lie above this card's slot and how many columns to its left.
+	bool Name()
+	{
+		FlyInAndOut mine = GetComponent<FlyInAndOut>();
+		if (mine == null) return false;
+		HashSet<int> above = new HashSet<int>(), left = new HashSet<int>();
+		foreach (Transform t in transform.parent)
+		{
+			if (t.GetComponent<RemembranceCard>() == null) continue;
+			if (t.GetComponent<FlyInAndOut>() == null) return false;
+			Vector3 d = t.GetComponent<FlyInAndOut>().m_InPosition - mine.m_InPosition;
+			if (d.y > 0.01f) above.Add(Mathf.RoundToInt(d.y * 100));
+			if (d.x < -0.01f) left.Add(Mathf.RoundToInt(d.x * 100));
+		}
+		name = "Card " + above.Count + " " + left.Count;
+		return true;
 	}
 }
