@@ -126,6 +126,7 @@ public class RemembranceTests
 		Assert.Equal("Time: 00:00:00", Play.Text("Time"));
 		Play.Run("wait 6");
 		Assert.Equal(States.Playing, Play.State);
+		Assert.Null(Play.Find("Poof(Clone)"));	// the last win's fireworks are off
 		Assert.Equal(Grid(4), Names);
 		Assert.Equal(16, Game.cardsLeft);
 	}
