@@ -116,7 +116,7 @@ namespace UnityEngine
 		// the destination the camera's target texture (null: the screen).
 		static void Render()
 		{
-			foreach (Camera cam in scene.Where(g => g.live).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToList())
+			foreach (Camera cam in Cameras())
 				foreach (MonoBehaviour b in cam.owner.components.OfType<MonoBehaviour>().Where(Runs).ToList())
 				{
 					Call(b, "OnPostRender", null, false);
@@ -125,6 +125,8 @@ namespace UnityEngine
 					catch (Exception e) { LogException(e); }
 				}
 		}
+		// the enabled cameras on active objects
+		internal static Camera[] Cameras() { return scene.Where(g => g.live).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray(); }
 		static IEnumerable<MonoBehaviour> Scripts() { return scene.Where(g => g.live).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList(); }
 		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.awoken && b.isEnabled && b.owner.live; }
 		static void Each(string message) { foreach (MonoBehaviour b in Scripts()) if (Runs(b) && b.started) Call(b, message, null, false); }

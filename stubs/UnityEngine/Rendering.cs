@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal static void CheckVisibility()
 		{
 			List<GameObject> live = Engine.scene.Where(g => g.live).ToList();
-			Camera[] cams = live.SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray();
+			Camera[] cams = Engine.Cameras();
 			foreach (Renderer r in live.SelectMany(g => g.GetComponents<Renderer>()))
 			{
 				bool was = r.seen;
