@@ -50,10 +50,10 @@ public class BrainManager : MonoBehaviour {
 			
 			// Sounds play only when the whole-number part changes: 3.2 to 3.9 is silent, 3.9 to
 			// 4.1 plays.
-			if(oldBrainUsage < (int)value && decreaseBrainUsageSound != null)
+			if(oldBrainUsage > (int)value && decreaseBrainUsageSound != null)
 			    AudioSource.PlayClipAtPoint(decreaseBrainUsageSound, Camera.main.transform.position);
 			
-			if(oldBrainUsage > (int)value && increaseBrainUsageSound != null)
+			if(oldBrainUsage < (int)value && increaseBrainUsageSound != null)
 			    AudioSource.PlayClipAtPoint(increaseBrainUsageSound, Camera.main.transform.position);
 			
 			UpdateBrainUsage();

@@ -17,8 +17,9 @@ public class CookieHandler : MonoBehaviour {
 	
 	IEnumerator OnTriggerEnter( Collider other ) {
 		
-		// Only the first object the prop touches is grabbed; later triggers do nothing.
-		if( activated ) {
+		// Only the first object the prop touches is grabbed, and only before it is turned off; later
+		// triggers do nothing.
+		if( activated && !restoring ) {
 			activated = false ;
 			
 			GameObject thisGameObject = other.gameObject ;

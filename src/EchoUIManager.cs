@@ -251,9 +251,9 @@ public class EchoUIManager : MonoBehaviour {
 		
 		stats.text = "Total Notes Echoed: " + EchoManager.instance.NotesTotal.ToString("N0") + "\nMix'ems: " + EchoManager.instance.MixEmsTotal.ToString("N0") + "\nReversals: " + EchoManager.instance.ReversalsTotal.ToString("N0");
 		float brainBonus = EchoManager.instance.lastBrainBonus;
-		// The sign is chosen here, but a negative bonus also formats its own minus, so -3.5
-		// displays "--3.5%".
-		brainUsage.text = "Brain Usage: " + ((brainBonus > 0) ? "+" : "-") + brainBonus.ToString("N1") + "%";
+		// Only a positive bonus gets a "+"; a negative one formats its own minus, so -3.5 displays
+		// "-3.5%".
+		brainUsage.text = "Brain Usage: " + ((brainBonus > 0) ? "+" : "") + brainBonus.ToString("N1") + "%";
 		finalScore.text = "Final Score: " + ScoreManager.instance.Score.ToString("N0");
 		// Unless the last score was flagged as best, the gap is shown, e.g. best 12,000 and last
 		// 9,500 give "Only 2,500 points".

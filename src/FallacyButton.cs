@@ -18,7 +18,7 @@ public class FallacyButton : MonoBehaviour {
 		if (inside) {
 			PlayerPressed();
 		}
-		AudioManager.instance.PlayMouseDownSound();
+		AudioManager.instance.PlayMouseUpSound();
 	}
 	
 	void OnMouseDown() {

@@ -310,7 +310,7 @@ public class FallacyUIManager : MonoBehaviour
             "\nCorrect: " + FallacyManager.instance.CorrectAnswers + "/" + FallacyManager.instance.TotalQuestions;
         
         float brainBonus = FallacyManager.instance.lastBrainBonus;
-        brainUsage.text = "Brain Usage: " + ((brainBonus > 0)?"+":"-") + brainBonus.ToString("N1") + "%";
+        brainUsage.text = "Brain Usage: " + ((brainBonus > 0)?"+":"") + brainBonus.ToString("N1") + "%";
         
         finalScore.text = "Final Score: " + ScoreManager.instance.Score.ToString("N0");
         

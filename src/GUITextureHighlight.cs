@@ -20,7 +20,7 @@ public class GUITextureHighlight : MonoBehaviour {
 		// The new object has no parent, so the world scale is copied.
 		obj.transform.localScale = prefab.transform.lossyScale;
 		Vector3 pos = obj.transform.position;
-		pos.z = prefab.transform.localPosition.z+offset;
+		pos.z = prefab.transform.position.z+offset;
 		obj.transform.position = pos;
 		GUITextureHighlight obj2 = obj.gameObject.AddComponent(typeof(GUITextureHighlight)) as GUITextureHighlight;
 		obj2.prefab = prefab;

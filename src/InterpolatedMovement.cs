@@ -57,19 +57,19 @@ public class InterpolatedMovement : MonoBehaviour {
 			yield return new WaitForSeconds(delayToStart);
 		}
 		
-		Vector3 startVector = transform.localPosition;
+		Vector3 startVector = worldSpace ? transform.position : transform.localPosition;
 		Vector3 startScale = transform.localScale;
-		Quaternion startRotation = transform.localRotation;
+		Quaternion startRotation = worldSpace ? transform.rotation : transform.localRotation;
 		
 		if (start!=null){
-			startVector = start.localPosition;
+			startVector = worldSpace ? start.position : start.localPosition;
 			startScale = start.localScale;
-			startRotation = start.localRotation;
+			startRotation = worldSpace ? start.rotation : start.localRotation;
 		}
 		
-		Vector3 goalVector = goal.localPosition;
+		Vector3 goalVector = worldSpace ? goal.position : goal.localPosition;
 		Vector3 goalScale = goal.localScale;
-		Quaternion goalRotation = goal.localRotation;
+		Quaternion goalRotation = worldSpace ? goal.rotation : goal.localRotation;
 		
 		for (float startTime = 0; startTime<travelTime && !skip; ){
 			switch (style){

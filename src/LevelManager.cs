@@ -40,12 +40,12 @@ public class LevelManager : MonoBehaviour
         {
             int oldLevel = level;
             level = value;
-            if (((oldLevel < value) 
+            if (((oldLevel > value) 
                         && (decreaseSound != null)))
             {
                 AudioSource.PlayClipAtPoint(decreaseSound, Camera.main.transform.position);
             }
-            if (((oldLevel > value) 
+            if (((oldLevel < value) 
                         && (increaseSound != null)))
             {
                 AudioSource.PlayClipAtPoint(increaseSound, Camera.main.transform.position);

@@ -18,9 +18,9 @@ public class LoadSceneAfterPauseOrClick : MonoBehaviour {
 		
 		counter -= Time.deltaTime;
 		
-		// Either a click or the timer running out triggers the load, and it fires again on every
-		// frame until the scene changes.
-		if(Input.GetMouseButtonDown(0) || counter <= 0) {
+		// Either a click (when overridePauseWithClick is set) or the timer running out triggers the
+		// load, and it fires again on every frame until the scene changes.
+		if((overridePauseWithClick && Input.GetMouseButtonDown(0)) || counter <= 0) {
 			Debug.Log("Loading scene:" + levelToLoad);
 			Application.LoadLevel(levelToLoad);
 		}

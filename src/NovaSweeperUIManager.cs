@@ -172,11 +172,11 @@ using System.Collections.Generic;
 			newGameSavedStateBeforeDialog = StateManager.instance.State;
 			StateManager.instance.State = States.NewGameDialog;
 			newGameDialog.SetActive (true);
-			quitText.active = false;
-			cancelText.active = true;
+			quitText.active = canQuit;
+			cancelText.active = !canQuit;
 
 			newGamePreferences = new NewGame ();
-			newGamePreferences.canQuit = false;
+			newGamePreferences.canQuit = canQuit;
 		
 			//graph
 			foreach(Transform t in graphContainer) {
@@ -284,7 +284,7 @@ using System.Collections.Generic;
 			}
 			float brainBonus = NovaSweeperManager.instance.lastBrainBonus;
 			// Only positive values get a "+". N1 keeps one decimal, e.g. 12.34 reads "+12.3%".
-			brainUsage.text = "Brain Usage: " + (brainBonus > 0 ? "+" : "-") + brainBonus.ToString ("N1") + "%";
+			brainUsage.text = "Brain Usage: " + (brainBonus > 0 ? "+" : "") + brainBonus.ToString ("N1") + "%";
 		  
 			// A WasBestScore of 1 means the last game set the record. Otherwise the gap is shown,
 			// e.g. BestScore 1500 and LastScore 1200 read "Only 300 points". All keys are prefixed

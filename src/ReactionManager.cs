@@ -292,9 +292,10 @@ public class ReactionManager : MonoBehaviour {
 		if (currentBoard)
 		{
 			// Stops level flow so neither coroutine spawns a new board while this one is
-			// discarded.
+			// discarded, and frees the locks they may have left set.
 			StopCoroutine("LevelComplete");
 			StopCoroutine("RetryLevel");
+			retryLock = levelCompleteLock = false;
 			yield return StartCoroutine("DisposeGamePieces");
 			floatAwayCrumb.Play();
 			// Adding a rigidbody lets the board fall away under physics before it is destroyed

@@ -283,8 +283,8 @@ public class ReactionUIManager : MonoBehaviour {
 		"\n Course Difficulty: " + (ReactionManager.instance.course.difficulty*100f).ToString("N0") + "%";
 		finalScore.text = "Final Score: " + ReactionManager.instance.lastScore.ToString("N0");
 		float brainBonus = ReactionManager.instance.lastBrainBonus;
-		// The sign is fixed by the check, so a negative bonus such as -2.5 shows as "--2.5%".
-		brainUsage.text = "Brain Usage: " + (brainBonus>0? "+": "-") + brainBonus.ToString("N1") + "%";
+		// Only a positive bonus gets a "+"; a negative one such as -2.5 shows its own "-2.5%".
+		brainUsage.text = "Brain Usage: " + (brainBonus>0? "+": "") + brainBonus.ToString("N1") + "%";
 		string personalBest =  (PlayerPrefs.GetInt(GameNameManager.instance.gameName + "WasBestScore", 0) != 1? 
 			"Only " + (PlayerPrefs.GetInt(GameNameManager.instance.gameName + "BestScore")-PlayerPrefs.GetInt(GameNameManager.instance.gameName + "LastScore")).ToString("N0") + " points\nfrom personal best!":
 			"New Personal Best!");

@@ -304,7 +304,7 @@ public class RemembranceUIManager : MonoBehaviour
 						"Mismatches: " + RemembranceManager.instance.Mismatches.ToString("N0");
 
 		float bonus = RemembranceManager.instance.lastBrainBonus;
-		brainUsage.text = "Brain Usage: " + (bonus > 0 ? "+" : "-") + bonus.ToString("N1") + "%";
+		brainUsage.text = "Brain Usage: " + (bonus > 0 ? "+" : "") + bonus.ToString("N1") + "%";
 
 		finalScore.text = "Final Time: " + Timex.FormatTime(RemembranceManager.instance.GameTime) + "\n   = " + RemembranceManager.instance.lastScore.ToString("N0");
 

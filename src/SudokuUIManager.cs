@@ -512,8 +512,8 @@ public class SudokuUIManager : MonoBehaviour {
 			"\nDifficulty: " + PlayerPrefs.GetInt("SudokuLastDifficulty") + "%";
 		
 		float brainUsage = PlayerPrefs.GetFloat("SudokuLastBrainUsage");
-		// Only positive values get a "+". Zero shows as "-0.0%".
-		this.brainUsage.text = "Brain Usage: " + ((brainUsage > 0)? "+" : "-") + brainUsage.ToString ("N1") + "%";
+		// Only positive values get a "+"; a negative one keeps its own "-".
+		this.brainUsage.text = "Brain Usage: " + ((brainUsage > 0)? "+" : "") + brainUsage.ToString ("N1") + "%";
 		
 		finalScore.text = "Final Score: " + PlayerPrefs.GetInt("SudokuLastScore").ToString ("N0");
 		
@@ -667,10 +667,14 @@ public class SudokuUIManager : MonoBehaviour {
 		{
 			highlightGuides = SudokuBoardDisplay.HighlightGuides;
 			fullScreen = Screen.fullScreen;
+			soundVolume = AudioManager.instance.SoundVolume;
+			musicVolume = AudioManager.instance.MusicVolume;
 		}
 		
 		public void Activate () {
 			SudokuBoardDisplay.HighlightGuides = highlightGuides;
+			AudioManager.instance.SoundVolume = soundVolume;
+			AudioManager.instance.MusicVolume = musicVolume;
 		}
 	}
 	

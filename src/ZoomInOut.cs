@@ -28,8 +28,8 @@ public class ZoomInOut : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Waits the delay, then moves localScale linearly from its current value to the target; a
-	/// travel time of zero snaps straight there.
+	/// Waits the delay, then moves localScale from its current value to the target in the chosen
+	/// interpolation; a travel time of zero snaps straight there.
 	/// </summary>
 	IEnumerator Zoom(bool zoomIn)
 	{
@@ -46,7 +46,21 @@ public class ZoomInOut : MonoBehaviour {
 		// already under way.
 		while(Time.time < startTime+realTravelTime)
 		{
-			transform.localScale = Vector3.Lerp(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+			switch(m_InterpolationType)
+			{
+			case InterpolationType.Sinusoidal:
+				transform.localScale = Sinerp(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+				break;
+			case InterpolationType.Hermite:
+				transform.localScale = Hermite(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+				break;
+			case InterpolationType.Berp:
+				transform.localScale = Berp(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+				break;
+			default:
+				transform.localScale = Vector3.Lerp(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+				break;
+			}
 			if(messageToBroadcastWhileUpdating != "")
 				gameObject.BroadcastMessage(messageToBroadcastWhileUpdating);
 			yield return 0;

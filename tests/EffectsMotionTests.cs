@@ -16,6 +16,20 @@ public class EffectsMotionTests
 		Fx.Near(Quaternion.Euler(30, 0, 0) * Vector3.forward, p.transform.forward);
 	}
 
+	// The default interpolation overshoots the target before settling on it.
+	[Fact]
+	public void ZoomInOutZoomsInItsInterpolation()
+	{
+		Fx.Reset();
+		ZoomInOut z = Fx.Add<ZoomInOut>(); z.m_vecInScale = Vector3.one; z.m_vecOutScale = Vector3.zero; z.messageToBroadcastWhileUpdating = "";
+		Engine.Frame();
+		z.SendMessage("Zoom", true);
+		Engine.Run(0.35f);
+		Assert.True(z.transform.localScale.x > 1.01f, "scale " + z.transform.localScale.x);
+		Engine.Run(0.5f);
+		Fx.Near(Vector3.one, z.transform.localScale);
+	}
+
 	[Fact]
 	public void ConstantRotationIncreaseOnClickSpinsUpThenBackAfterItsDelay()
 	{

@@ -27,6 +27,10 @@ public class EffectsMovementTests
 		Assert.Equal(m.name, got.from);
 		m.SendMessage("MoveTo", new MovementData("0", "missing", 1, InterpolationType.Linear, 0, false, false));
 		Assert.False(m.Moving);
+		markers.position = new Vector3(0, 5, 0);
+		m.SendMessage("MoveTo", new MovementData(null, "1", 1, InterpolationType.Hermite, 0, true, false));
+		Engine.Run(1.1f);
+		Fx.Near(new Vector3(4, 5, 0), m.transform.position);
 	}
 
 	[Fact]

@@ -78,6 +78,11 @@ public class PropsTests
 		Assert.Equal(1, Fx.Count("Cookie(Clone)"));
 		Engine.Run(1);
 		Assert.Equal(0, Fx.Count("Cookie(Clone)"));
+		jar.SendMessage("React");
+		Engine.Run(0.6f);
+		jar.SendMessage("React");	// turned off on its way down to the planet
+		Engine.Run(3);
+		Assert.Equal(Vector3.zero, planet.transform.position);
 	}
 
 	[Fact]

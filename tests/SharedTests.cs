@@ -220,7 +220,9 @@ public class SharedTests
 		Play.ToGame(G);
 		Assert.Equal("Brain Usage: 1%", Play.Text("Brain Usage"));
 		ScoreManager.instance.Score = 1234;
+		LevelManager.instance.increaseSound = Common.Clip(); LevelManager.instance.decreaseSound = Common.Clip();
 		LevelManager.instance.Level = 3;
+		Assert.Same(LevelManager.instance.increaseSound, Play.Get<AudioSource>("One shot audio").clip);
 		BrainManager.instance.BrainUsage = 42.9f;
 		Assert.Equal("Reaction Score: 1,234", Play.Text("Score"));
 		Assert.Equal("Level: 3", Play.Text("Level"));
