@@ -44,7 +44,7 @@ public class BrainManager : MonoBehaviour {
 		}
 		set
 		{
-			int oldBrainUsage = (int)(brainUsage);			
+			int oldBrainUsage = (int)brainUsage;			
 			PlayerPrefs.SetFloat("BrainUsage",  value);
 			brainUsage = value;
 			

@@ -33,12 +33,12 @@ public class PolynomialEquation : Equation {
 	
 	override public float Evaluate(float x) {
         float result = 0.0f;
-        float s = 1.0f;
+        float power = 1.0f;
         // Coefficients run from the highest power down to the constant. {2, 3, 1} at x = 2 gives
         // 2·4 + 3·2 + 1 = 15. An empty array gives 0.
         for (int i = coefficients.Length-1; i >= 0; i--) { 
-           result += s * coefficients[i]; 
-           s *= x;
+           result += power * coefficients[i]; 
+           power *= x;
         }
         return result; 
 	}

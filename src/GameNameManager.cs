@@ -14,10 +14,10 @@ public class GameNameManager : MonoBehaviour
     {
         get
         {
-            if ((s_Instance == null))
+            if (s_Instance == null)
             {
                 s_Instance = FindObjectOfType(typeof(GameNameManager)) as GameNameManager;
-                if ((s_Instance == null))
+                if (s_Instance == null)
                 {
                     Debug.Log("Error: There needs to be exactly one GameNameManager in the scene.");
                 }
@@ -50,38 +50,38 @@ public class GameNameManager : MonoBehaviour
     }
 
     /// Calls PlayerPrefs.GetString( key, defaultValue ), prepending name of current game
-    public static string GetString(string key, string defaultUsed)
+    public static string GetString(string key, string defaultValue)
     {
-        return PlayerPrefs.GetString((instance.gameName + key), defaultUsed);
+        return PlayerPrefs.GetString(instance.gameName + key, defaultValue);
     }
 
     /// Calls PlayerPrefs.SetString( key, value ), prepending name of current game
     public static void SetString(string key, string value)
     {
-        PlayerPrefs.SetString((instance.gameName + key), value);
+        PlayerPrefs.SetString(instance.gameName + key, value);
     }
 
     /// Calls PlayerPrefs.GetInt( key, defaultValue ), prepending name of current game
-    public static int GetInt(string key, int defaultUsed)
+    public static int GetInt(string key, int defaultValue)
     {
-        return PlayerPrefs.GetInt((instance.gameName + key), defaultUsed);
+        return PlayerPrefs.GetInt(instance.gameName + key, defaultValue);
     }
 
     /// Calls PlayerPrefs.SetInt( key, value ), prepending name of current game
     public static void SetInt(string key, int value)
     {
-        PlayerPrefs.SetInt((instance.gameName + key), value);
+        PlayerPrefs.SetInt(instance.gameName + key, value);
     }
 
     /// Calls PlayerPrefs.GetFloat( key, defaultValue ), prepending name of current game
-    public static float GetFloat(string key, float defaultUsed)
+    public static float GetFloat(string key, float defaultValue)
     {
-        return PlayerPrefs.GetFloat((instance.gameName + key), defaultUsed);
+        return PlayerPrefs.GetFloat(instance.gameName + key, defaultValue);
     }
 
     /// Calls PlayerPrefs.SetFloat( key, value ), prepending name of current game
     public static void SetFloat(string key, float value)
     {
-        PlayerPrefs.SetFloat((instance.gameName + key), value);
+        PlayerPrefs.SetFloat(instance.gameName + key, value);
     }
 }

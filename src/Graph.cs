@@ -38,33 +38,30 @@ public class Graph : MonoBehaviour {
 				yield break;
 			}
 			
-			ArrayList tmp = new ArrayList();
+			ArrayList sorted = new ArrayList();
 			
-			int num = HighscoreManager.instance.NumberOfScores(gameNamePrefix);
-			for (int i = 0; i < num; i ++)
+			int scoreCount = HighscoreManager.instance.NumberOfScores(gameNamePrefix);
+			for (int i = 0; i < scoreCount; i ++)
 			{
 				int score = PlayerPrefs.GetInt (gameNamePrefix + "Score" + i);
 				// Dates are stored with ToShortDateString and read back with Parse, so both use the current
 				// culture's format.
 				System.DateTime date = System.DateTime.Parse (PlayerPrefs.GetString (gameNamePrefix + "Date" + i));
 
-				int newScore = score;
-				System.DateTime newDate = date;
-
 				// Insertion sorting, lowest first, so the last entry is the best score
 				int at = 0;
-				while (at < tmp.Count && newScore > (int)((object[])tmp[at])[0])
+				while (at < sorted.Count && score > (int)((object[])sorted[at])[0])
 					at++;
-				tmp.Insert(at, new object[]{newScore, newDate});
+				sorted.Insert(at, new object[]{score, date});
 			}
 			
 			// Each point is a score divided by the last entry's score, and the first point is
 			// pinned to 0, e.g. scores 0, 50, 100 give 0, 0.5, 1.
-			percentages = new float[tmp.Count];
+			percentages = new float[sorted.Count];
 			percentages[0] = 0;
-			for (int i = 1; i < tmp.Count; i ++)
+			for (int i = 1; i < sorted.Count; i ++)
 			{
-				percentages[i] = (int)((object[])tmp[i])[0] / (float)(int)((object[])tmp[tmp.Count - 1])[0];
+				percentages[i] = (int)((object[])sorted[i])[0] / (float)(int)((object[])sorted[sorted.Count - 1])[0];
 			}
 			// Drawing starts only after this flag, since percentages is filled here.
 			setup = true;
@@ -122,13 +119,11 @@ public class Graph : MonoBehaviour {
 	Vector3 TopInterpolation(Vector3 start, Vector3 end, float t)
 	{
 		// The top edge eases vertically with Hermite while x moves linearly.
-		Vector3 tmp = new Vector3(Mathf.Lerp(start.x, end.x, t), Mathfx.Hermite(start.y, end.y, t), Mathf.Lerp(start.z, end.z, t));
-		return tmp;
+		return new Vector3(Mathf.Lerp(start.x, end.x, t), Mathfx.Hermite(start.y, end.y, t), Mathf.Lerp(start.z, end.z, t));
 	}
 
 	Vector3 BottomInterpolation(Vector3 start, Vector3 end, float t)
 	{
-		Vector3 tmp = new Vector3(Mathf.Lerp(start.x, end.x, t), Mathf.Lerp(start.y, end.y, t), Mathf.Lerp(start.z, end.z, t));
-		return tmp;
+		return new Vector3(Mathf.Lerp(start.x, end.x, t), Mathf.Lerp(start.y, end.y, t), Mathf.Lerp(start.z, end.z, t));
 	}
 }

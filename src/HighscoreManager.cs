@@ -14,10 +14,10 @@ public class HighscoreManager : MonoBehaviour
     {
         get
         {
-            if ((s_Instance == null))
+            if (s_Instance == null)
             {
                 s_Instance = FindObjectOfType(typeof(HighscoreManager)) as HighscoreManager;
-                if ((s_Instance == null))
+                if (s_Instance == null)
                 {
                     Debug.Log("Error: There needs to be exactly one HighscoreManager in the scene.");
                 }
@@ -36,51 +36,51 @@ public class HighscoreManager : MonoBehaviour
 
     public void AddScore(int score)
     {
-        int num = 0;
+        int slot = 0;
         string today = DateTime.Now.ToShortDateString();
         // The -1 default means any score, even 0, beats an empty record. WasBestScore tells the
         // caller whether this score set it.
-        if ((score > PlayerPrefs.GetInt((GameNameManager.instance.gameName + "BestScore"), -1)))
+        if (score > PlayerPrefs.GetInt(GameNameManager.instance.gameName + "BestScore", -1))
         {
-            PlayerPrefs.SetInt((GameNameManager.instance.gameName + "BestScore"), score);
-            PlayerPrefs.SetString((GameNameManager.instance.gameName + "BestDate"), today);
-            PlayerPrefs.SetInt((GameNameManager.instance.gameName + "WasBestScore"), 1);
+            PlayerPrefs.SetInt(GameNameManager.instance.gameName + "BestScore", score);
+            PlayerPrefs.SetString(GameNameManager.instance.gameName + "BestDate", today);
+            PlayerPrefs.SetInt(GameNameManager.instance.gameName + "WasBestScore", 1);
         }
         else
         {
-            PlayerPrefs.SetInt((GameNameManager.instance.gameName + "WasBestScore"), 0);
+            PlayerPrefs.SetInt(GameNameManager.instance.gameName + "WasBestScore", 0);
         }
-        PlayerPrefs.SetInt((GameNameManager.instance.gameName + "LastScore"), score);
+        PlayerPrefs.SetInt(GameNameManager.instance.gameName + "LastScore", score);
         bool foundSpot = false;
         // Finds the first empty slot, counting up to index 20.
-        while (((foundSpot == false) 
-                    && (num <= _numberOfSavedScores)))
+        while ((foundSpot == false) 
+                    && (slot <= _numberOfSavedScores))
         {
-            if ((PlayerPrefs.GetInt((GameNameManager.instance.gameName + ("Score" + num)), -1) == -1))
+            if (PlayerPrefs.GetInt(GameNameManager.instance.gameName + "Score" + slot, -1) == -1)
             {
                 foundSpot = true;
             }
             else
             {
-                num++;
+                slot++;
             }
         }
         // When all 20 slots are full, every entry shifts down one, dropping slot 0. The new score
         // then lands in slot 19, so the list keeps insertion order.
-        if ((num >= _numberOfSavedScores))
+        if (slot >= _numberOfSavedScores)
         {
             //scooch down	
             for (int i = 0; i < _numberOfSavedScores; i++)
             {
-                PlayerPrefs.SetInt((GameNameManager.instance.gameName + ("Score" + i)), PlayerPrefs.GetInt((GameNameManager.instance.gameName + ("Score" + (i + 1))), 0));
-                PlayerPrefs.SetString((GameNameManager.instance.gameName + ("Date" + i)), PlayerPrefs.GetString((GameNameManager.instance.gameName + ("Date" + (i + 1)))));
+                PlayerPrefs.SetInt(GameNameManager.instance.gameName + "Score" + i, PlayerPrefs.GetInt(GameNameManager.instance.gameName + "Score" + (i + 1), 0));
+                PlayerPrefs.SetString(GameNameManager.instance.gameName + "Date" + i, PlayerPrefs.GetString(GameNameManager.instance.gameName + "Date" + (i + 1)));
             }
-            num--;
+            slot--;
         }
         //update player prefs with new value
-        num++;
-        PlayerPrefs.SetInt((GameNameManager.instance.gameName + ("Score" + (num - 1))), score);
-        PlayerPrefs.SetString((GameNameManager.instance.gameName + ("Date" + (num - 1))), today);
+        slot++;
+        PlayerPrefs.SetInt(GameNameManager.instance.gameName + "Score" + (slot - 1), score);
+        PlayerPrefs.SetString(GameNameManager.instance.gameName + "Date" + (slot - 1), today);
     }
 
     public void AddScore()
@@ -95,19 +95,19 @@ public class HighscoreManager : MonoBehaviour
     public int NumberOfScores(string gameName)
     {
         bool foundLast = false;
-        int num = 0;
-        while ((foundLast == false))
+        int count = 0;
+        while (foundLast == false)
         {
-            if ((PlayerPrefs.GetInt((gameName + ("Score" + num)), -1) == -1))
+            if (PlayerPrefs.GetInt(gameName + "Score" + count, -1) == -1)
             {
                 foundLast = true;
             }
             else
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     void OnApplicationQuit()

@@ -14,10 +14,10 @@ public class LevelManager : MonoBehaviour
     {
         get
         {
-            if ((s_Instance == null))
+            if (s_Instance == null)
             {
                 s_Instance = FindObjectOfType(typeof(LevelManager)) as LevelManager;
-                if ((s_Instance == null))
+                if (s_Instance == null)
                 {
                     Debug.Log("Error: There needs to be exactly one LevelManager in the scene.");
                 }
@@ -40,18 +40,18 @@ public class LevelManager : MonoBehaviour
         {
             int oldLevel = level;
             level = value;
-            if (((oldLevel > value) 
-                        && (decreaseSound != null)))
+            if ((oldLevel > value) 
+                        && (decreaseSound != null))
             {
                 AudioSource.PlayClipAtPoint(decreaseSound, Camera.main.transform.position);
             }
-            if (((oldLevel < value) 
-                        && (increaseSound != null)))
+            if ((oldLevel < value) 
+                        && (increaseSound != null))
             {
                 AudioSource.PlayClipAtPoint(increaseSound, Camera.main.transform.position);
             }
-            levelTextObject.text = (((((displayPrefix == true) ? (GameNameManager.instance.gameName + " ") : "") 
-                        + "Level: ") + level.ToString("N0")) + postfix);
+            levelTextObject.text = ((displayPrefix == true) ? (GameNameManager.instance.gameName + " ") : "") 
+                        + "Level: " + level.ToString("N0") + postfix;
         }
     }
 

@@ -193,12 +193,12 @@ public class SudokuBoard
 	private ArrayList GoTo(int target)
 	{
 		ArrayList changed = new ArrayList();
-		int[] s = (int[])history[target];
+		int[] snapshot = (int[])history[target];
 		for (int i = 0; i < 81; i++)
-			if (values[i] != s[i] || marks[i] != s[81 + i])
+			if (values[i] != snapshot[i] || marks[i] != snapshot[81 + i])
 				changed.Add(new Point(i / 9, i % 9));
-		Array.Copy(s, 0, values, 0, 81);
-		Array.Copy(s, 81, marks, 0, 81);
+		Array.Copy(snapshot, 0, values, 0, 81);
+		Array.Copy(snapshot, 81, marks, 0, 81);
 		step = target;
 		return changed;
 	}
@@ -218,10 +218,10 @@ public class SudokuBoard
 
 	private static int[] Snapshot(int[] a, int[] b)
 	{
-		int[] s = new int[162];
-		a.CopyTo(s, 0);
-		b.CopyTo(s, 81);
-		return s;
+		int[] snapshot = new int[162];
+		a.CopyTo(snapshot, 0);
+		b.CopyTo(snapshot, 81);
+		return snapshot;
 	}
 
 	private static int Candidates(int[] grid, int i)

@@ -178,8 +178,8 @@ public class SudokuManager : MonoBehaviour
 		// A key or click while the animation still plays speeds up every state tenfold instead of
 		// cutting it off, and the loop below still waits for it to finish.
 		if (anim.isPlaying)
-			foreach (AnimationState anime in anim)
-				anime.speed *= 10;
+			foreach (AnimationState state in anim)
+				state.speed *= 10;
 
 		while (anim.isPlaying)
 			yield return 0;
@@ -233,11 +233,11 @@ public class SudokuManager : MonoBehaviour
 		bm.transform.localScale = Vector3.one;
 		board = bm.board;
 
-		Transform planet = Instantiate(boardDiscardHalfPrefab, gameAsteroid.position,
+		Transform boardDiscardHalf = Instantiate(boardDiscardHalfPrefab, gameAsteroid.position,
 			gameAsteroid.rotation) as Transform;
-		planet.transform.parent = gameAsteroid;
-		planet.transform.localPosition = Vector3.zero;
-		planet.transform.localScale = Vector3.one;
+		boardDiscardHalf.transform.parent = gameAsteroid;
+		boardDiscardHalf.transform.localPosition = Vector3.zero;
+		boardDiscardHalf.transform.localScale = Vector3.one;
 		
 		// The full asteroid is hidden while the new board and discard half sit under gameAsteroid,
 		// and it is shown again 5.5 seconds later, at the same moment play starts.

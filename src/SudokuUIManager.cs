@@ -511,9 +511,9 @@ public class SudokuUIManager : MonoBehaviour {
 			SudokuBoardDisplay.FormatTime (PlayerPrefs.GetFloat("SudokuLastTime")) + 
 			"\nDifficulty: " + PlayerPrefs.GetInt("SudokuLastDifficulty") + "%";
 		
-		float brainUsage = PlayerPrefs.GetFloat("SudokuLastBrainUsage");
+		float lastBrainUsage = PlayerPrefs.GetFloat("SudokuLastBrainUsage");
 		// Only positive values get a "+"; a negative one keeps its own "-".
-		this.brainUsage.text = "Brain Usage: " + ((brainUsage > 0)? "+" : "") + brainUsage.ToString ("N1") + "%";
+		brainUsage.text = "Brain Usage: " + ((lastBrainUsage > 0)? "+" : "") + lastBrainUsage.ToString ("N1") + "%";
 		
 		finalScore.text = "Final Score: " + PlayerPrefs.GetInt("SudokuLastScore").ToString ("N0");
 		
