@@ -67,7 +67,7 @@ public class AudioManager : MonoBehaviour {
 			soundVolumeInt = Mathf.Clamp(value, 0, 10);
 			// Keys are prefixed with the game name, so GameNameManager must be available whenever
 			// this is set.
-			PlayerPrefs.SetInt(GameNameManager.instance.gameName + "SoundVolume",  (int)(soundVolumeInt));
+			PlayerPrefs.SetInt(GameNameManager.instance.gameName + "SoundVolume",  soundVolumeInt);
 
 			// Sound volume sets the global listener volume.
 			AudioListener.volume = SoundVolume;
@@ -97,7 +97,7 @@ public class AudioManager : MonoBehaviour {
 		set
 		{
 			musicVolumeInt = Mathf.Clamp(value, 0,10);
-			PlayerPrefs.SetInt(GameNameManager.instance.gameName + "MusicVolume",  (int)(musicVolumeInt));
+			PlayerPrefs.SetInt(GameNameManager.instance.gameName + "MusicVolume",  musicVolumeInt);
 	
 			
 			foreach ( AudioSource speaker in speakers)
@@ -163,26 +163,26 @@ public class AudioManager : MonoBehaviour {
 	{
 		AudioSource from = data.from;
 		AudioSource to = data.to;
-		float podium = data.volume;
+		float targetVolume = data.volume;
 		float length = data.length;
 		
-		float startTime = 0;
+		float elapsedTime = 0;
 		
 		float startingVol1 = from.volume;
 		float startingVol2 = to.volume;
 		
 		// A zero length skips the loop and jumps to the final volumes.
-		while(startTime < length)
+		while(elapsedTime < length)
 		{
-			from.volume = Mathf.Lerp(startingVol1, 0, (startTime)/length);
-			to.volume = Mathf.Lerp(startingVol2, podium, (startTime)/length);
+			from.volume = Mathf.Lerp(startingVol1, 0, elapsedTime/length);
+			to.volume = Mathf.Lerp(startingVol2, targetVolume, elapsedTime/length);
 			
-			startTime += Time.deltaTime;
+			elapsedTime += Time.deltaTime;
 			yield return new WaitForFixedUpdate();
 		}
 		
 		from.volume = 0f;
-		to.volume = podium;
+		to.volume = targetVolume;
 		
 		from.Stop();
 	}

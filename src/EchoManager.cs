@@ -172,30 +172,30 @@ public class EchoManager : MonoBehaviour {
 
 
     void PlayCheer() {
-        int newVal = lastCrowdCheer;
+        int clipIndex = lastCrowdCheer;
         // Rerolls until a different clip than last time is picked, which needs at least two clips;
         // with one clip the loop is skipped.
-        while(newVal == lastCrowdCheer && crowdCheerClips.Length > 1) {
-            newVal = Random.Range(0,crowdCheerClips.Length);
+        while(clipIndex == lastCrowdCheer && crowdCheerClips.Length > 1) {
+            clipIndex = Random.Range(0,crowdCheerClips.Length);
         }
         // lastCrowdCheer starts at -1, so with a single clip the index would stay -1; this maps it
         // to the only clip.
-        if(newVal == -1) {
-            newVal = 0;
+        if(clipIndex == -1) {
+            clipIndex = 0;
         }
-        lastCrowdCheer = newVal;
-        AudioSourcex.PlayClipAtTransform(crowdCheerClips[newVal], Camera.main.transform, 0.33f);
+        lastCrowdCheer = clipIndex;
+        AudioSourcex.PlayClipAtTransform(crowdCheerClips[clipIndex], Camera.main.transform, 0.33f);
     }
     void PlayAww() {
-        int newVal = lastCrowdAww;
-        while(newVal == lastCrowdAww && crowdAwwClips.Length > 1) {
-            newVal = Random.Range(0,crowdAwwClips.Length);
+        int clipIndex = lastCrowdAww;
+        while(clipIndex == lastCrowdAww && crowdAwwClips.Length > 1) {
+            clipIndex = Random.Range(0,crowdAwwClips.Length);
         }
-        if(newVal == -1) {
-            newVal = 0;
+        if(clipIndex == -1) {
+            clipIndex = 0;
         }
-        lastCrowdAww = newVal;
-        AudioSourcex.PlayClipAtTransform(crowdAwwClips[newVal], Camera.main.transform, 0.33f);
+        lastCrowdAww = clipIndex;
+        AudioSourcex.PlayClipAtTransform(crowdAwwClips[clipIndex], Camera.main.transform, 0.33f);
     }
 
 
@@ -471,33 +471,25 @@ public class EchoManager : MonoBehaviour {
         while(CharacterManager.instance.State == CharacterManager.States.hint) {
             yield return 0;
         }
-        EchoButton[] buttons = this.buttons;
         for(int i=0,iLen=buttons.Length;i<iLen;i++) {
-            EchoButton button = buttons[i];
-            button.StartCoroutine("MixEm");
+            buttons[i].StartCoroutine("MixEm");
         }
         // The short wait lets the buttons' MixEm coroutines move before their labels are
         // refreshed.
         yield return new WaitForSeconds(0.1f);
-        EchoButton[] buttons2 = this.buttons;
-        for(int i=0,iLen=buttons2.Length;i<iLen;i++) {
-            EchoButton button = buttons2[i];
-            button.UpdateButtonString();
+        for(int i=0,iLen=buttons.Length;i<iLen;i++) {
+            buttons[i].UpdateButtonString();
         }
         yield return new WaitForSeconds(0.5f);
     }
 
     IEnumerator MixEmQuietly() {
-        EchoButton[] buttons = this.buttons;
         for(int i=0,iLen=buttons.Length;i<iLen;i++) {
-            EchoButton button = buttons[i];
-            button.StartCoroutine("MixEm");
+            buttons[i].StartCoroutine("MixEm");
         }
         yield return new WaitForSeconds(0.11415525f);
-        EchoButton[] buttons2 = this.buttons;
-        for(int i=0,iLen=buttons2.Length;i<iLen;i++) {
-            EchoButton button = buttons2[i];
-            button.UpdateButtonString();
+        for(int i=0,iLen=buttons.Length;i<iLen;i++) {
+            buttons[i].UpdateButtonString();
         }
         yield return new WaitForSeconds(0.11415525f);
     }
@@ -795,7 +787,7 @@ public class EchoManager : MonoBehaviour {
         congratulationsText.gameObject.active = true;
         // The congratulation line appears only when more than 4 finale rounds were cleared,
         // matching the cheer below.
-        congratulationsText.text = ((finaleMemorizedTotal>4) ? ("Congratulations!\n") : (""))+finaleMemorizedTotal.ToString("N0")+" note"+((finaleMemorizedTotal==1) ? ("") : ("s"))+" memorized.";
+        congratulationsText.text = ((finaleMemorizedTotal>4) ? "Congratulations!\n" : "")+finaleMemorizedTotal.ToString("N0")+" note"+((finaleMemorizedTotal==1) ? "" : "s")+" memorized.";
         congratulationsText.gameObject.SendMessage("Fly",true);
         if(finaleMemorizedTotal > 4) {
             PlayCheer();

@@ -11,10 +11,10 @@ public class PauseManager : MonoBehaviour
     {
         get
         {
-            if ((s_Instance == null))
+            if (s_Instance == null)
             {
                 s_Instance = FindObjectOfType(typeof(PauseManager)) as PauseManager;
-                if ((s_Instance == null))
+                if (s_Instance == null)
                 {
                     Debug.Log("Error: There needs to be exactly one PauseManager in the scene.");
                 }
@@ -45,17 +45,17 @@ public class PauseManager : MonoBehaviour
         {
             Time.timeScale = 0;
             StateManager.instance.State = States.Paused;
-            AudioSource[] itr = (AudioSource[])(FindObjectsOfType(typeof(AudioSource)) as AudioSource[]);
-            for (int i = 0; (i < itr.Length); i++)
+            AudioSource[] sources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+            for (int i = 0; i < sources.Length; i++)
             {
-                AudioSource source = itr[i];
-                if ((source.isPlaying == true))
+                AudioSource source = sources[i];
+                if (source.isPlaying == true)
                 {
-                    if ((
+                    if (
                                 (source.gameObject.CompareTag("UnpausableAudio") == false && source.gameObject.CompareTag("Music") == false) 
                                 || (
                                 (pauseMusicToo == true) 
-                                && (source.gameObject.CompareTag("Music") == true))))
+                                && (source.gameObject.CompareTag("Music") == true)))
                     {
                         source.Pause();
                         // Only sources paused here are resumed later, so sounds that were already
@@ -73,9 +73,9 @@ public class PauseManager : MonoBehaviour
             System.Collections.IEnumerator itr = pausedList.GetEnumerator();
             while (itr.MoveNext())
             {
-                AudioSource source = ((AudioSource)(itr.Current));
+                AudioSource source = (AudioSource)itr.Current;
                 // Sources destroyed while paused compare equal to null and are skipped.
-                if ((source != null))
+                if (source != null)
                 {
                     source.Play();
                 }

@@ -93,11 +93,11 @@ public class TextButton : MonoBehaviour {
 	public virtual void UpdatedGameState() {
 	  	// Enabled only if the current game state's integer value appears in statesActiveIn. An
 	  	// empty array leaves the button disabled.
-	  	int state = (int)StateManager.instance.State;
+	  	int gameState = (int)StateManager.instance.State;
   	  	
   	  	buttonEnabled = false;
   	  	foreach (int i in statesActiveIn) {
-	  	  	if (i == state) {
+	  	  	if (i == gameState) {
 	  	  		buttonEnabled = true;
 	  	  	}
 	  	 }
