@@ -85,11 +85,11 @@ public class ReactionBall : MonoBehaviour
 			}
 			
 			if (nextBall) {
-				ReactionBall explosion = Instantiate(nextBall, transform.position, transform.rotation) as ReactionBall;
-				explosion.transform.parent = transform.parent;
+				ReactionBall replacement = Instantiate(nextBall, transform.position, transform.rotation) as ReactionBall;
+				replacement.transform.parent = transform.parent;
 				
 				// The replacement grows from enlargeScale instead of its own startScale.
-				explosion.startScale = enlargeScale;
+				replacement.startScale = enlargeScale;
 			}else{
 				//blow up into 4 smaller versions of self.
 				ReactionManager.instance.BallCount--;

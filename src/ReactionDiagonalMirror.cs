@@ -29,21 +29,21 @@ public class ReactionDiagonalMirror : MonoBehaviour {
 			// get the rigidbody's velocity and magnitude
 			Rigidbody rb = other.rigidbody;
 			int index = -1;
-			Vector3 depth = transform.InverseTransformDirection(rb.velocity);;
-			float magnitude = depth.magnitude;
+			Vector3 localVelocity = transform.InverseTransformDirection(rb.velocity);
+			float magnitude = localVelocity.magnitude;
 			// Casting to int drops fractions, so a component under 1 counts as zero. A local
 			// velocity of (0.4, 5) reads as straight up, while a diagonal one such as (3, 3)
 			// leaves index at -1 and the drop keeps its velocity.
-			if ((int)depth.x == 0 && (int)depth.y > 0) {
+			if ((int)localVelocity.x == 0 && (int)localVelocity.y > 0) {
 				index = 0;
 			}
-			if ((int)depth.x == 0 && (int)depth.y < 0) {
+			if ((int)localVelocity.x == 0 && (int)localVelocity.y < 0) {
 				index = 1;
 			}
-			if ((int)depth.x > 0 && (int)depth.y == 0) {
+			if ((int)localVelocity.x > 0 && (int)localVelocity.y == 0) {
 				index = 2;
 			}
-			if ((int)depth.x < 0 && (int)depth.y == 0) {
+			if ((int)localVelocity.x < 0 && (int)localVelocity.y == 0) {
 				index = 3;
 			}
 			// force the ray to start at the mirror so that it doesn't continue through the mirror

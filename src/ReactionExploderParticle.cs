@@ -34,17 +34,17 @@ public class ReactionExploderParticle : MonoBehaviour {
 			Drop drop_comp = other.GetComponent(typeof(Drop)) as Drop;
 
 			int index = -1;
-			Vector3 depth = transform.InverseTransformDirection(rb.velocity);
+			Vector3 localVelocity = transform.InverseTransformDirection(rb.velocity);
 			// index names the side the drop came from, opposite its travel. Moving up gives 2, so
 			// no drop is sent back down. A drop not moving along a local axis leaves -1 and bursts
 			// into all four directions.
-			if ((int)depth.x == 0 && (int)depth.y > 0)
+			if ((int)localVelocity.x == 0 && (int)localVelocity.y > 0)
 				index = 2;
-			if ((int)depth.x == 0 && (int)depth.y < 0)
+			if ((int)localVelocity.x == 0 && (int)localVelocity.y < 0)
 				index = 3;
-			if ((int)depth.x > 0 && (int)depth.y == 0)
+			if ((int)localVelocity.x > 0 && (int)localVelocity.y == 0)
 				index = 1;
-			if ((int)depth.x < 0 && (int)depth.y == 0)
+			if ((int)localVelocity.x < 0 && (int)localVelocity.y == 0)
 				index = 0;
 
 			// cool poofie explosion

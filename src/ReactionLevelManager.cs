@@ -124,13 +124,13 @@ public class ReactionLevelManager : MonoBehaviour {
 		string[] lines = data.Replace("\r", "").Split('\n');
 		for (int i = 0; i < lines.Length; i++)
 		{
-			string[] f = lines[i].Split('|');
-			if (f.Length == 3)
+			string[] fields = lines[i].Split('|');
+			if (fields.Length == 3)
 			{
 				Course course = new Course();
-				course.name = f[0].Substring(2);
-				course.description = f[1];
-				course.difficulty = int.Parse(f[2]) / 100f;
+				course.name = fields[0].Substring(2);
+				course.description = fields[1];
+				course.difficulty = int.Parse(fields[2]) / 100f;
 				courses.Add(course);
 			}
 			else if (lines[i].Length > 0)

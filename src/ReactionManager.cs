@@ -181,9 +181,9 @@ public class ReactionManager : MonoBehaviour {
 		// finishes instead of being cut off.
 		if (anim.isPlaying)
 		{
-			foreach (AnimationState anim2 in anim)
+			foreach (AnimationState animState in anim)
 			{
-				anim2.speed = anim2.speed*10;
+				animState.speed = animState.speed*10;
 			}
 		}
 		while (anim.isPlaying)
@@ -538,9 +538,9 @@ public class ReactionManager : MonoBehaviour {
 				Vector3 position = new Vector3(col*spacing, row*-spacing, 0);
 				// Only pieces whose prefab is one of ballPrefabs add to BallCount.
 				if (IsABall(level.pieces[row,col])) { BallCount++; }
-				GameObject instance = Instantiate(level.pieces[row,col], ballSack.transform.TransformDirection(position), ballSack.transform.rotation) as GameObject;
-				instance.transform.parent = ballSack;
-				instance.transform.localPosition = position;
+				GameObject piece = Instantiate(level.pieces[row,col], ballSack.transform.TransformDirection(position), ballSack.transform.rotation) as GameObject;
+				piece.transform.parent = ballSack;
+				piece.transform.localPosition = position;
 			}
 		}
 		StartCoroutine("BoardIntroAnimation");

@@ -228,7 +228,7 @@ public class ReactionUIManager : MonoBehaviour {
 			"\nLevels: " + course.numberOfLevels.ToString("N0") + 
 			"\nCourse Par: " + course.coursePar + 
 			"\nDifficulty: " + (course.difficulty*100f).ToString("N0") + "%" +
-			"\nPersonal Best: " + (personalBest==0? "N/A": (personalBest).ToString("N0") + " Shots");
+			"\nPersonal Best: " + (personalBest==0? "N/A": personalBest.ToString("N0") + " Shots");
 	}
 	IEnumerator ScoresButtonPressed() {
 		// If opened from the new-game dialog, that dialog is closed first and the state it saved
@@ -241,7 +241,7 @@ public class ReactionUIManager : MonoBehaviour {
 		}
 		scoresSavedStateBeforeDialog = StateManager.instance.State;
 		//gen graph
-		foreach (Transform t in graphContainer) Destroy (t.gameObject);
+		foreach (Transform child in graphContainer) Destroy (child.gameObject);
 		Transform newGraph = Instantiate(graphPrefab, graphContainer.position, graphContainer.rotation) as Transform;
 		newGraph.parent = graphContainer;
 		newGraph.localScale = Vector3.one;

@@ -15,11 +15,11 @@ public class ReactionWormhole : MonoBehaviour {
 	
 	IEnumerator Start() {
 		ReactionWormhole[] wormholes = FindObjectsOfType(typeof(ReactionWormhole)) as ReactionWormhole[];
-		foreach (ReactionWormhole w in wormholes) {
+		foreach (ReactionWormhole wormhole in wormholes) {
 			// Takes the first other wormhole with the same number; with none, otherEnd stays null
 			// and the trigger does nothing.
-			if (w.wormholeNumber == this.wormholeNumber && w != this) {
-				this.otherEnd = w;
+			if (wormhole.wormholeNumber == this.wormholeNumber && wormhole != this) {
+				this.otherEnd = wormhole;
 				break;
 			}
 		}
@@ -41,7 +41,7 @@ public class ReactionWormhole : MonoBehaviour {
 			// The drop is replaced, not moved: a fresh one spawns at the exit and one bounce is
 			// spent.
 			Destroy(otherBody.gameObject);
-			Rigidbody newDrop = (Instantiate(drop, otherEnd.transform.position, otherEnd.transform.rotation)) as Rigidbody;
+			Rigidbody newDrop = Instantiate(drop, otherEnd.transform.position, otherEnd.transform.rotation) as Rigidbody;
 			if (otherDrop != null) {
 				Drop dropScript = newDrop.GetComponent(typeof(Drop)) as Drop;
 				if (dropScript) dropScript.bouncesLeft = otherDrop.bouncesLeft - 1;
