@@ -50,12 +50,12 @@ public class FallacyData : MonoBehaviour
 	}
 	
 	// Choices name a fallacy by its key; anything else is shown as it is written.
-	public string FindDisplayName(string name)
+	public string FindDisplayName(string choice)
 	{
 		foreach (Fallacy fallacy in Fallacies)
-			if (fallacy.Key == name)
+			if (fallacy.Key == choice)
 				return fallacy.Name;
-		return name;
+		return choice;
 	}
 	
 	public string IntroText = "Welcome!\nEach question is a short argument with a flaw in it.\nPick the fallacy it makes from the four answers.\nWhile you play, point at the book to read about each fallacy.";

@@ -207,10 +207,10 @@ public class FallacyUIManager : MonoBehaviour
         foreach(Transform child in graphContainer)
             Destroy(child.gameObject);
         
-        Transform t = Instantiate(graphPrefab, graphContainer.position, graphContainer.rotation) as Transform;
-        t.parent = graphContainer;
+        Transform graph = Instantiate(graphPrefab, graphContainer.position, graphContainer.rotation) as Transform;
+        graph.parent = graphContainer;
         // Setting parent preserves world scale, so local scale is forced back to one afterwards.
-        t.localScale = Vector3.one;
+        graph.localScale = Vector3.one;
         
         UpdateNewGameText();
         UpdateAcedQuizzesText();

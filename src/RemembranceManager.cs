@@ -167,9 +167,9 @@ public class RemembranceManager : MonoBehaviour {
 	}
 	
 	IEnumerator DelayIntervalOrClick(float delay) {
-		float i = 0;
-		while(i < delay && !Input.anyKeyDown && !Input.GetMouseButtonDown(0) && !Input.GetMouseButtonDown(1) && !Input.GetMouseButtonDown(2)) {
-			i += Time.deltaTime;
+		float timePassed = 0;
+		while(timePassed < delay && !Input.anyKeyDown && !Input.GetMouseButtonDown(0) && !Input.GetMouseButtonDown(1) && !Input.GetMouseButtonDown(2)) {
+			timePassed += Time.deltaTime;
 			yield return 0;
 		}
 	}
@@ -184,8 +184,8 @@ public class RemembranceManager : MonoBehaviour {
 		}
 		
 		if(anim.isPlaying) {
-			foreach(AnimationState a in anim) {
-				 a.speed *= 10;
+			foreach(AnimationState state in anim) {
+				 state.speed *= 10;
 			}
 		}
 
@@ -207,23 +207,23 @@ public class RemembranceManager : MonoBehaviour {
 			yield return new WaitForSeconds(0.1f);
 		}
 		
-		foreach(Transform t in cardSack) {
+		foreach(Transform card in cardSack) {
 			
 			// Matched cards already carry a Rigidbody, so one is added only where it is missing.
-			if(!t.rigidbody) {
-				t.gameObject.AddComponent(typeof(Rigidbody));
+			if(!card.rigidbody) {
+				card.gameObject.AddComponent(typeof(Rigidbody));
 			}
 			
-			t.rigidbody.AddTorque(Random.onUnitSphere, ForceMode.VelocityChange);
-			t.rigidbody.AddForce(Random.onUnitSphere, ForceMode.VelocityChange);
+			card.rigidbody.AddTorque(Random.onUnitSphere, ForceMode.VelocityChange);
+			card.rigidbody.AddForce(Random.onUnitSphere, ForceMode.VelocityChange);
 			
-			Object.Instantiate(bigSparkleEffect, t.position, Quaternion.identity);
+			Object.Instantiate(bigSparkleEffect, card.position, Quaternion.identity);
 		}
 		
 		yield return new WaitForSeconds(3);
 		
-		foreach(Transform t in cardSack) {
-			Object.Destroy(t.gameObject);
+		foreach(Transform card in cardSack) {
+			Object.Destroy(card.gameObject);
 		}
 	}
 	
@@ -515,25 +515,25 @@ public class RemembranceManager : MonoBehaviour {
 	/// remove any drift from the frame step.
 	/// </summary>
 	IEnumerator MoonFlare() {
-		float f = 0;
+		float elapsed = 0;
 		
 		GlowEffect glow = Camera.main.GetComponent(typeof(GlowEffect)) as GlowEffect;
 		if(!glow) { yield break; }
 		
 		float originalIntensity = glow.glowIntensity;
 		
-		while(f < 1.25f) {
-			glow.glowIntensity = Mathfx.Sinerp(originalIntensity, 2, f / 1.25f);
-			f += Time.deltaTime;
+		while(elapsed < 1.25f) {
+			glow.glowIntensity = Mathfx.Sinerp(originalIntensity, 2, elapsed / 1.25f);
+			elapsed += Time.deltaTime;
 			
 			yield return 0;
 		}
 		
-		f = 0;
+		elapsed = 0;
 		
-		while(f < 1.25f) {
-			glow.glowIntensity = Mathf.Lerp(2, originalIntensity, f / 1.25f);
-			f += Time.deltaTime;
+		while(elapsed < 1.25f) {
+			glow.glowIntensity = Mathf.Lerp(2, originalIntensity, elapsed / 1.25f);
+			elapsed += Time.deltaTime;
 			
 			yield return 0;
 		}
@@ -548,7 +548,7 @@ public class RemembranceManager : MonoBehaviour {
 		float t = 0;
 		// Half of one random duration goes to spinning up and half to spinning down. A 6–8 s range
 		// gives 3–4 s per phase.
-		float t2 = moonSpinInDuration.random / 2;
+		float phaseDuration = moonSpinInDuration.random / 2;
 		float originalSpeed;
 		float speed = moonSpinInMagnitude;
 		
@@ -557,8 +557,8 @@ public class RemembranceManager : MonoBehaviour {
 		
 		originalSpeed = cr.magnitude;
 		
-		while(t < t2) {
-			cr.magnitude = Mathfx.Berp(originalSpeed, speed, t / t2);
+		while(t < phaseDuration) {
+			cr.magnitude = Mathfx.Berp(originalSpeed, speed, t / phaseDuration);
 			t += Time.deltaTime;
 			
 			yield return 0;
@@ -566,8 +566,8 @@ public class RemembranceManager : MonoBehaviour {
 		
 		t = 0;
 		
-		while(t < t2) {
-			cr.magnitude = Mathf.Lerp(speed, originalSpeed, t / t2);
+		while(t < phaseDuration) {
+			cr.magnitude = Mathf.Lerp(speed, originalSpeed, t / phaseDuration);
 			t += Time.deltaTime;
 			
 			yield return 0;

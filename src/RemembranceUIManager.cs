@@ -222,9 +222,9 @@ public class RemembranceUIManager : MonoBehaviour
 		newGamePreferences.canQuit = canQuit;
 
 		// Old graphs are destroyed so that each opening holds exactly one graph instance.
-		foreach (Transform t in graphContainer)
+		foreach (Transform child in graphContainer)
 		{
-			Destroy(t.gameObject);
+			Destroy(child.gameObject);
 		}
 		
 		Transform graph = Instantiate(graphPrefab, graphContainer.position, graphContainer.rotation) as Transform;
@@ -310,8 +310,8 @@ public class RemembranceUIManager : MonoBehaviour
 
 		// WasBestScore equal to 1 marks a new best. Otherwise the gap is BestScore minus LastScore
 		// from PlayerPrefs.
-		string s = PlayerPrefs.GetInt(GameNameManager.instance.gameName + "WasBestScore", 0) == 1 ? "New Personal Best!" : "Only " + (PlayerPrefs.GetInt(GameNameManager.instance.gameName + "BestScore") - PlayerPrefs.GetInt(GameNameManager.instance.gameName + "LastScore")).ToString("N0") + " points\nfrom personal best!";
-		newPersonalBest.guiText.text = s;
+		string personalBestMottoToShow = PlayerPrefs.GetInt(GameNameManager.instance.gameName + "WasBestScore", 0) == 1 ? "New Personal Best!" : "Only " + (PlayerPrefs.GetInt(GameNameManager.instance.gameName + "BestScore") - PlayerPrefs.GetInt(GameNameManager.instance.gameName + "LastScore")).ToString("N0") + " points\nfrom personal best!";
+		newPersonalBest.guiText.text = personalBestMottoToShow;
 
   		// Started by name so that StopCoroutine with the same string can end it.
   		StartCoroutine("HighlightEndGameDialog");

@@ -6,12 +6,12 @@ public class Transformx {
 			
 		Vector3 output = transform.localScale;
 		
-		var t = transform.parent;
+		var ancestor = transform.parent;
 		
 		// Rotation and skew are ignored, so this matches lossyScale only for unrotated chains.
-		while(t != null) {
-			output = Vector3.Scale(output,t.localScale);
-			t = t.parent;
+		while(ancestor != null) {
+			output = Vector3.Scale(output,ancestor.localScale);
+			ancestor = ancestor.parent;
 		}
 		
 		return output;
