@@ -42,10 +42,10 @@ public class GUIBase : MonoBehaviour
     {
         get
         {
-            if ((s_Instance == null))
+            if (s_Instance == null)
             {
                 s_Instance = FindObjectOfType(typeof(GUIBase)) as GUIBase;
-                if ((s_Instance == null))
+                if (s_Instance == null)
                 {
                     UnityEngine.Debug.Log("Error: There needs to be exactly one GUIBase in the scene.");
                 }
@@ -410,8 +410,8 @@ public class GUIBase : MonoBehaviour
         while(true)
         {
             yield return new WaitForSeconds(0.05f);
-            if (((pause == false) 
-                        && (switchBack == true)))
+            if ((pause == false) 
+                        && (switchBack == true))
             {
                 Screen.fullScreen = wasFullScreen;
                 switchBack = false;

@@ -13,10 +13,10 @@ public class HelpManager : MonoBehaviour
     {
         get
         {
-            if ((s_Instance == null))
+            if (s_Instance == null)
             {
                 s_Instance = FindObjectOfType(typeof(HelpManager)) as HelpManager;
-                if ((s_Instance == null))
+                if (s_Instance == null)
                 {
                     UnityEngine.Debug.Log("Error: There needs to be exactly one HelpManager in the scene.");
                 }
@@ -62,7 +62,7 @@ public class HelpManager : MonoBehaviour
             }
             default:
             {
-                Process.Start(new ProcessStartInfo((("file:///" + Application.dataPath) + "/help/index.html")) { UseShellExecute = true });
+                Process.Start(new ProcessStartInfo("file:///" + Application.dataPath + "/help/index.html") { UseShellExecute = true });
                 break;
             }
         }
@@ -78,8 +78,8 @@ public class HelpManager : MonoBehaviour
         while(true)
         {
             yield return new WaitForSeconds(0.05f);
-            if (((pause == false) 
-                        && (switchBack == true)))
+            if ((pause == false) 
+                        && (switchBack == true))
             {
                 Screen.fullScreen = wasFullScreen;
                 switchBack = false;

@@ -91,11 +91,9 @@ public class NagManager : MonoBehaviour
 	/// otherwise run it as a program); elsewhere it is passed to "open", quoted so it stays one argument.
 	/// </summary>
 	private void LoadURL(string url){
-	    string URL = url;
-	
 	    if (Application.platform == RuntimePlatform.WindowsPlayer)
-	        Process.Start(new ProcessStartInfo(URL) { UseShellExecute = true });
+	        Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
 	    else 
-	        Process.Start("open", string.Format("\"{0}\"", URL));
+	        Process.Start("open", string.Format("\"{0}\"", url));
 	}
 }

@@ -433,7 +433,7 @@ public class NovaSweeperManager : MonoBehaviour {
 	{
 		moonRise.SendMessage("Fly", true);
 		
-		float percentage= 0.0f;
+		float elapsed= 0.0f;
 		float duration = moonSpinInDuration.random / 2.0f;
 		float magnitude = moonSpinInMagnitude;
 		ConstantRotation constRot = (ConstantRotation) moonGlobe.GetComponent(typeof(ConstantRotation));
@@ -446,17 +446,17 @@ public class NovaSweeperManager : MonoBehaviour {
 		// Restored at the end. The loops can stop a frame short of the end value, so the final
 		// assignment snaps it exactly.
 		float oldMagnitude = constRot.magnitude;
-		while(percentage < duration)
+		while(elapsed < duration)
 	    {
-			constRot.magnitude = Mathfx.Berp(oldMagnitude, magnitude, percentage/duration);
-		    percentage += Time.deltaTime;
+			constRot.magnitude = Mathfx.Berp(oldMagnitude, magnitude, elapsed/duration);
+		    elapsed += Time.deltaTime;
 		    yield return 0;
 	    }
-		percentage = 0.0f;
-		while(percentage < duration)
+		elapsed = 0.0f;
+		while(elapsed < duration)
 	    {
-			constRot.magnitude = Mathf.Lerp(magnitude, oldMagnitude, percentage/duration);
-		    percentage += Time.deltaTime;
+			constRot.magnitude = Mathf.Lerp(magnitude, oldMagnitude, elapsed/duration);
+		    elapsed += Time.deltaTime;
 		    yield return 0;
 	    }
 		constRot.magnitude = oldMagnitude;
@@ -517,8 +517,8 @@ public class NovaSweeperManager : MonoBehaviour {
 				true, false));
 		// The board must carry an InterpolatedMovement, which tracks the fall. Destroying before
 		// Moving turns false would cut the fallout animation short.
-		InterpolatedMovement invertMover = (InterpolatedMovement) board.GetComponent(typeof(InterpolatedMovement));
-		while(invertMover.Moving)
+		InterpolatedMovement boardMovement = (InterpolatedMovement) board.GetComponent(typeof(InterpolatedMovement));
+		while(boardMovement.Moving)
 		{
 			yield return 0;
 		}

@@ -33,21 +33,21 @@ public class NovaSweeperNova : MonoBehaviour {
 		for(int i = 0; i < scales.Length; i++)
 		{
 			float dur = delays[i];
-			float per = 0.0f;
+			float elapsed = 0.0f;
 			Vector3 startingScale = transform.localScale;
-			while(per < dur)
+			while(elapsed < dur)
 		    {
 				switch(lerpTypes[i])
 				{
 					case 0:
-						transform.localScale = Vector3x.Berp(startingScale, scales[i], per/dur);
+						transform.localScale = Vector3x.Berp(startingScale, scales[i], elapsed/dur);
 						break;
 					case 1:
-						transform.localScale = Vector3x.Sinerp(startingScale, scales[i], per/dur);
+						transform.localScale = Vector3x.Sinerp(startingScale, scales[i], elapsed/dur);
 						break;
 				}
 				
-			    per += Time.deltaTime;
+			    elapsed += Time.deltaTime;
 			    yield return 0;
 		    }
 			transform.localScale = scales[i];

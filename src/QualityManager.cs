@@ -18,10 +18,10 @@ public class QualityManager : MonoBehaviour
     {
         get
         {
-            if ((s_Instance == null))
+            if (s_Instance == null)
             {
                 s_Instance = FindObjectOfType(typeof(QualityManager)) as QualityManager;
-                if ((s_Instance == null))
+                if (s_Instance == null)
                 {
                     Debug.Log("Error: There needs to be exactly one QualityManager in the scene.");
                 }
@@ -65,13 +65,13 @@ public class QualityManager : MonoBehaviour
                 // 0.05 and 0.1 seconds give (20 + 10) / 2 = 15 fps.
                 accum = (accum + (1.0f / Time.deltaTime));
                 frames++;
-                if ((timeLeft <= 0))
+                if (timeLeft <= 0)
                 {
-                    float fps = (accum / ((float)(frames)));
+                    float fps = accum / frames;
                     timeLeft = updateInterval;
                     accum = 0;
                     frames = 0;
-                    if ((fps < fpsToDisablePixelLights))
+                    if (fps < fpsToDisablePixelLights)
                     {
                         Light.pixelLightCount = 0;
                         Debug.Log("Disabling Pixel Lights due to Poor Performance.");

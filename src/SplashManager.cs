@@ -228,9 +228,9 @@ public class SplashManager : MonoBehaviour
 			{
 				// Without the camera animation the camera must carry a FlyInAndOut, otherwise this
 				// lookup yields null.
-				FlyInAndOut flyness = (Camera.main.GetComponent(typeof(FlyInAndOut)) as FlyInAndOut);
+				FlyInAndOut cameraFly = (Camera.main.GetComponent(typeof(FlyInAndOut)) as FlyInAndOut);
 
-				while (flyness.m_IsFlying)
+				while (cameraFly.m_IsFlying)
 					yield return 0;
 			}
 			
