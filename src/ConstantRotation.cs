@@ -9,10 +9,10 @@ public class ConstantRotation : MonoBehaviour {
 	void Start() {
 		
 		if(directionRandomizationAmount != 0) {
-			var newRotation = Random.onUnitSphere;
+			var randomDirection = Random.onUnitSphere;
 			// The amount is the Lerp weight clamped to 0 to 1, and the result is not normalized,
 			// so the spin speed changes too.
-			rotVector = Vector3.Lerp(rotVector, newRotation, directionRandomizationAmount);
+			rotVector = Vector3.Lerp(rotVector, randomDirection, directionRandomizationAmount);
 		}
 		
 	}

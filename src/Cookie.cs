@@ -49,25 +49,25 @@ public class Cookie : MonoBehaviour {
 			cookieInstantiation.localScale = Vector3.one ;
 			cookieInstantiation.parent = null ;
 			
-			FlyInAndOut f = cookieInstantiation.GetComponent( typeof( FlyInAndOut ) ) as FlyInAndOut ;
+			FlyInAndOut flyInAndOut = cookieInstantiation.GetComponent( typeof( FlyInAndOut ) ) as FlyInAndOut ;
 			
-			f.m_InPosition = cookieGoal.position ;
-			f.m_InRotation = cookieGoal.rotation ;
+			flyInAndOut.m_InPosition = cookieGoal.position ;
+			flyInAndOut.m_InRotation = cookieGoal.rotation ;
 			
-			f.m_OutPosition = cookieSpawn.position ;
-			f.m_OutRotation = cookieSpawn.rotation ;
+			flyInAndOut.m_OutPosition = cookieSpawn.position ;
+			flyInAndOut.m_OutRotation = cookieSpawn.rotation ;
 			
-			f.m_TravelTime = flyTime ;
+			flyInAndOut.m_TravelTime = flyTime ;
 			
 			// The flight settings above must be set before Fly is broadcast so FlyInAndOut starts
 			// with them.
 			cookieInstantiation.BroadcastMessage( "Fly", true ) ;
 			
-			CookieHandler ch = cookieInstantiation.GetComponent( typeof( CookieHandler ) ) as CookieHandler ;
+			CookieHandler cookieHandler = cookieInstantiation.GetComponent( typeof( CookieHandler ) ) as CookieHandler ;
 			
-			ch.collidedGoalPosition = collidedGoal.position ;
-			ch.flightOutLength = collidedFlightOutLength ;
-			ch.flightInLength = collidedFlightInLength ;
+			cookieHandler.collidedGoalPosition = collidedGoal.position ;
+			cookieHandler.flightOutLength = collidedFlightOutLength ;
+			cookieHandler.flightInLength = collidedFlightInLength ;
 			
 			
 			CharacterManager.instance.PlayNamedAnimationOfNamedType( "Custom", characterActions[Random.Range(0,characterActions.Length)]) ;

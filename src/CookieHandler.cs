@@ -22,9 +22,8 @@ public class CookieHandler : MonoBehaviour {
 		if( activated && !restoring ) {
 			activated = false ;
 			
-			GameObject thisGameObject = other.gameObject ;
-			collided = thisGameObject ;
-			savedPosition = other.transform.position ; ;
+			collided = other.gameObject ;
+			savedPosition = other.transform.position ;
 			
 			soundEffect.Play() ;
 			

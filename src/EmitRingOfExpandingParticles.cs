@@ -25,7 +25,7 @@ public class EmitRingOfExpandingParticles : MonoBehaviour
 		for (int i = 0; i < particleCount; i++)
 		{
 			// The step is 360 / particleCount degrees, e.g. 45 for 8 particles.
-			Vector3 velocity = Quaternion.AngleAxis(360 * (((float)i) / particleCount), Vector3.up) * initialLocalVelocity;
+			Vector3 velocity = Quaternion.AngleAxis(360 * ((float)i / particleCount), Vector3.up) * initialLocalVelocity;
 								
 			particleEmitter.localVelocity = velocity;
 			

@@ -27,7 +27,7 @@ public class EncyclopediaWidget : MonoBehaviour {
 		body.guiText.enabled = true;
 		title.Text = FallacyData.instance.Fallacies[fallacyNumber].Name;
 		body.Text = FallacyData.instance.Fallacies[fallacyNumber].Description;
-		GUITextureHighlight.Highlight((this as MonoBehaviour).GetComponent(typeof(GUITexture)) as GUITexture, 1.5f, -0.0001f);
+		GUITextureHighlight.Highlight(GetComponent(typeof(GUITexture)) as GUITexture, 1.5f, -0.0001f);
 		AudioManager.instance.PlayDialogActivateSound();
 	}
 	

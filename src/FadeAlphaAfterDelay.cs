@@ -42,15 +42,15 @@ public class FadeAlphaAfterDelay : MonoBehaviour {
 		Color sourceColor = renderer.material.GetColor(colorName);
 		Color toColor = new Color(sourceColor.r, sourceColor.g, sourceColor.b, alphaToFadeTo);
 		
-		float fadeLengthDestination = Random.Range(fadeLength.minimum, fadeLength.maximum);
+		float chosenFadeLength = Random.Range(fadeLength.minimum, fadeLength.maximum);
 		
 		float timer = 0f;
 		// A zero fade length skips the loop and jumps straight to the target.
-		while(timer < fadeLengthDestination)
+		while(timer < chosenFadeLength)
 		{
 			// With a length of 0.5 s and a timer of 0.25 s, the color sits halfway to the target
 			// alpha.
-			renderer.material.SetColor(colorName, Color.Lerp(sourceColor, toColor, timer / fadeLengthDestination));
+			renderer.material.SetColor(colorName, Color.Lerp(sourceColor, toColor, timer / chosenFadeLength));
 			timer += Time.deltaTime;
 			yield return 0;
 		}

@@ -15,18 +15,18 @@ public class FireworksShooter : MonoBehaviour
 	void Awake()
 	{
 		// Every direct child counts as a gun, so the shooter needs at least one child.
-		ArrayList temp = new ArrayList();
+		ArrayList children = new ArrayList();
 		
-		foreach (Transform t in transform)
+		foreach (Transform child in transform)
 		{
-			temp.Add(t);
+			children.Add(child);
 		}
 		
-		guns = new Transform[temp.Count];
+		guns = new Transform[children.Count];
 		
-		for (int i = 0; i < temp.Count; i++)
+		for (int i = 0; i < children.Count; i++)
 		{
-			guns[i] = temp[i] as Transform;
+			guns[i] = children[i] as Transform;
 		}
 	}
 	

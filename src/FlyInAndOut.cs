@@ -27,7 +27,7 @@ public class FlyInAndOut : MonoBehaviour {
 
 		float screenRatio = (float)Screen.width/Screen.height;
 		
-		m_InPosition += Ratio16To10Offset * 3.7453184f * (screenRatio-(1.333f));
+		m_InPosition += Ratio16To10Offset * 3.7453184f * (screenRatio-1.333f);
 
 		
 		if (worldSpace){
@@ -176,22 +176,19 @@ public class FlyInAndOut : MonoBehaviour {
 	// CONTINUOUS INTERPOLATION LERPS
 
 	static Vector3 Sinerp(Vector3 start, Vector3 end, float value) {
-		Vector3 result = new Vector3(Sinerp(start.x, end.x, value), Sinerp(start.y, end.y, value), Sinerp(start.z, end.z, value));
-		return result;
+		return new Vector3(Sinerp(start.x, end.x, value), Sinerp(start.y, end.y, value), Sinerp(start.z, end.z, value));
 	}
 	static Vector3 Hermite(Vector3 start, Vector3 end, float value) {
-		Vector3 result = new Vector3(Hermite(start.x, end.x, value), Hermite(start.y, end.y, value), Hermite(start.z, end.z, value));
-		return result;
+		return new Vector3(Hermite(start.x, end.x, value), Hermite(start.y, end.y, value), Hermite(start.z, end.z, value));
 	}
 	static Vector3 Berp(Vector3 start, Vector3 end, float value) {
 		
-		Vector3 result = new Vector3(Berp(start.x, end.x, value), Berp(start.y, end.y, value), Berp(start.z, end.z, value));
-		return result;
+		return new Vector3(Berp(start.x, end.x, value), Berp(start.y, end.y, value), Berp(start.z, end.z, value));
 	}
 
 	// INDIVIDUAL VALUE FUNCTIONS
 	static float Sinerp(float start, float end, float value) {
-		return Mathf.Lerp(start, end, Mathf.Sin(value * Mathf.PI * (0.5f)));
+		return Mathf.Lerp(start, end, Mathf.Sin(value * Mathf.PI * 0.5f));
 	}
 	
 	static float Hermite(float start, float end, float value) {

@@ -11,19 +11,19 @@ public class GUITextHighlight : MonoBehaviour {
 	/// durations: 2 gives 0.5 s growth and 0.66 s fade.
 	/// </summary>
 	public static void Highlight(GUIText prefab, float strength) {
-		GUIText obj = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation) as GUIText;
-		obj.transform.parent = prefab.transform;
-		obj.transform.parent = null;
-		obj.transform.localScale = prefab.transform.lossyScale;
-		Vector3 pos = obj.transform.position;
+		GUIText copy = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation) as GUIText;
+		copy.transform.parent = prefab.transform;
+		copy.transform.parent = null;
+		copy.transform.localScale = prefab.transform.lossyScale;
+		Vector3 pos = copy.transform.position;
 		// Slightly higher z so the copy draws over the source text.
 		pos.z = prefab.transform.localPosition.z+0.0001f;
-		obj.transform.position = pos;
+		copy.transform.position = pos;
 		
-		GUITextHighlight obj2 = obj.gameObject.AddComponent(typeof(GUITextHighlight)) as GUITextHighlight;
-		obj2.prefab = prefab;
-		obj2.scaleSpeed *= strength;
-		obj2.fadeOutSpeed *= strength;
+		GUITextHighlight highlight = copy.gameObject.AddComponent(typeof(GUITextHighlight)) as GUITextHighlight;
+		highlight.prefab = prefab;
+		highlight.scaleSpeed *= strength;
+		highlight.fadeOutSpeed *= strength;
 	}
 	public static void Highlight(GUIText prefab) {
 		Highlight(prefab, 1f);

@@ -29,9 +29,9 @@ public class GUITextTyper : MonoBehaviour
 		while((int) letters < text.Length)
 		{
 			letters += lettersPerSecondToFillIn * Time.deltaTime;
-			int n = (int) letters;
-			if(n > text.Length) n = text.Length;
-			guiText.text = text.Substring(0, n);
+			int letterCount = (int) letters;
+			if(letterCount > text.Length) letterCount = text.Length;
+			guiText.text = text.Substring(0, letterCount);
 			yield return 0;
 		}
 		guiText.text = text;

@@ -58,16 +58,16 @@ public class GUITextureFader : MonoBehaviour {
 		StopCoroutine("Deactivate");
 		visible = true;
 		guiTexture.enabled = true;
-		float start = 0f;
+		float elapsed = 0f;
 		Timer timer = new Timer();
 		Color startColor = guiTexture.color;
 		Color endColor = opaqueColor;
-		while (start < speed) {
-			guiTexture.color = Color.Lerp(startColor, endColor, start/speed);
+		while (elapsed < speed) {
+			guiTexture.color = Color.Lerp(startColor, endColor, elapsed/speed);
 			if (useAbsoluteTime) {
-				start = timer.ElapsedSeconds();
+				elapsed = timer.ElapsedSeconds();
 			} else {
-				start += Time.deltaTime;
+				elapsed += Time.deltaTime;
 			}
 			yield return 0;
 		}
@@ -79,16 +79,16 @@ public class GUITextureFader : MonoBehaviour {
 	IEnumerator Deactivate() {
 		StopCoroutine("Activate");
 		visible = false;
-		float start = 0f;
+		float elapsed = 0f;
 		Timer timer = new Timer();
 		Color startColor = guiTexture.color;
 		Color endColor = translucentColor;
-		while (start < speed) {
-			guiTexture.color = Color.Lerp(startColor, endColor, start/speed);
+		while (elapsed < speed) {
+			guiTexture.color = Color.Lerp(startColor, endColor, elapsed/speed);
 			if (useAbsoluteTime) {
-				start = timer.ElapsedSeconds();
+				elapsed = timer.ElapsedSeconds();
 			} else {
-				start += Time.deltaTime;
+				elapsed += Time.deltaTime;
 			}
 			yield return 0;
 		}

@@ -12,20 +12,20 @@ public class GUITextureHighlight : MonoBehaviour {
 	/// the source are copied. Offset raises z so the copy draws over the source.
 	/// </summary>
 	public static void Highlight(GUITexture prefab, float strength, float offset) {
-		GameObject global = new GameObject(prefab.name+" Highlight");
-		GUITexture obj = global.AddComponent(typeof(GUITexture)) as GUITexture;
-		obj.color = prefab.color;
-		obj.texture = prefab.texture;
-		obj.transform.position = prefab.transform.position;
+		GameObject highlightObject = new GameObject(prefab.name+" Highlight");
+		GUITexture highlightTexture = highlightObject.AddComponent(typeof(GUITexture)) as GUITexture;
+		highlightTexture.color = prefab.color;
+		highlightTexture.texture = prefab.texture;
+		highlightTexture.transform.position = prefab.transform.position;
 		// The new object has no parent, so the world scale is copied.
-		obj.transform.localScale = prefab.transform.lossyScale;
-		Vector3 pos = obj.transform.position;
+		highlightTexture.transform.localScale = prefab.transform.lossyScale;
+		Vector3 pos = highlightTexture.transform.position;
 		pos.z = prefab.transform.position.z+offset;
-		obj.transform.position = pos;
-		GUITextureHighlight obj2 = obj.gameObject.AddComponent(typeof(GUITextureHighlight)) as GUITextureHighlight;
-		obj2.prefab = prefab;
-		obj2.scaleSpeed *= strength;
-		obj2.fadeOutSpeed *= strength;
+		highlightTexture.transform.position = pos;
+		GUITextureHighlight highlight = highlightTexture.gameObject.AddComponent(typeof(GUITextureHighlight)) as GUITextureHighlight;
+		highlight.prefab = prefab;
+		highlight.scaleSpeed *= strength;
+		highlight.fadeOutSpeed *= strength;
 	}
 	public static void Highlight(GUITexture prefab, float strength) {
 		Highlight(prefab, strength, 0.0001f);

@@ -157,8 +157,7 @@ public class GUITextureWaveyMover : MonoBehaviour {
 	/// between -0.2 and 0.2.
 	/// </summary>
 	Vector3 RandomInitialPositionModifier() {		
-		Vector3 initialPositionRandomModifier = new Vector3(UnityEngine.Random.Range(-initialPositionRandom.x, initialPositionRandom.x), UnityEngine.Random.Range(-initialPositionRandom.y, initialPositionRandom.y), UnityEngine.Random.Range(-initialPositionRandom.z, initialPositionRandom.z));
-		return initialPositionRandomModifier;
+		return new Vector3(UnityEngine.Random.Range(-initialPositionRandom.x, initialPositionRandom.x), UnityEngine.Random.Range(-initialPositionRandom.y, initialPositionRandom.y), UnityEngine.Random.Range(-initialPositionRandom.z, initialPositionRandom.z));
 	}
 
 	/// <summary>

@@ -71,54 +71,54 @@ public class InterpolatedMovement : MonoBehaviour {
 		Vector3 goalScale = goal.localScale;
 		Quaternion goalRotation = worldSpace ? goal.rotation : goal.localRotation;
 		
-		for (float startTime = 0; startTime<travelTime && !skip; ){
+		for (float elapsedTime = 0; elapsedTime<travelTime && !skip; ){
 			switch (style){
 			case InterpolationType.Linear:
 				if ( worldSpace){
-					transform.position	=	Vector3.Lerp(startVector, goalVector, startTime/travelTime);
-					transform.rotation	=	Quaternion.Slerp(startRotation, goalRotation, startTime/travelTime);		
-					transform.localScale=	Vector3.Lerp(startScale, goalScale, startTime/travelTime);	
+					transform.position	=	Vector3.Lerp(startVector, goalVector, elapsedTime/travelTime);
+					transform.rotation	=	Quaternion.Slerp(startRotation, goalRotation, elapsedTime/travelTime);		
+					transform.localScale=	Vector3.Lerp(startScale, goalScale, elapsedTime/travelTime);	
 				}else{
-					transform.localPosition	=	Vector3.Lerp(startVector, goalVector, startTime/travelTime);
-					transform.localRotation	=	Quaternion.Slerp(startRotation, goalRotation, startTime/travelTime);		
-					transform.localScale=	Vector3.Lerp(startScale, goalScale, startTime/travelTime);	
+					transform.localPosition	=	Vector3.Lerp(startVector, goalVector, elapsedTime/travelTime);
+					transform.localRotation	=	Quaternion.Slerp(startRotation, goalRotation, elapsedTime/travelTime);		
+					transform.localScale=	Vector3.Lerp(startScale, goalScale, elapsedTime/travelTime);	
 				}
 				break;
 			case InterpolationType.Sinusoidal:
 				if ( worldSpace){
-					transform.position	=	Sinerp(startVector, goalVector, startTime/travelTime);		
-					transform.rotation	=	Quaternion.Slerp(startRotation, goalRotation, Sinerp(0,1, startTime/travelTime));		
-					transform.localScale=	Sinerp(startScale, goalScale, startTime/travelTime);	
+					transform.position	=	Sinerp(startVector, goalVector, elapsedTime/travelTime);		
+					transform.rotation	=	Quaternion.Slerp(startRotation, goalRotation, Sinerp(0,1, elapsedTime/travelTime));		
+					transform.localScale=	Sinerp(startScale, goalScale, elapsedTime/travelTime);	
 				}else{
-					transform.localPosition	=	Sinerp(startVector, goalVector, startTime/travelTime);		
-					transform.localRotation	=	Quaternion.Slerp(startRotation, goalRotation, Sinerp(0,1, startTime/travelTime));		
-					transform.localScale=	Sinerp(startScale, goalScale, startTime/travelTime);	
+					transform.localPosition	=	Sinerp(startVector, goalVector, elapsedTime/travelTime);		
+					transform.localRotation	=	Quaternion.Slerp(startRotation, goalRotation, Sinerp(0,1, elapsedTime/travelTime));		
+					transform.localScale=	Sinerp(startScale, goalScale, elapsedTime/travelTime);	
 				}
 				break;
 			case InterpolationType.Hermite:
 				if ( worldSpace){
-					transform.position	=	Hermite(startVector, goalVector, startTime/travelTime);	
-					transform.rotation	=	Quaternion.Slerp(startRotation, goalRotation, Hermite(0,1, startTime/travelTime));	
-					transform.localScale=	Hermite(startScale, goalScale, startTime/travelTime);	
+					transform.position	=	Hermite(startVector, goalVector, elapsedTime/travelTime);	
+					transform.rotation	=	Quaternion.Slerp(startRotation, goalRotation, Hermite(0,1, elapsedTime/travelTime));	
+					transform.localScale=	Hermite(startScale, goalScale, elapsedTime/travelTime);	
 				}else{
-					transform.localPosition	=	Hermite(startVector, goalVector, startTime/travelTime);	
-					transform.localRotation	=	Quaternion.Slerp(startRotation, goalRotation, Hermite(0,1, startTime/travelTime));	
-					transform.localScale=	Hermite(startScale, goalScale, startTime/travelTime);	
+					transform.localPosition	=	Hermite(startVector, goalVector, elapsedTime/travelTime);	
+					transform.localRotation	=	Quaternion.Slerp(startRotation, goalRotation, Hermite(0,1, elapsedTime/travelTime));	
+					transform.localScale=	Hermite(startScale, goalScale, elapsedTime/travelTime);	
 				}
 				break;
 			case InterpolationType.Berp:
 				if ( worldSpace){
-					transform.position	=	Berp(startVector, goalVector, startTime/travelTime);		
-					transform.rotation	=	Quaternion.Slerp(startRotation, goalRotation, Berp(0,1, startTime/travelTime));		
-					transform.localScale=	Berp(startScale, goalScale, startTime/travelTime);	
+					transform.position	=	Berp(startVector, goalVector, elapsedTime/travelTime);		
+					transform.rotation	=	Quaternion.Slerp(startRotation, goalRotation, Berp(0,1, elapsedTime/travelTime));		
+					transform.localScale=	Berp(startScale, goalScale, elapsedTime/travelTime);	
 				}else{
-					transform.localPosition	=	Berp(startVector, goalVector, startTime/travelTime);		
-					transform.localRotation	=	Quaternion.Slerp(startRotation, goalRotation, Berp(0,1, startTime/travelTime));		
-					transform.localScale=	Berp(startScale, goalScale, startTime/travelTime);	
+					transform.localPosition	=	Berp(startVector, goalVector, elapsedTime/travelTime);		
+					transform.localRotation	=	Quaternion.Slerp(startRotation, goalRotation, Berp(0,1, elapsedTime/travelTime));		
+					transform.localScale=	Berp(startScale, goalScale, elapsedTime/travelTime);	
 				}
 				break;
 			}
-			startTime+=Time.deltaTime;
+			elapsedTime+=Time.deltaTime;
 			if (skippable){
 				if (Input.anyKeyDown || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(2)){
 					skip=true;
@@ -143,22 +143,19 @@ public class InterpolatedMovement : MonoBehaviour {
 	// CONTINUOUS INTERPOLATION LERPS
 
 	static Vector3 Sinerp(Vector3 start, Vector3 end, float value) {
-		Vector3 result = new Vector3(Sinerp(start.x, end.x, value), Sinerp(start.y, end.y, value), Sinerp(start.z, end.z, value));
-		return result;
+		return new Vector3(Sinerp(start.x, end.x, value), Sinerp(start.y, end.y, value), Sinerp(start.z, end.z, value));
 	}
 	static Vector3 Hermite(Vector3 start, Vector3 end, float value) {
-		Vector3 result = new Vector3(Hermite(start.x, end.x, value), Hermite(start.y, end.y, value), Hermite(start.z, end.z, value));
-		return result;
+		return new Vector3(Hermite(start.x, end.x, value), Hermite(start.y, end.y, value), Hermite(start.z, end.z, value));
 	}
 	static Vector3 Berp(Vector3 start, Vector3 end, float value) {
 		
-		Vector3 result = new Vector3(Berp(start.x, end.x, value), Berp(start.y, end.y, value), Berp(start.z, end.z, value));
-		return result;
+		return new Vector3(Berp(start.x, end.x, value), Berp(start.y, end.y, value), Berp(start.z, end.z, value));
 	}
 
 	// INDIVIDUAL VALUE FUNCTIONS
 	static float Sinerp(float start, float end, float value) {
-		return Mathf.Lerp(start, end, Mathf.Sin(value * Mathf.PI * (0.5f)));
+		return Mathf.Lerp(start, end, Mathf.Sin(value * Mathf.PI * 0.5f));
 	}
 	
 	static float Hermite(float start, float end, float value) {

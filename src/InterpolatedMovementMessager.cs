@@ -41,12 +41,12 @@ public class InterpolatedMovementMessager : MonoBehaviour {
 				yield break;
 			}
 
-			for (float startTime = 0; startTime<travelTime && !skip; ){
-					if (when == EventType.AtMiddle && startTime>travelTime/2){
+			for (float elapsedTime = 0; elapsedTime<travelTime && !skip; ){
+					if (when == EventType.AtMiddle && elapsedTime>travelTime/2){
 						messageThisObject.SendMessage(withMessage, gameObject);
 						yield break;
 					}
-				startTime+=Time.deltaTime;
+				elapsedTime+=Time.deltaTime;
 				if (skippable){
 					if (Input.anyKeyDown || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(2)){
 						skip=true;

@@ -46,8 +46,7 @@ public class LitParticlesModifier : MonoBehaviour {
 		// colors.
 		for(int i = 0; i < particleEmitter.particleCount; i++)
 		{
-			Color newColor = Color.black;
-			particles[i].color = newColor;
+			particles[i].color = Color.black;
 		}
 		particleEmitter.particles = particles;
 	}

@@ -29,68 +29,67 @@ public class NightMaterialFader : MonoBehaviour {
 	/// </summary>
 	IEnumerator FadeToNight(float speed) {
 		float curr = 0.0f;
-		Color originalDayColor = Color.black;
-		Color originalNightColor = nightColor;
+		Color startColor = Color.black;
+		Color endColor = nightColor;
 		
 		if (light) {
-			originalDayColor = light.color;	
+			startColor = light.color;	
 		}
 		if (renderer != null && renderer.material != null) {
-			originalDayColor = renderer.material.GetColor(colorName);
+			startColor = renderer.material.GetColor(colorName);
 		}
 			
 		// If speed is zero or less, the loop is skipped and the final step of the fade still runs.
 		while (curr < speed) {
 			if (light) {
-				light.color = Colorx.Slerp(originalDayColor, originalNightColor, curr/speed);	
+				light.color = Colorx.Slerp(startColor, endColor, curr/speed);	
 			}
 			if (renderer != null && renderer.material != null) {
-				renderer.material.SetColor(colorName, Colorx.Slerp(originalDayColor, originalNightColor, curr/speed));	
+				renderer.material.SetColor(colorName, Colorx.Slerp(startColor, endColor, curr/speed));	
 			}
 			curr += Time.deltaTime;
 			yield return 0;
 		}
 		
 		if (light) {
-			light.color = originalNightColor;	
+			light.color = endColor;	
 		}
 		if (renderer != null && renderer.material != null) {
-			renderer.material.SetColor(colorName, originalNightColor);	
+			renderer.material.SetColor(colorName, endColor);	
 		}
 	}
 	
 	/// <summary>
-	/// Mirror of FadeToNight with dayColor as the target; the variable names are reused as they
-	/// stand.
+	/// Mirror of FadeToNight with dayColor as the target.
 	/// </summary>
 	IEnumerator FadeToDay(float speed) {
 		float curr = 0.0f;
-		Color originalDayColor = Color.black;
-		Color originalNightColor = dayColor;
+		Color startColor = Color.black;
+		Color endColor = dayColor;
 		
 		if (light) {
-			originalDayColor = light.color;	
+			startColor = light.color;	
 		}
 		if (renderer != null && renderer.material != null) {
-			originalDayColor = renderer.material.GetColor(colorName);
+			startColor = renderer.material.GetColor(colorName);
 		}
 		
 		while (curr < speed) {
 			if (light) {
-				light.color = Colorx.Slerp(originalDayColor, originalNightColor, curr/speed);	
+				light.color = Colorx.Slerp(startColor, endColor, curr/speed);	
 			}
 			if (renderer != null && renderer.material != null) {
-				renderer.material.SetColor(colorName, Colorx.Slerp(originalDayColor, originalNightColor, curr/speed));
+				renderer.material.SetColor(colorName, Colorx.Slerp(startColor, endColor, curr/speed));
 			}
 			curr += Time.deltaTime;
 			yield return 0;
 		}
 		
 		if (light) {
-			light.color = originalNightColor;	
+			light.color = endColor;	
 		}
 		if (renderer != null && renderer.material != null) {
-			renderer.material.SetColor(colorName, originalNightColor);
+			renderer.material.SetColor(colorName, endColor);
 		}
 	}
 }

@@ -27,10 +27,10 @@ public class OverrideMaterialsWithRenderTexture : MonoBehaviour {
 		
 		//for each material in materialsToAlter set the _MainTex to be renderTexture to inject
 		
-		foreach(Material m in materialsToAlter) {
+		foreach(Material material in materialsToAlter) {
 			// The same texture is shared by every listed material, so changing one of them affects
 			// all.
-			m.SetTexture(textureNameToOverride,renderTexture); 
+			material.SetTexture(textureNameToOverride,renderTexture); 
 		}
 		
 	}

@@ -8,15 +8,15 @@ public class RandomParticleRotationAxis : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		ParticleAnimator pa = GetComponent( typeof( ParticleAnimator ) ) as ParticleAnimator ;
+		ParticleAnimator particleAnimator = GetComponent( typeof( ParticleAnimator ) ) as ParticleAnimator ;
 		
 		if( worldSpace ) {
 			// The random direction is scaled per axis and then by magnitude, so a zero component
 			// in perAxisAmount removes spin about that axis.
-			pa.worldRotationAxis = Vector3.Scale( Random.onUnitSphere, perAxisAmount ) * magnitude;
+			particleAnimator.worldRotationAxis = Vector3.Scale( Random.onUnitSphere, perAxisAmount ) * magnitude;
 		}
 		else {
-			pa.localRotationAxis = Vector3.Scale( Random.onUnitSphere, perAxisAmount ) * magnitude;
+			particleAnimator.localRotationAxis = Vector3.Scale( Random.onUnitSphere, perAxisAmount ) * magnitude;
 		}
 	}
 }

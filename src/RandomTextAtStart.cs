@@ -7,7 +7,7 @@ public class RandomTextAtStart : MonoBehaviour {
 	void Start () {
 	
 		// Both arguments are ints, so the upper bound is excluded. An empty array throws here.
-		guiText.text = texts[(int)Random.Range(0, texts.Length)];
+		guiText.text = texts[Random.Range(0, texts.Length)];
 		
 	}
 	

@@ -12,25 +12,25 @@ public class ScaleUpAndFadeToBlack : MonoBehaviour {
 	
 	IEnumerator Start () {
 	
-		float lerp = 0 ;
+		float elapsed = 0 ;
 		// Growth runs every frame for lengthUntilFadeStarts seconds, then keeps going through the
 		// fade.
-		while( lerp < lengthUntilFadeStarts ) {
+		while( elapsed < lengthUntilFadeStarts ) {
 			transform.localScale += Vector3.one * scaleSpeed * Time.deltaTime  ;
-			lerp += Time.deltaTime ;
+			elapsed += Time.deltaTime ;
 			yield return 0 ;
 		}
 	
-		lerp = 0 ;
+		elapsed = 0 ;
 		// The colour at fade start is captured so the lerp runs from it to black rather than
 		// compounding each frame.
 		Color startColor = renderer.material.color ;
-		while( lerp < lengthOfFade ) {
+		while( elapsed < lengthOfFade ) {
 			transform.localScale += Vector3.one * scaleSpeed * Time.deltaTime ;
-			// lerp stays below lengthOfFade here, so the colour never quite reaches full black
+			// elapsed stays below lengthOfFade here, so the colour never quite reaches full black
 			// before the object is destroyed.
-			renderer.material.color = Color.Lerp( startColor, Color.black, lerp / lengthOfFade ) ;
-			lerp += Time.deltaTime ;
+			renderer.material.color = Color.Lerp( startColor, Color.black, elapsed / lengthOfFade ) ;
+			elapsed += Time.deltaTime ;
 			yield return 0 ;
 		}
 		

@@ -127,16 +127,16 @@ public class SpiralParticleCloud : MonoBehaviour {
 		while( true ) {
 			int index = 0 ;
 			for( int i = 0; i < this.particles.Length; i++ ) {
-				SpinningParticle p = this.particles[i] ;
-				p.Update( updateInterval ) ;
+				SpinningParticle particle = this.particles[i] ;
+				particle.Update( updateInterval ) ;
 				
-				for( int j = 0; j < p.data.Count; j++ ) {
-					emitterParticles[index].position = ( (SpinningParticle.Data)p.data[j] ).position ;
-					emitterParticles[index].velocity = ( (SpinningParticle.Data)p.data[j] ).velocity ;
+				for( int j = 0; j < particle.data.Count; j++ ) {
+					emitterParticles[index].position = ( (SpinningParticle.Data)particle.data[j] ).position ;
+					emitterParticles[index].velocity = ( (SpinningParticle.Data)particle.data[j] ).velocity ;
 					emitterParticles[index].energy = 1 ;
 					// Alpha fades in from the oldest trail entry, j / count, to nearly opaque at
 					// the newest.
-					emitterParticles[index++].color = new Color( p.color.r, p.color.g, p.color.b, j / (float)p.data.Count ) ;
+					emitterParticles[index++].color = new Color( particle.color.r, particle.color.g, particle.color.b, j / (float)particle.data.Count ) ;
 				}
 			}
 			

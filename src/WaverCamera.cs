@@ -39,12 +39,12 @@ public class WaverCamera : MonoBehaviour {
 		}
 		
 		while( elapsed < length ) {
-			Matrix4x4 temp = projection ;
+			Matrix4x4 distorted = projection ;
 			// The offset shrinks linearly to zero as elapsed nears length, e.g. half strength at
 			// length / 2.
-			temp.m01 += Mathf.Sin( elapsed * xFreq ) * xStrength * ( ( length - elapsed ) / length ) ;
-			temp.m11 += Mathf.Sin( elapsed * yFreq ) * yStrength * ( ( length - elapsed ) / length ) ;
-			camera.projectionMatrix = temp ;
+			distorted.m01 += Mathf.Sin( elapsed * xFreq ) * xStrength * ( ( length - elapsed ) / length ) ;
+			distorted.m11 += Mathf.Sin( elapsed * yFreq ) * yStrength * ( ( length - elapsed ) / length ) ;
+			camera.projectionMatrix = distorted ;
 			elapsed += Time.deltaTime ;
 			yield return 0 ;
 		}

@@ -35,9 +35,9 @@ public class ZoomInOut : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(m_DelayToStartTravelingAfterMessageReceived);
 		
-		Vector3 toPosition = zoomIn ? m_vecInScale : m_vecOutScale;
+		Vector3 toScale = zoomIn ? m_vecInScale : m_vecOutScale;
 		float startTime = Time.time;
-		Vector3 fromPosition = transform.localScale;
+		Vector3 fromScale = transform.localScale;
 		
 		m_IsZooming = true;
 		realTravelTime = m_TravelTime;
@@ -49,16 +49,16 @@ public class ZoomInOut : MonoBehaviour {
 			switch(m_InterpolationType)
 			{
 			case InterpolationType.Sinusoidal:
-				transform.localScale = Sinerp(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+				transform.localScale = Sinerp(fromScale, toScale, (Time.time - startTime)/realTravelTime);
 				break;
 			case InterpolationType.Hermite:
-				transform.localScale = Hermite(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+				transform.localScale = Hermite(fromScale, toScale, (Time.time - startTime)/realTravelTime);
 				break;
 			case InterpolationType.Berp:
-				transform.localScale = Berp(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+				transform.localScale = Berp(fromScale, toScale, (Time.time - startTime)/realTravelTime);
 				break;
 			default:
-				transform.localScale = Vector3.Lerp(fromPosition, toPosition, (Time.time - startTime)/realTravelTime);
+				transform.localScale = Vector3.Lerp(fromScale, toScale, (Time.time - startTime)/realTravelTime);
 				break;
 			}
 			if(messageToBroadcastWhileUpdating != "")
@@ -68,7 +68,7 @@ public class ZoomInOut : MonoBehaviour {
 		
 		
 		// Snaps to the exact target, since the last frame's fraction stays below 1.
-		transform.localScale =toPosition;
+		transform.localScale =toScale;
 		if(messageToBroadcastWhileUpdating != "")
 				gameObject.BroadcastMessage(messageToBroadcastWhileUpdating);
 		
@@ -101,16 +101,13 @@ public class ZoomInOut : MonoBehaviour {
 	}
 	
 	static Vector3 Sinerp(Vector3 start, Vector3 end, float value){
-		Vector3 ret = new Vector3(Mathfx.Sinerp(start.x,end.x, value),Mathfx.Sinerp(start.y,end.y,value),Mathfx.Sinerp(start.z,end.z,value));
-		return ret;
+		return new Vector3(Mathfx.Sinerp(start.x,end.x, value),Mathfx.Sinerp(start.y,end.y,value),Mathfx.Sinerp(start.z,end.z,value));
 	}
 	static Vector3 Hermite(Vector3 start, Vector3 end, float value){
-		Vector3 ret = new Vector3(Mathfx.Hermite(start.x,end.x, value),Mathfx.Hermite(start.y,end.y,value),Mathfx.Hermite(start.z,end.z,value));
-		return ret;	
+		return new Vector3(Mathfx.Hermite(start.x,end.x, value),Mathfx.Hermite(start.y,end.y,value),Mathfx.Hermite(start.z,end.z,value));	
 	}
 	static Vector3 Berp(Vector3 start, Vector3 end, float value){
-		Vector3 ret = new Vector3(Mathfx.Berp(start.x,end.x, value),Mathfx.Berp(start.y,end.y,value),Mathfx.Berp(start.z,end.z,value));
-		return ret;
+		return new Vector3(Mathfx.Berp(start.x,end.x, value),Mathfx.Berp(start.y,end.y,value),Mathfx.Berp(start.z,end.z,value));
 	}
 	/// <summary>
 	/// Clamps value to 0 to 1 and overshoots before settling: 0 gives start, 1 gives end, and 0.5
